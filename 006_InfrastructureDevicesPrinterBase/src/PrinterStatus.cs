@@ -1,0 +1,18 @@
+namespace Infrastructure.Devices.Printer.Base
+{
+    /// <summary>
+    /// Values are grouped by tens: 1x for connection, 2x for cover, 3x for paper, 4x for job
+    /// completion.
+    /// </summary>
+    public enum PrinterStatus
+    {
+        Connected = 10,
+        Disconnected = 11,
+        CoverOpen = 20,
+        CoverOk = 21,
+        PaperEmpty = 30,
+        PaperNearEmpty = 31,
+        PaperOk = 32,
+        PrintComplete = 40
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using MelriVik.Omni.Domain.DataModel.Base.Replication;
+
+namespace MelriVik.Omni.Domain.Services.Pos.Calculation.Interfaces
+{
+    public interface ICalcDiscountRepository
+    {
+        /// <summary>
+        /// Returns the discounts configured for an item in a store.
+        /// </summary>
+        List<ReplDiscount> DiscountsGetByStore(string storeid, string itemid);
+
+        ReplDiscountValidation GetDiscountValidationByOfferId(string offerId);
+
+    }
+}

@@ -1,0 +1,110 @@
+using Sockets.Plugin;
+using Sockets.Plugin.Abstractions;
+using MelveDex.Domain;
+using MelveDex.Domain.ExternalAccessoryManagement;
+using System;
+using System.Threading.Tasks;
+using System.IO;
+using System.Text;
+
+namespace MelveDex.Plugin.Dalmero.iSMP.Switch
+{
+    public class DAL : IDAL
+    {
+        private ITcpSocketClient client;
+        private TcpSocketListener listener;
+
+        public DAL() { }
+
+        internal int SocketTimeout { get; set; } = 150;
+
+        public async Task<string> ProcessTransactionAsync(string request, PluginLogger pluginLogger)
+        {
+            if (client != null)
+            {
+                await SendRequestAsync(request, pluginLogger);
+                return await ReceiveResponseAsync(pluginLogger);
+            }
+            throw new EAException(EAException.EAErrorCode.ExternalAccessoryUnplugged, "No PED connected on TCP");
+        }
+
+        private async Task<string> ReceiveResponseAsync(PluginLogger pluginLogger)
+        {
+            try
+            {
+                int bufferSize = 16384;
+                var reader = new StreamReader(client.ReadStream, Encoding.GetEncoding("ISO8859-1"));
+                var buffer = new char[bufferSize];
+                await reader.ReadAsync(buffer, 0, buffer.Length);
+                var message = new string(buffer).TrimEnd('\0');
+                pluginLogger.Log(LoggingLevel.Debug, $"Received: {message}");
+                return message;
+            }
+            catch (Exception exc)
+            {
+                pluginLogger.Log(LoggingLevel.Error, $"Error when receiving respons; DAL exception {exc.Message}");
+                throw new EAException(EAException.EAErrorCode.ConnectionError, exc.Message, exc);
+            }
+        }
+
+        private async Task SendRequestAsync(string request, PluginLogger pluginLogger)
+        {
+            try
+            {
+                var writer = new StreamWriter(client.WriteStream, Encoding.GetEncoding("ISO8859-1"));
+                pluginLogger.Log(LoggingLevel.Trace, $"Sending: {request}");
+                await writer.WriteAsync(request);
+                await writer.FlushAsync();
+            }
+            catch (Exception ex)
+            {
+                pluginLogger.Log(LoggingLevel.Error, $"Error when request is sent; DAL exception {ex.Message}");
+                throw new EAException(EAException.EAErrorCode.ExternalAccessoryUnplugged, ex.Message, ex);
+            }
+        }
+
+        public async Task StartTcpServerAsync(PluginLogger pluginLogger)
+        {
+            if (listener == null)
+            {
+                int listenPort = 9599;
+                listener = new TcpSocketListener();
+                listener.ConnectionReceived += (object sender, TcpSocketListenerConnectEventArgs args) =>
+                {
+                    client = args.SocketClient;
+                    pluginLogger.Log(LoggingLevel.Info, "PED connected on TCP.");
+                    return;
+                };
+
+                try
+                {
+                    await listener.StartListeningAsync(listenPort);
+                    pluginLogger.Log(LoggingLevel.Info, "Tcp Listener is started on port (" + listenPort + ")");
+                }
+                catch (SocketException ex)
+                {
+                    pluginLogger.Log(LoggingLevel.Error, ex.Message);
+                    if (ex.Message.ToLower().Contains("already in use"))
+                    {
+                        pluginLogger.Log(LoggingLevel.Info, "Tcp Listener has already started on port (" + listenPort + ")");
+                    }
+                    else
+                    {
+                        throw;
+                    }
+                }
+                
+            }
+        }
+
+        public async Task StopTcpServerAsync()
+        {
+            if (listener != null)
+            {
+                await listener.StopListeningAsync();
+                listener.Dispose();
+                listener = null;
+            }
+        }
+    }
+}
