@@ -53,23 +53,17 @@ namespace MelriVik.Omni.OfflinePrintManager
         }
 
         /// <summary>
-        /// Runs on every line in place and returns the same list. A line holding [HL] or [DT] skips
-        /// the search/replace entirely, so other placeholders sharing that line are left untouched.
+        /// Runs on every line in place and returns the same list.
         /// </summary>
         public List<OfflinePrintLine> ReplaceText(List<OfflinePrintLine> printLines, string searchText, string textReplacement)
         {
             foreach (OfflinePrintLine l in printLines)
             {
                 #region Header line
-                // Columns are only replaced on lines without [HL]/[DT]. Text in Column1..3 is
-                // never checked for those markers.
-                if (!l.LineText.Contains("[HL]") && !l.LineText.Contains("[DT]"))
-                {
-                    l.LineText = l.LineText.Replace(searchText, textReplacement);
-                    l.Column1.Text = l.Column1.Text.Replace(searchText, textReplacement);
-                    l.Column2.Text = l.Column2.Text.Replace(searchText, textReplacement);
-                    l.Column3.Text = l.Column3.Text.Replace(searchText, textReplacement);
-                }
+                l.LineText = l.LineText.Replace(searchText, textReplacement);
+                l.Column1.Text = l.Column1.Text.Replace(searchText, textReplacement);
+                l.Column2.Text = l.Column2.Text.Replace(searchText, textReplacement);
+                l.Column3.Text = l.Column3.Text.Replace(searchText, textReplacement);
 
                 if (l.LineText.Contains("[DT]"))
                 {
@@ -117,9 +111,8 @@ namespace MelriVik.Omni.OfflinePrintManager
                 #region Load print template xml
                 XDocument doc = XDocument.Parse(xml);
 
-                // Throws NullReferenceException rather than returning empty if the root is not
-                // MPOSPrint, because the validators run after this check.
-                if (doc.Element("MPOSPrint").Element(xmlDataNode) == null)
+                // A root other than MPOSPrint is left to the validators below.
+                if (doc.Element("MPOSPrint") != null && doc.Element("MPOSPrint").Element(xmlDataNode) == null)
                 {
                     return printLines;
                 }
@@ -296,9 +289,8 @@ namespace MelriVik.Omni.OfflinePrintManager
                 }
                 else if (column1.Align == PrintAlign.Center)
                 {
-                    // Integer halving drops the odd space. Width 10 with text 3 gives 3 + 3 + 3 =
-                    // 9 characters, so centred columns come out one short.
-                    column1.Text = string.Empty.PadRight(((column1.Width - column1.Text.Length)/2), ' ') + column1.Text + string.Empty.PadRight(((column1.Width - column1.Text.Length)/2), ' ');
+                    // Integer halving drops the odd space, so the right side is padded to the width.
+                    column1.Text = (string.Empty.PadRight(((column1.Width - column1.Text.Length)/2), ' ') + column1.Text).PadRight(column1.Width, ' ');
                 }
                 else
                 {
@@ -313,7 +305,7 @@ namespace MelriVik.Omni.OfflinePrintManager
                 }
                 else if (column2.Align == PrintAlign.Center)
                 {
-                    column2.Text = string.Empty.PadRight(((column2.Width - column2.Text.Length)/2), ' ') + column2.Text + string.Empty.PadRight(((column2.Width - column2.Text.Length)/2), ' ');
+                    column2.Text = (string.Empty.PadRight(((column2.Width - column2.Text.Length)/2), ' ') + column2.Text).PadRight(column2.Width, ' ');
                 }
                 else
                 {
@@ -328,7 +320,7 @@ namespace MelriVik.Omni.OfflinePrintManager
                 }
                 else if (column3.Align == PrintAlign.Center)
                 {
-                    column3.Text = string.Empty.PadRight(((column3.Width - column3.Text.Length)/2), ' ') + column3.Text + string.Empty.PadRight(((column3.Width - column3.Text.Length)/2), ' ');
+                    column3.Text = (string.Empty.PadRight(((column3.Width - column3.Text.Length)/2), ' ') + column3.Text).PadRight(column3.Width, ' ');
                 }
                 else
                 {
