@@ -68,7 +68,7 @@ namespace MelveDex.Plugin.SytaRen.PAX.Droid
                     .AppendQueryParameter("paymentType", TransactionTypeToString(TransactionType.Sale));
                 var payIntent = new Intent(Intent.ActionView, baseBuilder.Build());
                 payIntent.SetFlags(ActivityFlags.NewTask);
-                payIntent.SetFlags(ActivityFlags.ClearTask);
+                payIntent.AddFlags(ActivityFlags.ClearTask);
                 return payIntent;
             }
             catch (EngineException ex)
@@ -97,7 +97,7 @@ namespace MelveDex.Plugin.SytaRen.PAX.Droid
                     .AppendQueryParameter("paymentType", TransactionTypeToString(TransactionType.Refund));
                 var payIntent = new Intent(Intent.ActionView, baseBuilder.Build());
                 payIntent.SetFlags(ActivityFlags.NewTask);
-                payIntent.SetFlags(ActivityFlags.ClearTask);
+                payIntent.AddFlags(ActivityFlags.ClearTask);
                 return payIntent;
             }
             catch (EngineException ex)
@@ -126,7 +126,7 @@ namespace MelveDex.Plugin.SytaRen.PAX.Droid
                     .AppendQueryParameter("paymentType", TransactionTypeToString(TransactionType.Void));
                 var payIntent = new Intent(Intent.ActionView, baseBuilder.Build());
                 payIntent.SetFlags(ActivityFlags.NewTask);
-                payIntent.SetFlags(ActivityFlags.ClearTask);
+                payIntent.AddFlags(ActivityFlags.ClearTask);
                 return payIntent;
             }
             catch (EngineException ex)
@@ -155,7 +155,7 @@ namespace MelveDex.Plugin.SytaRen.PAX.Droid
                     .AppendQueryParameter("serviceOperation", "LAST_PAYMENT_RESULT");
                 var payIntent = new Intent(Intent.ActionView, baseBuilder.Build());
                 payIntent.SetFlags(ActivityFlags.NewTask);
-                payIntent.SetFlags(ActivityFlags.ClearTask);
+                payIntent.AddFlags(ActivityFlags.ClearTask);
                 return payIntent;
             }
             catch (EngineException ex)

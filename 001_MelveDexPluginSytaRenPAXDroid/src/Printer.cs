@@ -359,7 +359,7 @@ namespace MelveDex.Plugin.SytaRen.PAX.Droid
 
                 // A line that is not blank and starts with a space is centered. For example "
                 // TOTAL" is centered, while "TOTAL" and "   " stay left.
-                if (receiptLine.Line.Trim().Length > 0 && receiptLine.Line.Substring(0, 1).Equals(' '))
+                if (receiptLine.Line.Trim().Length > 0 && receiptLine.Line.Substring(0, 1).Equals(" "))
                 {
                     align = TextAlign.CENTER;
                 }

@@ -21,6 +21,7 @@ namespace MelveDex.Plugin.AdyenCom.Cloud
             // The default is placeholder text, not empty, so it passes ValidateAPIKey and the
             // non-empty check in UpdateClientConfig until it is replaced.
             settingsService.AddSetting(new Setting(SettingType.APIKey, "API Key for cloud connection", "Insert API Key here", DataType.String, ValidateAPIKey, false, true, false));
+            settingsService.AddSetting(new Setting(SettingType.MerchantAccount, "Merchant account", string.Empty, DataType.String, ValidateMerchant, false, true, false));
 
             return settingsService;
 

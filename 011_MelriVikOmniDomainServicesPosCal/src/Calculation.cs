@@ -80,9 +80,9 @@ namespace MelriVik.Omni.Domain.Services.Pos.Calculation
 
                 if (item.PriceOverridden)
                 {
-                    // An overridden price only replaces the net unit price; the price with tax is
-                    // left as it was on the line.
-                    item.UnitPrice = new Money(price.UnitPrice / (1 + taxRepo.VATGet(transRq.Terminal.Store.TaxGroupId, TaxGroupId) / 100),
+                    // An overridden price is the price with tax left on the line; the net unit
+                    // price is worked out from it.
+                    item.UnitPrice = new Money(item.UnitPriceWithTax.Value / (1 + taxRepo.VATGet(transRq.Terminal.Store.TaxGroupId, TaxGroupId) / 100),
                                                             transRq.Terminal.Store.Currency);
                 }
                 else if (price.PriceInclVat)
@@ -209,7 +209,7 @@ namespace MelriVik.Omni.Domain.Services.Pos.Calculation
                     // Each line gets its gross share: 30 of 120 gross with a 12 discount gives 3.
                     totalTransDiscAmount = (item.GrossAmount.Value / transRq.GrossAmount.Value) * transRq.ManualDiscount.Amount.Value;
 
-                    if (item.LineNumber == transRq.NumberOfSaleLines)
+                    if (item == transRq.SaleLines.Last(line => line.Voided == false && line.Item.DiscountAllowed == true))
                     {
                         // The last line takes whatever is left, so the rounded shares always add
                         // up to exactly the receipt discount.

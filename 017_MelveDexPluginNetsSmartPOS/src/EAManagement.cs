@@ -22,7 +22,7 @@ public class EAManagement : IEAManagement, IPrinter
     
     internal bool SignatureRequired
     {
-        get { return settingsService.GetValueBool(SettingType.CONTACTLESS_CARD_VERIFICATION); }
+        get { return settingsService.GetValueBool(SettingType.RequireCardholderSignatureOnRefundReceipts); }
     }
     
     internal Context AppContext

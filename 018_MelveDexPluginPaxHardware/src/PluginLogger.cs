@@ -1,4 +1,5 @@
 using MelveDex.Core;
+using MelveDex.Domain;
 using MelveDex.Domain.ExternalAccessoryManagement;
 
 namespace MelveDex.Plugin.Pax.Hardware

@@ -18,6 +18,11 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
 
         internal int SocketTimeout { get; set; } = 150;
 
+        /// <summary>
+        /// The port the terminal connects to; the plugin sets it from its settings before InitAsync.
+        /// </summary>
+        public int ListenPort { get; set; } = 9599;
+
         public async Task<string> ProcessTransactionAsync(string request, PluginLogger pluginLogger)
         {
             if (client != null)
@@ -67,7 +72,7 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
         {
             if (listener == null)
             {
-                int listenPort = 9599;
+                int listenPort = ListenPort;
                 listener = new TcpSocketListener();
                 listener.ConnectionReceived += (object sender, TcpSocketListenerConnectEventArgs args) =>
                 {

@@ -11,6 +11,7 @@ using MelveDex.Domain;
 using MelveDex.Plugin.Dalmero.iSMP.Switch.DalmeroRequest;
 using MelveDex.Plugin.Dalmero.iSMP.Switch.DalmeroResponse;
 using BaseRequest = MelveDex.Domain.EFT.BaseRequest;
+using MessageType = MelveDex.Plugin.Dalmero.iSMP.Switch.DalmeroRequest.MessageType;
 
 namespace MelveDex.Plugin.Dalmero.iSMP.Switch
 {
@@ -559,10 +560,8 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
                 throw new ArgumentOutOfRangeException(paramName, amount, "Amount has to be less than " + 21474836);
             }
 
-            // Byte 2 of the decimal's flags word is its scale, the count of digits after the
-            // point. Any non-zero scale is rejected, even when the value is whole: 150m passes but
-            // 150.00m throws.
-            if (BitConverter.GetBytes(decimal.GetBits(amount)[3])[2] > 0)
+            // Only a fractional part is rejected: 150m and 150.00m pass, 150.50m throws.
+            if (amount != decimal.Truncate(amount))
             {
                 _pluginLogger.Log(LoggingLevel.Error, "Dalmero does not support decimals");
                 throw new ArgumentOutOfRangeException(paramName, amount, "Dalmero does not support decimals.");

@@ -5,6 +5,8 @@ using Android.App;
 using Android.OS;
 using Android.Graphics;
 using Com.Pax.Dal;
+using IPrinter = Com.Pax.Dal.IPrinter;
+using Environment = System.Environment;
 using Java.Util.Concurrent.Locks;
 using Com.Pax.Neptunelite.Api;
 using MelveDex.Domain;

@@ -37,6 +37,9 @@ namespace MelriVik.Omni.Domain.Services.Pos.TenderTypes
                 case TenderTypeName.Points:
                     return iRepository.GetTenderType(TenderTypeFunction.Type_Points, storeId, true);
 
+                case TenderTypeName.Card:
+                    return iRepository.GetTenderType(TenderTypeFunction.EftPayment, storeId, true);
+
                 default:
                     return null;
             }

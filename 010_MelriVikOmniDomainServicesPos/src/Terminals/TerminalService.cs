@@ -114,7 +114,7 @@ namespace MelriVik.Omni.Domain.Services.Pos.Terminals
             {
                 try
                 {
-                    previousId = repository.GetLastReceiptID(terminalId);                    
+                    previousId = GetLastReceiptID(repository, terminalId);
                 }
                 catch(DordaViaException)
                 {

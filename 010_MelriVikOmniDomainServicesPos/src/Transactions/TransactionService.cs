@@ -225,10 +225,10 @@ namespace MelriVik.Omni.Domain.Services.Pos.Transactions
                 return;
             }
 
-            // The first ten characters are treated as a prefix that must contain this terminal's
+            // The first ten characters are treated as a prefix that must end with this terminal's
             // id; receipts issued by another terminal never move the stored value. Shorter than
             // ten characters throws ArgumentOutOfRangeException.
-            if (!receiptId.Substring(0, 10).Contains(terminalId))
+            if (DataModel.Pos.Utils.Utils.Right(receiptId.Substring(0, 10), terminalId.Length) != terminalId)
             {
                 return;
             }

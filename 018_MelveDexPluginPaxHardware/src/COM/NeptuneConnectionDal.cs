@@ -1,6 +1,7 @@
 using Android.App;
 using Android.Runtime;
 using Com.Pax.Dal;
+using IPrinter = Com.Pax.Dal.IPrinter;
 using Com.Pax.Dal.Entity;
 using Com.Pax.GL.Page;
 using Com.Pax.Neptunelite.Api;

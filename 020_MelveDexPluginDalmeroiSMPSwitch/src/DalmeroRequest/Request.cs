@@ -1,4 +1,5 @@
 using MelveDex.Domain;
+using MelveDex.Domain.EFT;
 using System;
 using System.Globalization;
 

@@ -100,9 +100,9 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch.DalmeroResponse
 					trans = 0;
 
 					decimal.TryParse(strValue, out trans);
-					// The cast applies before the *100, so a parsed 250.75 gives "25000". A line
-					// that does not parse gives "0".
-					ret.Add(Keys.TransAmount, ((int)trans * 100).ToString());
+					// Sent in hundredths, so a parsed 250.75 gives "25075". A line that does not
+					// parse gives "0".
+					ret.Add(Keys.TransAmount, ((int)(trans * 100)).ToString());
 				}
 				else if (line.ToLower().IndexOf("endurgreiðsla") >= 0)
 				{

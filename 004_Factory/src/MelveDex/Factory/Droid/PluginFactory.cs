@@ -27,7 +27,13 @@ namespace MelveDex.Factory.Droid
 		Softpay = 105,
 		VerifoneGlobalDroid = 106,
 		MultiPayDroid = 107,
-		PAXHardware = 200
+		PAXHardware = 200,
+		// The settings screen (019) names these plugins so.
+		Unintegrated = None,
+		Demo = Mock,
+		VerifonePoint = Verifone_Point,
+		Bambora = PayEx,
+		Nets = NetsSmartPOS
 	}
 
 	public class PluginFactory : IPluginFactory<ExternalAccessoryType>
@@ -55,11 +61,13 @@ namespace MelveDex.Factory.Droid
 					// A new list is built on each read, so callers may change it without touching
 					// the factory's state.
 					List<string> eaEnumStrings = new List<string>();
-					// Every member is listed, including None and MultiPayDroid, even though GetEAM
-					// cannot create them. Names come out in ascending numeric order, so None comes
-					// first.
+					// Every value is listed once, including None and MultiPayDroid, even though GetEAM
+					// cannot create them. Values come out in ascending unsigned order, so None (-1)
+					// comes last, under one of its names.
 					foreach (ExternalAccessoryType et in Enum.GetValues(typeof(ExternalAccessoryType)))
 					{
+						if (eaEnumStrings.Contains(et.ToString()))
+							continue;
 						eaEnumStrings.Add(et.ToString());
 					}
 

@@ -1,0 +1,10 @@
+namespace MelriVik.Omni.Domain.DataModel.Base
+{
+    /// <summary>
+    /// Keys of the system settings.
+    /// </summary>
+    public enum ConfigKey
+    {
+        PrintTemplates
+    }
+}

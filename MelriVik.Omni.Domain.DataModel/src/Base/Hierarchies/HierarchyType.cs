@@ -1,0 +1,7 @@
+namespace MelriVik.Omni.Domain.DataModel.Base.Hierarchies
+{
+    public enum HierarchyType
+    {
+        MobileMenu
+    }
+}

@@ -1,0 +1,17 @@
+using MelriVik.Omni.Domain.DataModel.Pos.Replication;
+
+namespace MelriVik.Omni.Domain.DataModel.Base.Printer
+{
+    public class PrintTenderRequest
+    {
+        public string TerminalId { get; set; }
+        public string StoreId { get; set; }
+        public string StaffId { get; set; }
+        public PrintMethod PrintMethod { get; set; }
+        public bool PrintAsCopy { get; set; }
+        public PrintPaymentReceiptCode PrintPaymentReceiptCode { get; set; }
+        public PrintTenderStatus PrintTenderStatus { get; set; }
+        public TenderTransactionType TransactionType { get; set; }
+        public TenderLine TenderLine { get; set; }
+    }
+}

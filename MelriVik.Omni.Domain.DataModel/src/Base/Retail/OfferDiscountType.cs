@@ -1,0 +1,8 @@
+namespace MelriVik.Omni.Domain.DataModel.Base.Retail
+{
+    public enum OfferDiscountType
+    {
+        Promotion,
+        LoyaltyBenefit
+    }
+}

@@ -1,0 +1,9 @@
+namespace MelriVik.Omni.Domain.DataModel.Base.SalesEntries
+{
+    public enum DocumentIdType
+    {
+        Receipt,
+        Order,
+        HospOrder
+    }
+}

@@ -1,0 +1,11 @@
+namespace MelriVik.Omni.Domain.DataModel.Loyalty.Members
+{
+    public enum ContactSearchType
+    {
+        All,
+        Phone,
+        Email,
+        Name,
+        CardId
+    }
+}

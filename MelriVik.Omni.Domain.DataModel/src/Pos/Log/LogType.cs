@@ -1,0 +1,9 @@
+namespace MelriVik.Omni.Domain.DataModel.Pos.Log
+{
+    public enum LogType
+    {
+        File,
+        System,
+        WriteToSessionAndDevice
+    }
+}

@@ -1,0 +1,6 @@
+namespace MelriVik.Omni.Domain.DataModel.Pos.Payments.Exception
+{
+    public class OvertenderingExceedsAllowedLimitException : System.Exception
+    {
+    }
+}

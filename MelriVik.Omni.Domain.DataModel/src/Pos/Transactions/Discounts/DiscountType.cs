@@ -1,0 +1,10 @@
+namespace MelriVik.Omni.Domain.DataModel.Pos.Transactions.Discounts
+{
+    public enum DiscountType
+    {
+        Manual,
+        GrandTotal,
+        Periodic,
+        Customer
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace MelriVik.Omni.Domain.DataModel.Pos.Transactions.Exceptions
+{
+    public class SuspendWithNoSaleLinesException : Exception
+    {
+    }
+}

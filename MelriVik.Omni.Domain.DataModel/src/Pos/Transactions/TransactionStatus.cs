@@ -1,0 +1,8 @@
+namespace MelriVik.Omni.Domain.DataModel.Pos.Transactions
+{
+    public enum TransactionStatus
+    {
+        Open,
+        Concluded
+    }
+}

@@ -1,0 +1,4 @@
+namespace MelveDex.Domain.EFT
+{
+    public delegate void EFTProgressUpdate(string message);
+}

@@ -1,0 +1,7 @@
+// Stand-in for Android.Content.ContentProvider of Mono.Android.
+namespace Android.Content
+{
+    public abstract class ContentProvider : Java.Lang.Object
+    {
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for Android.Content.DialogClickEventArgs of Mono.Android.
+namespace Android.Content
+{
+    public class DialogClickEventArgs : EventArgs
+    {
+        public DialogClickEventArgs(int which)
+        {
+            Which = which;
+        }
+
+        public int Which { get; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for Android.Content.ISharedPreferences of Mono.Android.
+namespace Android.Content
+{
+    public interface ISharedPreferences : Android.Runtime.IJavaObject
+    {
+        IDictionary<string, object> All { get; }
+        bool Contains(string key);
+        ISharedPreferencesEditor Edit();
+        bool GetBoolean(string key, bool defValue);
+        float GetFloat(string key, float defValue);
+        int GetInt(string key, int defValue);
+        long GetLong(string key, long defValue);
+        string GetString(string key, string defValue);
+    }
+}

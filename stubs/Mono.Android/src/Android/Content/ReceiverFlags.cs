@@ -1,0 +1,11 @@
+// Stand-in for Android.Content.ReceiverFlags of Mono.Android.
+namespace Android.Content
+{
+    [Flags]
+    public enum ReceiverFlags
+    {
+        VisibleToInstantApps = 1,
+        Exported = 2,
+        NotExported = 4
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Android.Content.Res.Configuration of Mono.Android.
+namespace Android.Content.Res
+{
+    public class Configuration : Java.Lang.Object
+    {
+        public Orientation Orientation { get; set; } = Orientation.Portrait;
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for Android.OS.ParcelFileDescriptor of Mono.Android: an open file; disposing it closes the file.
+namespace Android.OS
+{
+    public class ParcelFileDescriptor : Java.Lang.Object
+    {
+        internal ParcelFileDescriptor(Stream stream)
+        {
+            FileDescriptor = new Java.IO.FileDescriptor(stream);
+        }
+
+        public Java.IO.FileDescriptor FileDescriptor { get; }
+
+        protected override void Dispose(bool disposing)
+        {
+            FileDescriptor.Stream.Dispose();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for Android.Renderscripts.RenderScript of Mono.Android; the app imports the namespace only.
+namespace Android.Renderscripts
+{
+    public class RenderScript : Java.Lang.Object
+    {
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for Android.Text.InputTypes of Mono.Android.
+namespace Android.Text
+{
+    [Flags]
+    public enum InputTypes
+    {
+        Null = 0,
+        ClassText = 1,
+        ClassNumber = 2,
+        NumberFlagDecimal = 8192,
+        TextVariationEmailAddress = 32,
+        TextVariationPassword = 128
+    }
+}

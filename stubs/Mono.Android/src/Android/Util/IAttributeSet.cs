@@ -1,0 +1,10 @@
+// Stand-in for Android.Util.IAttributeSet of Mono.Android: the attributes of a layout element.
+namespace Android.Util
+{
+    public interface IAttributeSet : Android.Runtime.IJavaObject
+    {
+        int AttributeCount { get; }
+        string GetAttributeName(int index);
+        string GetAttributeValue(int index);
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for Android.Views.InputMethods.HideSoftInputFlags of Mono.Android.
+namespace Android.Views.InputMethods
+{
+    [Flags]
+    public enum HideSoftInputFlags
+    {
+        None = 0,
+        ImplicitOnly = 1,
+        NotAlways = 2
+    }
+}

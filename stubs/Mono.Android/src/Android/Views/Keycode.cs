@@ -1,0 +1,11 @@
+// Stand-in for Android.Views.Keycode of Mono.Android.
+namespace Android.Views
+{
+    public enum Keycode
+    {
+        Back = 4,
+        VolumeUp = 24,
+        VolumeDown = 25,
+        Enter = 66
+    }
+}

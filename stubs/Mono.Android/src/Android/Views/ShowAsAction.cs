@@ -1,0 +1,12 @@
+// Stand-in for Android.Views.ShowAsAction of Mono.Android.
+namespace Android.Views
+{
+    [Flags]
+    public enum ShowAsAction
+    {
+        Never = 0,
+        IfRoom = 1,
+        Always = 2,
+        WithText = 4
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for Android.Views.WindowManagerFlags of Mono.Android.
+namespace Android.Views
+{
+    [Flags]
+    public enum WindowManagerFlags
+    {
+        NotFocusable = 8,
+        KeepScreenOn = 128,
+        Fullscreen = 1024,
+        Secure = 8192
+    }
+}
