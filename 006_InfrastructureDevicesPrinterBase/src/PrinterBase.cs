@@ -28,7 +28,7 @@ namespace Infrastructure.Devices.Printer.Base
 
         public abstract Task<bool> IsConnected();
 
-        public abstract Task<bool> Connect(string connectionString, string deviceUuid = "");
+        public abstract Task<bool> Connect(string connectionString = "", string deviceUuid = "");
 
         public abstract Task<bool> Disconnect();
 

@@ -50,6 +50,57 @@ namespace Infrastructure.Devices.Printer.Base
         CS_GB2312 = 135,
         CS_SHIFT_JIS = 136,
         CS_TCVN_3_1 = 137,
-        CS_TCVN_3_2 = 138
+        CS_TCVN_3_2 = 138,
+
+        // Bixolon character sets that have no name above.
+        THAI = 139,
+        DEN1 = 140,
+        MAC_CE = 141,
+        WINDOWS_3_0_L1 = 142,
+        KZ1048 = 143,
+        AZ = 144,
+        W21 = 145,
+        THAI_13 = 146,
+        THAI_17 = 147,
+        GOST = 148,
+        JIS = 149,
+
+        // The Epson driver's printer languages.
+        ESCPOS = 201,
+        ESCPOS_mobile = 202,
+        ESCPOS_mobile_Impact = 203,
+        StarDotImpact = 204,
+        StarGraphic = 205,
+        StarLine = 206,
+
+        // The Bixolon driver's names for the character sets above.
+        US = CS437_USA_STANDARD_EUROPE,
+        ARABIC = CS864_ARABIC,
+        BALTIC = CS775_BALTIC,
+        EUROPE = CS850_MULTILINGUAL,
+        CENTRAL_EUROPE = CS852_LATIN2,
+        CYRILLIC = CS855_CYRILLIC,
+        TURKISH = CS857_TURKISH,
+        HEBREW = CS862_HEBREW_DOS_CODE,
+        RUSSIA = CS866_CYRILLIC2,
+        GREEK = CS737_GREEK,
+        JP_HW = CS_KATAKANA,
+        KOREA = CS_KS5601,
+        WINDOWS_1250 = CS1250_CZECH,
+        WINDOWS_1251 = CS1251_CYRILLIC,
+        WINDOWS_1252 = CS1252_LATIN1,
+        WINDOWS_1253 = CS1253_GREEK,
+        WINDOWS_1254 = CS1254_TURKISH,
+        WINDOWS_1255 = CS1255_HEBREW_NEW_CODE,
+        WINDOWS_1256 = CS1256_ARABIC,
+        WINDOWS_1257 = CS1257_BALTIC,
+        WINDOWS_1258 = CS1258_VIETNAM,
+        THAI_42 = CS_THAI42,
+        THAI_11 = CS_THAI11,
+        THAI_16 = CS_THAI16,
+        THAI_18 = CS_THAI18,
+        TCVN_3 = CS_TCVN_3_1,
+        HZ_GB_2312 = CS_GB2312,
+        JIS_SHIFTED = CS_SHIFT_JIS
     }
 }

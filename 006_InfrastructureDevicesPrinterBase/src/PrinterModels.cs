@@ -87,6 +87,46 @@ namespace Infrastructure.Devices.Printer.Base
         // SP-R410
         SppR410,
         // SP-R418
-        SppR418
+        SppR418,
+
+        // Epson models that have no name above.
+        TS100 = 26,
+        TMM55 = 27,
+        TMM50II = 28,
+
+        // The Epson and Bixolon drivers' names for the models above.
+        TMM10 = TmM10,
+        TMM30 = TmM30,
+        TMP20 = TmP20,
+        TMP60 = TmP60,
+        TMP60II = TmP60II,
+        TMP80 = TmP80,
+        TMT20 = TmT20,
+        TMT60 = TmT60,
+        TMT70 = TmT70,
+        TMT81 = TmT81,
+        TMT82 = TmT82,
+        TMT83 = TmT83,
+        TMT83III = TmT83III,
+        TMT88 = TmT88,
+        TMT90 = TmT90,
+        TMT100 = TmT100,
+        TMU220 = TmU220,
+        TMU330 = TmU330,
+        TML90 = TmL90,
+        TMH6000 = TmH6000,
+        TMM30III = TmM30III,
+        SPP_R200II = SppR200II,
+        SPP_R200III = SppR200III,
+        SPP_R210 = SppR210,
+        SPP_R215 = SppR215,
+        SPP_R220 = SppR220,
+        SPP_C200 = SppC200,
+        SPP_C300 = SppC300,
+        SPP_R300 = SppR300,
+        SPP_R310 = SppR310,
+        SPP_R400 = SppR400,
+        SPP_R410 = SppR410,
+        SPP_R418 = SppR418
     }
 }

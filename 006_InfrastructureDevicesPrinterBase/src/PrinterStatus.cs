@@ -13,6 +13,16 @@ namespace Infrastructure.Devices.Printer.Base
         PaperEmpty = 30,
         PaperNearEmpty = 31,
         PaperOk = 32,
-        PrintComplete = 40
+        PrintComplete = 40,
+
+        // The Bixolon driver's names.
+        SnbxStatusDeviceOff = Disconnected,
+        SnbxStatusCoverOpen = CoverOpen,
+        SnbxStatusMediaEmpty = PaperEmpty,
+        SnbxStatusMediaNear = PaperNearEmpty,
+        SnbxStatusSlipFall = 33,
+        SnbxStatusMediaState = 34,
+        SnbxStatusMediaComplete = PrintComplete,
+        SnbxStatusNoRecovery = 50
     }
 }

@@ -304,6 +304,25 @@ namespace Infrastructure.Devices.Printer.EpsonEpos
             return Task.FromResult(true);
         }
 
+        /// <summary>
+        /// Also accepts the symbologies PrintBarCode maps that the base class does not list.
+        /// </summary>
+        protected override bool ValidateBarcodeType(BarcodeSystem bcType)
+        {
+            switch (bcType)
+            {
+                case BarcodeSystem.DataBarOmnidirectional:
+                case BarcodeSystem.DataBarOmnidirectionalStacked:
+                case BarcodeSystem.Ean128:
+                case BarcodeSystem.Itf:
+                case BarcodeSystem.Other:
+                case BarcodeSystem.Auto:
+                    return true;
+                default:
+                    return base.ValidateBarcodeType(bcType);
+            }
+        }
+
         public override Task<bool> PrintLineFeed()
         {
             // Always feeds two lines.

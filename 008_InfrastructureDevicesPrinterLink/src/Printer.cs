@@ -329,7 +329,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
         protected void PostPrintCheckStatus(Connection connection)
         {
             ZebraPrinter printer = ZebraPrinterFactory.GetInstance(connection);
-            PrinterStatus printerStatus = printer.GetCurrentStatus();
+            Zebra.Sdk.Printer.PrinterStatus printerStatus = printer.GetCurrentStatus();
             // Polls with no delay for as long as formats remain in the receive buffer and the
             // printer stays ready. The loop ends as soon as the buffer empties or the printer
             // reports a fault.
@@ -357,7 +357,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
         {
             ZebraPrinter printer = ZebraPrinterFactory.GetInstance(connection);
 
-            PrinterStatus printerStatus = printer.GetCurrentStatus();
+            Zebra.Sdk.Printer.PrinterStatus printerStatus = printer.GetCurrentStatus();
             if (!printerStatus.isReadyToPrint)
             {
                 throw new ApplicationException("Unable to print. Printer is " + printerStatus.ToString());
@@ -509,7 +509,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
 
             switch (barcodeSystem)
             {
-                case BarcodeSystem.Code128:
+                case BarcodeSystem.Code39:
                     fontValue += $"^B3N,N,{height},Y,N";
                     fontValue += FieldData + text + FieldSeperator;
 
@@ -531,7 +531,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
                     // print width after scaling.
                     originOffset = $"^FO{(((printerPrintWidth) - textWidth) / 2)},10";
                     break;
-                case BarcodeSystem.Code39:
+                case BarcodeSystem.Code128:
                     fontValue += $"^BCN,{height},Y,N,N";
                     fontValue += FieldData + text + FieldSeperator;
                     // The same estimate with 11 dots per character plus 33 fixed dots. For

@@ -175,8 +175,10 @@ namespace Infrastructure.Devices.Printer.PedPrinter
         public override async Task<bool> PrintReceipt(List<PrintLine> receipt, bool allowDisconnect = true, PrinterConfig printerConfig = null)
         {
             // The base class is expected to route each line through Print, which only buffers; the
-            // batch goes out in the single flush below.
-            await base.PrintReceipt(receipt, true, printerConfig);
+            // batch goes out in the single flush below. A line that fails (a line feed the service
+            // cannot print) ends the receipt there, and the receipt is reported as not printed.
+            if (!await base.PrintReceipt(receipt, true, printerConfig))
+                return false;
 
             return await PrintBuffer();
         }

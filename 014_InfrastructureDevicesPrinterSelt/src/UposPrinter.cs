@@ -57,61 +57,61 @@ public class UposPrinter : PrinterBase
 
     public override List<PrinterModels> PrinterModels => new()
     {
-        PrinterModels.SPP_R200II,
-        PrinterModels.SPP_R200III,
-        PrinterModels.SPP_R210,
-        PrinterModels.SPP_R215,
-        PrinterModels.SPP_R220,
-        PrinterModels.SPP_C200,
-        PrinterModels.SPP_C300,
-        PrinterModels.SPP_R300,
-        PrinterModels.SPP_R310,
-        PrinterModels.SPP_R400,
-        PrinterModels.SPP_R410,
-        PrinterModels.SPP_R418
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R200II,
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R200III,
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R210,
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R215,
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R220,
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_C200,
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_C300,
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R300,
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R310,
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R400,
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R410,
+        Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R418
     };
 
     public override List<PrinterLanguages> PrinterLanguages => new()
     {
-        PrinterLanguages.US,
-        PrinterLanguages.ARABIC,
-        PrinterLanguages.BALTIC,
-        PrinterLanguages.EUROPE,
-        PrinterLanguages.CENTRAL_EUROPE,
-        PrinterLanguages.CYRILLIC,
-        PrinterLanguages.TURKISH,
-        PrinterLanguages.HEBREW,
-        PrinterLanguages.RUSSIA,
-        PrinterLanguages.GREEK,
-        PrinterLanguages.THAI,
-        PrinterLanguages.DEN1,
-        PrinterLanguages.JP_HW,
-        PrinterLanguages.KOREA,
-        PrinterLanguages.MAC_CE,
-        PrinterLanguages.WINDOWS_3_0_L1,
-        PrinterLanguages.WINDOWS_1250,
-        PrinterLanguages.WINDOWS_1251,
-        PrinterLanguages.WINDOWS_1252,
-        PrinterLanguages.WINDOWS_1253,
-        PrinterLanguages.WINDOWS_1254,
-        PrinterLanguages.WINDOWS_1255,
-        PrinterLanguages.WINDOWS_1256,
-        PrinterLanguages.WINDOWS_1257,
-        PrinterLanguages.WINDOWS_1258,
-        PrinterLanguages.KZ1048,
-        PrinterLanguages.AZ,
-        PrinterLanguages.W21,
-        PrinterLanguages.THAI_42,
-        PrinterLanguages.THAI_11,
-        PrinterLanguages.THAI_13,
-        PrinterLanguages.THAI_16,
-        PrinterLanguages.THAI_17,
-        PrinterLanguages.THAI_18,
-        PrinterLanguages.TCVN_3,
-        PrinterLanguages.HZ_GB_2312,
-        PrinterLanguages.GOST,
-        PrinterLanguages.JIS,
-        PrinterLanguages.JIS_SHIFTED
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.US,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.ARABIC,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.BALTIC,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.EUROPE,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.CENTRAL_EUROPE,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.CYRILLIC,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.TURKISH,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.HEBREW,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.RUSSIA,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.GREEK,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.DEN1,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.JP_HW,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.KOREA,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.MAC_CE,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_3_0_L1,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1250,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1251,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1252,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1253,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1254,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1255,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1256,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1257,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1258,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.KZ1048,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.AZ,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.W21,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_42,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_11,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_13,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_16,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_17,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_18,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.TCVN_3,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.HZ_GB_2312,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.GOST,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.JIS,
+        Infrastructure.Devices.Printer.Base.PrinterLanguages.JIS_SHIFTED
     };
 
 
@@ -298,29 +298,29 @@ public class UposPrinter : PrinterBase
     {
         switch (printerModel)
         {
-            case PrinterModels.SPP_R200II:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R200II:
                 return "SPP-R200II";
-            case PrinterModels.SPP_R200III:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R200III:
                 return "SPP-R200III";
-            case PrinterModels.SPP_R210:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R210:
                 return "SPP-R210";
-            case PrinterModels.SPP_R215:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R215:
                 return "SPP-R215";
-            case PrinterModels.SPP_R220:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R220:
                 return "SPP-R220";
-            case PrinterModels.SPP_C200:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_C200:
                 return "SPP-C200";
-            case PrinterModels.SPP_C300:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_C300:
                 return "SPP-C300";
-            case PrinterModels.SPP_R300:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R300:
                 return "SPP-R300";
-            case PrinterModels.SPP_R310:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R310:
                 return "SPP-R310";
-            case PrinterModels.SPP_R400:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R400:
                 return "SPP-R400";
-            case PrinterModels.SPP_R410:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R410:
                 return "SPP-R410";
-            case PrinterModels.SPP_R418:
+            case Infrastructure.Devices.Printer.Base.PrinterModels.SPP_R418:
                 return "SPP-R418";
         }
 
@@ -335,81 +335,81 @@ public class UposPrinter : PrinterBase
     {
         switch (printerLanguage)
         {
-            case PrinterLanguages.US:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.US:
                 return 437;
-            case PrinterLanguages.ARABIC:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.ARABIC:
                 return 737;
-            case PrinterLanguages.BALTIC:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.BALTIC:
                 return 775;
-            case PrinterLanguages.EUROPE:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.EUROPE:
                 return 850;
-            case PrinterLanguages.CENTRAL_EUROPE:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.CENTRAL_EUROPE:
                 return 852;
-            case PrinterLanguages.CYRILLIC:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.CYRILLIC:
                 return 855;
-            case PrinterLanguages.TURKISH:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.TURKISH:
                 return 857;
-            case PrinterLanguages.HEBREW:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.HEBREW:
                 return 858;
-            case PrinterLanguages.RUSSIA:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.RUSSIA:
                 return 860;
-            case PrinterLanguages.GREEK:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.GREEK:
                 return 862;
-            case PrinterLanguages.THAI:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI:
                 return 863;
-            case PrinterLanguages.DEN1:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.DEN1:
                 return 864;
-            case PrinterLanguages.JP_HW:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.JP_HW:
                 return 865;
-            case PrinterLanguages.KOREA:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.KOREA:
                 return 866;
-            case PrinterLanguages.MAC_CE:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.MAC_CE:
                 return 928;
-            case PrinterLanguages.WINDOWS_3_0_L1:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_3_0_L1:
                 return 1250;
-            case PrinterLanguages.WINDOWS_1250:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1250:
                 return 1251;
-            case PrinterLanguages.WINDOWS_1251:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1251:
                 return 1252;
-            case PrinterLanguages.WINDOWS_1252:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1252:
                 return 1253;
-            case PrinterLanguages.WINDOWS_1253:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1253:
                 return 1254;
-            case PrinterLanguages.WINDOWS_1254:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1254:
                 return 1255;
-            case PrinterLanguages.WINDOWS_1255:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1255:
                 return 1256;
-            case PrinterLanguages.WINDOWS_1256:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1256:
                 return 1257;
-            case PrinterLanguages.WINDOWS_1257:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.WINDOWS_1257:
                 return 1258;
-            case PrinterLanguages.KZ1048:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.KZ1048:
                 return 7065;
-            case PrinterLanguages.AZ:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.AZ:
                 return 7565;
-            case PrinterLanguages.W21:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.W21:
                 return 7572;
-            case PrinterLanguages.THAI_42:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_42:
                 return 8411;
-            case PrinterLanguages.THAI_11:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_11:
                 return 8414;
-            case PrinterLanguages.THAI_13:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_13:
                 return 8416;
-            case PrinterLanguages.THAI_16:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_16:
                 return 8418;
-            case PrinterLanguages.THAI_17:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_17:
                 return 8442;
-            case PrinterLanguages.THAI_18:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.THAI_18:
                 return 5601;
-            case PrinterLanguages.TCVN_3:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.TCVN_3:
                 return 6605;
-            case PrinterLanguages.HZ_GB_2312:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.HZ_GB_2312:
                 return 2312;
-            case PrinterLanguages.GOST:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.GOST:
                 return 8374;
-            case PrinterLanguages.JIS:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.JIS:
                 return 3031;
-            case PrinterLanguages.JIS_SHIFTED:
+            case Infrastructure.Devices.Printer.Base.PrinterLanguages.JIS_SHIFTED:
                 return 3032;
 
         }
@@ -622,6 +622,23 @@ public class UposPrinter : PrinterBase
             // An unmapped barcode system falls back to Code 128.
             default:
                 return ZXing.BarcodeFormat.CODE_128;
+        }
+    }
+
+    /// <summary>
+    /// Also accepts the symbologies GetBarcodeFormat maps that the base class does not list.
+    /// </summary>
+    protected override bool ValidateBarcodeType(BarcodeSystem bcType)
+    {
+        switch (bcType)
+        {
+            case BarcodeSystem.Code93:
+            case BarcodeSystem.Codabar:
+            case BarcodeSystem.I25:
+            case BarcodeSystem.PDF417:
+                return true;
+            default:
+                return base.ValidateBarcodeType(bcType);
         }
     }
 

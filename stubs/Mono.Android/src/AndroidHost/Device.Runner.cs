@@ -60,6 +60,7 @@ namespace AndroidHost
                 stack.AsEnumerable().Reverse().ToList().ForEach(Destroy);
                 dialogs.Clear();
                 receivers.Clear();
+                App?.OnTerminate();
                 granted.Clear();
                 Events.Clear();
                 App = null;

@@ -10,6 +10,8 @@ namespace Android.Graphics
 
         public int Argb { get; }
 
+        public static explicit operator int(Color color) => color.Argb;
+
         public static Color Black => new Color(unchecked((int)0xFF000000));
 
         public static Color White => new Color(unchecked((int)0xFFFFFFFF));

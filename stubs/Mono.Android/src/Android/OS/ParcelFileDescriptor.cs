@@ -10,6 +10,8 @@ namespace Android.OS
 
         public Java.IO.FileDescriptor FileDescriptor { get; }
 
+        public void Close() => FileDescriptor.Stream.Dispose();
+
         protected override void Dispose(bool disposing)
         {
             FileDescriptor.Stream.Dispose();

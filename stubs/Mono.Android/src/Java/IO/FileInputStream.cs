@@ -10,6 +10,13 @@ namespace Java.IO
             stream = fdObj.Stream;
         }
 
+        public FileInputStream(File file)
+        {
+            stream = System.IO.File.OpenRead(file.Path);
+        }
+
+        public Java.Nio.Channels.FileChannel Channel => new Java.Nio.Channels.FileChannel(stream);
+
         public int Available() => (int)(stream.Length - stream.Position);
 
         public int Read(byte[] b)
