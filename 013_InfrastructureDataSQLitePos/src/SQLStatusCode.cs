@@ -32,6 +32,22 @@ namespace Infrastructure.Data.SQLite.Pos
         GetHierarchieNodes,
         Log_SaveError,
         Log_GetError,
-        Log_DeleteError
+        Log_DeleteError,
+        DataNotFound,
+        CheckConstraintFailed,
+        UniqueConstraintFailed,
+        ItemNotAvailable,
+        SqlTransactionError,
+        ErrorVersionCheckFailed,
+        ErrorInsertingRecord,
+        ForeignKeyConstraintFailed,
+        ErrorDeletingRecord,
+        ErrorSelectingFromDB,
+        ErrorIdMissing,
+        ErrorNothingToDelete,
+        NotInitialized,
+        UnknowError,
+        UnknownObject,
+        MultiRowSplitError
     };
 }

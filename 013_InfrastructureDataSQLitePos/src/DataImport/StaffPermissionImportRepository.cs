@@ -73,7 +73,7 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
                                 // The cast keeps only the int part of Id, so the delete reaches
                                 // the same row the insert would write only while Id fits in an
                                 // int.
-                                Delete((int)s.Id, conn);                                
+                                Delete((int)s.Id, s.StaffId, conn);                                
                             }
                             else
                             {
@@ -99,11 +99,13 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
         /// Runs on the caller's connection while its transaction is open, so the delete commits or
         /// rolls back with the batch.
         /// </summary>
-        private void Delete(int Id, SqliteConnection conn)
+        private void Delete(int Id, string staffId, SqliteConnection conn)
         {
             using (SqliteCommand cmd = conn.CreateCommand())
             {
-                cmd.CommandText = string.Format("DELETE FROM STAFFPERMISSION WHERE ID={0}", Id);
+                cmd.CommandText = "DELETE FROM STAFFPERMISSION WHERE ID=@ID AND STAFFID=@STAFFID";
+                cmd.Parameters.AddWithValue("@ID", Id);
+                cmd.Parameters.AddWithValue("@STAFFID", staffId ?? string.Empty);
                 cmd.ExecuteNonQuery();
             }
         }

@@ -42,5 +42,8 @@ public enum TableName
     Hierarchy,
     HierarchyNode,
     HiearchyLeaf,
-    StaffPermission
+    StaffPermission,
+    ExtendedVariantValue = ExtendedVariantValues,
+    ItemUom = ItemUOM,
+    HierarchyLeaf = HiearchyLeaf
 }

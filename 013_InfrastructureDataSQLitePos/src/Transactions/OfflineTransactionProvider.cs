@@ -156,7 +156,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                 // the table; use Exists first to tell.
                 Statement st = new Statement(TableName, Statement.StatementType.Insert);
                 st.AddField("ID", offLineTransaction.RetailTransaction.Id);
-                st.AddField("EMAIL", offLineTransaction.Email, SqliteType.Text);
+                st.AddField("EMAIL", offLineTransaction.Email ?? "", SqliteType.Text);
                 st.AddField("POSTED", offLineTransaction.Posted ? 1 : 0, SqliteType.Integer);
                 st.AddField("EMAILSENT", offLineTransaction.EmailSent ? 1 : 0, SqliteType.Integer);
 

@@ -314,14 +314,14 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                 // rewritten.
                 if (transactionID != newID)
                 {
-                    // Only the header row's ID changes here. Line rows keyed by the old ID are not
-                    // touched by this method.
+                    // The line rows keyed by the old ID follow the header to the new ID.
                     statement.AddField("ID", newID, SqliteType.Text);
                 }
                 statement.AddField("TRANSACTIONNO", newTransactionNumber);
                 statement.AddCondition("ID", transactionID, SqliteType.Text, Statement.ConditionType.Equals);
                 statement.AddCondition("TRANSACTIONTYPE", (int)transactionType, SqliteType.Integer, Statement.ConditionType.Equals);
                 Save(connection, statement);
+                UpdateLineTransactionIds(connection, transactionID, newID, transactionType);
             }
             finally
             {
@@ -332,6 +332,25 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                     transaction.Commit();
                     transaction.Dispose();
                 }
+            }
+        }
+
+        /// <summary>
+        /// Moves the sale, tender and income/expense lines of a transaction to its new id.
+        /// </summary>
+        private void UpdateLineTransactionIds(IConnection connection, string transactionID, string newID, TransactionRepository.SavedTransactionType transactionType)
+        {
+            if (transactionID == newID)
+            {
+                return;
+            }
+            foreach (var lineTable in new[] { "TRANSACTIONLINE", "TRANSACTIONTENDERLINES", "TRANSACTIONINCOMEEXPENSELINE" })
+            {
+                var statement = new Statement(lineTable, Statement.StatementType.Update);
+                statement.AddField("TRANSACTIONID", newID, SqliteType.Text);
+                statement.AddCondition("TRANSACTIONID", transactionID, SqliteType.Text, Statement.ConditionType.Equals);
+                statement.AddCondition("TRANSACTIONTYPE", (int)transactionType, SqliteType.Integer, Statement.ConditionType.Equals);
+                Save(connection, statement);
             }
         }
 
@@ -360,6 +379,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                 statement.AddCondition("ID", transactionID, SqliteType.Text, Statement.ConditionType.Equals);
                 statement.AddCondition("TRANSACTIONTYPE", (int)transactionType, SqliteType.Integer, Statement.ConditionType.Equals);
                 Save(connection, statement);
+                UpdateLineTransactionIds(connection, transactionID, newID, transactionType);
 
                 var offlineProvider = new OfflineTransactionProvider();
                 offlineProvider.MarkAsPosted(connection, transactionID, newID);
@@ -411,11 +431,11 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                 Terminal local_3 = transaction.Terminal;
 
                 statement.AddField("ID", transaction.Id);
-                statement.AddField("TRANSACTIONNO", transaction.TransactionNumber);
+                statement.AddField("TRANSACTIONNO", transaction.TransactionNumber ?? "");
                 statement.AddField("STOREID", local_3.Store.Id);
                 statement.AddField("TERMINALID", local_3.Id);
                 statement.AddField("STAFFID", local_3.Staff.Id);
-                statement.AddField("RECEIPTNO", transaction.ReceiptNumber);
+                statement.AddField("RECEIPTNO", transaction.ReceiptNumber ?? "");
                 statement.AddField("ISVOIDED", transaction.Voided == true ? 1 : 0, SqliteType.Integer);
                 // Dates are written in invariant-culture text so the reader can parse them with
                 // the same culture on any machine locale.

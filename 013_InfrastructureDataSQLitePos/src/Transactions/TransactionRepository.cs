@@ -12,6 +12,7 @@ using MelriVik.Omni.Domain.DataModel.Base;
 using MelriVik.Omni.Domain.DataModel.Base.Replication;
 using MelriVik.Omni.Domain.DataModel.Base.Setup;
 using MelriVik.Omni.Domain.DataModel.Pos.Items;
+using MelriVik.Omni.Domain.DataModel.Pos.Payments;
 using MelriVik.Omni.Domain.DataModel.Pos.Transactions;
 using MelriVik.Omni.Domain.DataModel.Pos.Transactions.Calculators.Price;
 using MelriVik.Omni.Domain.DataModel.Pos.Transactions.Calculators.Tax;
@@ -142,6 +143,8 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
             var transactionProvider = new TransactionProvider();
             using (Connection connection = new Connection())
             {
+                // A sale saved before is replaced with its lines, which keep their keys.
+                transactionProvider.Delete(connection, transaction.Id, true, TransactionRepository.SavedTransactionType.Unfinished);
                 transactionProvider.Save(connection, transaction, true, TransactionRepository.SavedTransactionType.Unfinished, null, true);
             }
         }

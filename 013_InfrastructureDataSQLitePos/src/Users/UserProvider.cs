@@ -1,6 +1,6 @@
 using Infrastructure.Data.SQLite.Pos.DB;
 using MelriVik.Omni.Domain.DataModel.Base.Setup;
-using MelriVik.Omni.Domain.DataModel.Base.SpecialCase;
+using MelriVik.Omni.Domain.DataModel.Base.Setup.SpecialCase;
 using Microsoft.Data.Sqlite;
 using System.Data;
 

@@ -375,16 +375,19 @@ namespace MelriVik.Omni.Domain.DataModel.Pos.Transactions
         }
 
         /// <summary>
-        /// Sets the line's unit prices from its item: the price calculator gives the price with tax
-        /// (unless the price is overridden) and the tax calculator the tax to take off for the net
-        /// unit price.
+        /// Sets the line's unit prices from its item: the item's price (set by the price
+        /// calculator) is the price with tax, unless the line's price is overridden, and the tax
+        /// calculator gives the tax to take off for the net unit price.
         /// </summary>
         private void PriceLine(SaleLine line)
         {
-            if (PriceCalculator != null && !line.PriceOverridden)
+            if (!line.PriceOverridden)
             {
-                PriceCalculator.CalculateItemPrice(line.Item, this);
-                line.UnitPriceWithTax = new Money(line.Item.Price.Value, Currency);
+                PriceCalculator?.CalculateItemPrice(line.Item, this);
+                if (line.Item.Price != null)
+                {
+                    line.UnitPriceWithTax = new Money(line.Item.Price.Value, Currency);
+                }
             }
             var taxPercentage = TaxCalculator?.GetItemTaxPercentage(line.Item, this) ?? decimal.Zero;
             line.UnitPrice = new Money(line.UnitPriceWithTax.Value / (1 + taxPercentage / 100), Currency);
