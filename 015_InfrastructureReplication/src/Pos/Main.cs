@@ -215,6 +215,30 @@ namespace Infrastructure.Replication.Pos
             var staffpermission = new StaffPermissionReplication();
             // Staff permissions run last, after staff and terminals.
             staffpermission.Replicate(appId, appType, storeId, full, batchSize);
+
+            DoCallback(statusCallback, ReplicationTable.StaffStoreLink);
+
+            //StaffStoreLink
+            var staffStoreLink = new StaffStoreLinkReplication();
+            staffStoreLink.Replicate(appId, appType, storeId, full, batchSize);
+
+            DoCallback(statusCallback, ReplicationTable.Hierarchy);
+
+            //Hierarchy
+            var hierarchy = new HierarchyReplication();
+            hierarchy.Replicate(appId, appType, storeId, full, batchSize);
+
+            DoCallback(statusCallback, ReplicationTable.HierarchyNode);
+
+            //HierarchyNode
+            var hierarchyNode = new HierarchyNodeReplication();
+            hierarchyNode.Replicate(appId, appType, storeId, full, batchSize);
+
+            DoCallback(statusCallback, ReplicationTable.HierarchyLeaf);
+
+            //HierarchyLeaf
+            var hierarchyLeaf = new HierarchyNodeLeafReplication();
+            hierarchyLeaf.Replicate(appId, appType, storeId, full, batchSize);
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ namespace MelriVik.Omni.Domain.DataModel.Base.SalesEntries
     public enum DocumentIdType
     {
         Receipt,
-        Order,
-        HospOrder
+        Order
     }
 }

@@ -19,14 +19,10 @@ namespace MelriVik.Omni.Domain.DataModel.Base.Setup
         public string Prefix { get; set; }
         public string Postfix { get; set; }
 
-        public Currency()
-        {
-            DecimalPlaces = 2;
-        }
-
-        public Currency(string id) : this()
+        public Currency(string id)
         {
             Id = id;
+            DecimalPlaces = 2;
         }
 
         /// <summary>

@@ -4,8 +4,6 @@ namespace MelriVik.Omni.Domain.DataModel.Loyalty.Members
     {
         All,
         Phone,
-        Email,
-        Name,
-        CardId
+        Email
     }
 }

@@ -7,9 +7,7 @@ namespace MelriVik.Omni.Domain.DataModel.Pos.Hints
     {
         public enum HintTypes
         {
-            RetailPos,
-            TenderLine,
-            ItemSearch
+            RetailPos
         }
 
         public string StaffId { get; set; }

@@ -1,12 +1,9 @@
-using System;
-
 namespace MelriVik.Omni.Domain.DataModel.Pos.Transactions
 {
+    /// <summary>
+    /// A line of the back office's transaction journal (the back office does not offer it here).
+    /// </summary>
     public class TransactionJournalEntry
     {
-        public string TransactionNumber { get; set; }
-        public string ReceiptNumber { get; set; }
-        public DateTime Date { get; set; }
-        public decimal Amount { get; set; }
     }
 }

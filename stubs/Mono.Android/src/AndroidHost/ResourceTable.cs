@@ -56,12 +56,30 @@ namespace AndroidHost
             }
         }
 
+        // Reads through the table; an answer not found there is looked for again after loading the
+        // assemblies the loaded ones name (a test may use the app's ids before any of its classes).
         static T Locked<T>(Func<T> read)
         {
             lock (ids)
             {
                 Load();
-                return read();
+                var value = read();
+                if (value == null || value.Equals(0))
+                {
+                    foreach (var name in AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetReferencedAssemblies()).ToList())
+                    {
+                        try
+                        {
+                            Assembly.Load(name);
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
+                    Load();
+                    value = read();
+                }
+                return value;
             }
         }
 

@@ -3,8 +3,6 @@ namespace MelriVik.Omni.Domain.DataModel.Pos.Transactions.Discounts
     public enum DiscountType
     {
         Manual,
-        GrandTotal,
-        Periodic,
-        Customer
+        GrandTotal
     }
 }

@@ -104,8 +104,14 @@ namespace Android.Views
                 case "visibility": Visibility = value == "gone" ? ViewStates.Gone : value == "invisible" ? ViewStates.Invisible : ViewStates.Visible; break;
                 case "enabled": Enabled = value != "false"; break;
                 case "tag": Tag = AndroidHost.ResourceTable.Text(value); break;
+                case "layout_width": (LayoutParameters ??= new ViewGroup.LayoutParams(-2, -2)).Width = LayoutSize(value); break;
+                case "layout_height": (LayoutParameters ??= new ViewGroup.LayoutParams(-2, -2)).Height = LayoutSize(value); break;
             }
         }
+
+        // match_parent, wrap_content, or a size such as 320dp (taken as pixels).
+        static int LayoutSize(string value) => value == "match_parent" || value == "fill_parent" ? -1
+            : int.TryParse(new string(value.TakeWhile(char.IsDigit).ToArray()), out int size) ? size : -2;
 
         // One line for the device's screen: the view's own state (subclasses add text, checked...).
         internal virtual string Describe() => null;
