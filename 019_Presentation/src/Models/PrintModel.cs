@@ -614,7 +614,7 @@ namespace Presentation.Models
                 foreach (var line in printLines)
                 {
                     string lineText = string.Empty;
-                    if (line.LineType == MelriVik.Omni.OfflinePrintManager.LineType.SaleLineTable)
+                    if (line.LineType == MelriVik.Omni.OfflinePrintManager.LineType.Translines)
                     {
                         var col1 = line.Column1.Text;
                         var col2 = line.Column2.Text;

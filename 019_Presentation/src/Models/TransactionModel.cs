@@ -274,7 +274,7 @@ namespace Presentation.Models
         {
             // Terminals whose TerminalType is 3 never get an income or expense line added; the
             // call is silently ignored for them.
-            if (AppData.TerminalGetCurrent(Context).TerminalType != 3)
+            if (AppData.TerminalGetCurrent(Context).TerminalType != TerminalType.TransactionFree)
             {
                 AppData.Transaction = transactionService.AddIncomeExpenseToRetailTransaction(AppData.Transaction, accountNumber, amount, tenderLineReference);
             }
@@ -444,7 +444,7 @@ namespace Presentation.Models
             List<OffLineTransaction> transactions = null;
             try
             {
-                transactions = await transactionService.GetOffLineTransactionsAsync(localTransactionRepository);
+                transactions = await transactionService.GetOffLineTransactionsAsync(localTransactionRepository, false);
             }
             catch (Exception ex)
             {

@@ -25,7 +25,7 @@ namespace Presentation.Models
         /// </summary>
         public async Task Login(string username, string password, bool loginFromInventory = false)
         {
-            var val = new UnknownStaff(username);
+            Staff val = new UnknownStaff(username);
             try
             {
                 var user = await userService.GetUserAsync(username);

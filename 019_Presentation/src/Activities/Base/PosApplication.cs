@@ -107,8 +107,8 @@ namespace Presentation.Activities.Base
 
         private async void ReplicationTimerOnElapsed(object sender, ElapsedEventArgs elapsedEventArgs)
         {
-            // Once a full replication has succeeded, the flag passed here is true.
-            await Replicate(PreferenceUtils.GetBool(Application.Context, "FullReplicationDone", false));
+            // Full until a full replication has succeeded, incremental after that.
+            await Replicate(!PreferenceUtils.GetBool(Application.Context, "FullReplicationDone", false));
         }
 
         public async void StartReplication(bool fullReplication)
@@ -132,7 +132,7 @@ namespace Presentation.Activities.Base
             Main replicator = new Main("");
             string storeId = PreferenceUtils.GetString(this, "StoreId", "");
             string terminalId = PreferenceUtils.GetString(this, "TerminalId", "");
-            int batchSize = PreferenceUtils.GetInt(this, "BatchSize", 0);
+            int batchSize = PreferenceUtils.GetInt(this, "BatchSize", 100);
             string appId = PreferenceUtils.GetString(this, "ReplicationGuid", "");
             Exception replicationError = null;
 

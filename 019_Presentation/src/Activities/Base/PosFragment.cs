@@ -111,7 +111,7 @@ namespace Presentation.Activities.Base
 
             try
             {
-                await logService.SaveAsync(new Log
+                await logService.SaveAsync(new MelriVik.Omni.Domain.DataModel.Pos.Log.Log
                 {
                     LogType = LogType.System,
                     LogLevel = LogLevel.Error,

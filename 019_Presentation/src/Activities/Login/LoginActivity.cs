@@ -29,7 +29,7 @@ namespace Presentation.Activities.Login
                 var fragment = LoginFragment.NewInstance();
                 fragment.Arguments = this.Intent.Extras;
                 var tx = SupportFragmentManager.BeginTransaction();
-                tx.Replace(PosActivity.ContentId, fragment, LoginFragmentTag);
+                tx.Replace(ContentId, fragment, LoginFragmentTag);
                 tx.Commit();
             }
         }

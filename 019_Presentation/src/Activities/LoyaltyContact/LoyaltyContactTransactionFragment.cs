@@ -89,7 +89,7 @@ namespace Presentation.Activities.LoyaltyContact
             {
                 // Errors are shown to the user; the list still becomes visible through the finally
                 // block, possibly empty.
-                await (new BaseModel(Activity, showError: true)).HandleUIExceptionAsync(ex, true);
+                await (new BaseModel(Activity, showErrors: true)).HandleUIExceptionAsync(ex, true);
             }
             finally
             {

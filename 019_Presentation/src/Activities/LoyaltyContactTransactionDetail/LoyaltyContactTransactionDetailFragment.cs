@@ -73,7 +73,7 @@ namespace Presentation.Activities.LoyaltyContactTransactionDetail
             }
             catch (Exception ex)
             {
-                await (new BaseModel(Activity, showError: true)).HandleUIExceptionAsync(ex, true);
+                await (new BaseModel(Activity, showErrors: true)).HandleUIExceptionAsync(ex, true);
                 // On a load error the message is shown first, then the screen closes, since there
                 // is nothing to display.
                 Activity.Finish();

@@ -13,7 +13,7 @@ using Presentation.Activities.POS;
 using Presentation.Activities.RetailHome;
 using Presentation.Activities.Base;
 using Presentation.Adapters;
-using Presentation.Adapters.RetailPosDrawerAdapter;
+using static Presentation.Adapters.RetailPosDrawerAdapter;
 using Presentation.Extensions;
 using Presentation.Models;
 using Presentation.Utils;

@@ -17,6 +17,7 @@ using Presentation.Utils.Utils;
 using Presentation.Views;
 using System.Linq;
 using Message = MelriVik.Omni.Domain.DataModel.Loyalty.ViewModels.Message;
+using ImageView = Android.Widget.ImageView;
 
 namespace Presentation.Activities.RetailPosReturn
 {

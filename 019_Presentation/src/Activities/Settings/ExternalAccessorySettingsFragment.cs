@@ -699,8 +699,8 @@ namespace Presentation.Activities.Settings
                     PreferenceUtils.SetInt(Activity, "PrinterModel", (int)selectedModel);
                     break;
                 case Resource.Id.printLanguageSpinner:
-                    var selectedPrinterLanguage = printerLanguages[printerLanguageSpinner.SelectedItemPosition];
-                    PreferenceUtils.SetInt(Activity, "PrinterLanguage", (int)selectedPrinterLanguage);
+                    var selectedLanguage = printerLanguages[printerLanguageSpinner.SelectedItemPosition];
+                    PreferenceUtils.SetInt(Activity, "PrinterLanguage", (int)selectedLanguage);
                     break;
             }
         }

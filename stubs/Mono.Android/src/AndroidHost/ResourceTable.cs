@@ -15,6 +15,7 @@ namespace AndroidHost
         static readonly Dictionary<string, int> byName = new Dictionary<string, int>();
         static readonly Dictionary<string, string> values = new Dictionary<string, string>();
         static readonly HashSet<Assembly> loaded = new HashSet<Assembly>();
+        static int scanned;
 
         static readonly Dictionary<string, string> types = new Dictionary<string, string>
         {
@@ -64,8 +65,9 @@ namespace AndroidHost
             {
                 Load();
                 var value = read();
-                if (value == null || value.Equals(0))
+                if ((value == null || value.Equals(0)) && AppDomain.CurrentDomain.GetAssemblies().Length != scanned)
                 {
+                    scanned = AppDomain.CurrentDomain.GetAssemblies().Length;
                     foreach (var name in AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetReferencedAssemblies()).ToList())
                     {
                         try
