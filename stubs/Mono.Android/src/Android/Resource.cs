@@ -12,7 +12,6 @@ namespace Android
         public sealed class Layout
         {
             public const int SimpleListItem1 = 0x01090003;
-            public const int SimpleSpinnerItem = 0x01090008;
             public const int SimpleSpinnerDropDownItem = 0x01090009;
         }
 

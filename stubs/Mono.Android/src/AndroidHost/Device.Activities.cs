@@ -46,7 +46,7 @@ namespace AndroidHost
             }
             var top = Top;
             var attribute = type.GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().FirstOrDefault();
-            bool singleTop = intent.Flags.HasFlag(ActivityFlags.SingleTop) || attribute?.LaunchMode == LaunchMode.SingleTop || Manifest(type, "launchMode") == "singleTop";
+            bool singleTop = intent.Flags.HasFlag(ActivityFlags.SingleTop) || Manifest(type, "launchMode") == "singleTop";
             var existing = intent.Flags.HasFlag(ActivityFlags.ClearTop) ? stack.LastOrDefault(a => a.GetType() == type) : singleTop && top?.GetType() == type ? top : null;
             if (existing != null)
             {
@@ -56,6 +56,10 @@ namespace AndroidHost
                 }
                 if (singleTop)
                 {
+                    if (existing.Resumed)
+                    {
+                        existing.Perform("pause");
+                    }
                     existing.Perform("newintent", intent);
                     Resume(existing);
                     return;
@@ -204,9 +208,7 @@ namespace AndroidHost
         {
             Context.ConnectivityService => new Android.Net.ConnectivityManager(),
             Context.ActivityService => new ActivityManager(),
-            Context.InputMethodService => new Android.Views.InputMethods.InputMethodManager(),
             Context.BluetoothService => new Android.Bluetooth.BluetoothManager(),
-            Context.WindowService => (Java.Lang.Object)(context as Activity)?.WindowManager,
             _ => null
         };
     }

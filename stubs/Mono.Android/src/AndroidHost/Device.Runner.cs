@@ -217,9 +217,9 @@ namespace AndroidHost
             }
             text.AppendLine();
             var menu = top?.OptionsMenu as Android.Views.Menu;
-            if (menu?.Items.Any(i => i.IsVisible) == true)
+            if (menu?.Items.Count > 0)
             {
-                text.AppendLine("  menu: " + string.Join(", ", menu.Items.Where(i => i.IsVisible).Select(i => Name(i.ItemId) + " \"" + i.Title + "\"")));
+                text.AppendLine("  menu: " + string.Join(", ", menu.Items.Select(i => Name(i.ItemId) + " \"" + i.Title + "\"")));
             }
             if (top?.Content != null)
             {

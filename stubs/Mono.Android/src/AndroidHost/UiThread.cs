@@ -32,11 +32,6 @@ namespace AndroidHost
             queue.Add(action);
         }
 
-        public static void PostDelayed(Action action, long delayMillis)
-        {
-            Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => Post(action));
-        }
-
         // Runs the action on the UI thread and waits for it; exceptions come back to the caller.
         public static void Run(Action action)
         {

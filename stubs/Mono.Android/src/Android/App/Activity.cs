@@ -9,7 +9,7 @@ using Android.Views;
 
 namespace Android.App
 {
-    public class Activity : ContextThemeWrapper
+    public class Activity : ContextWrapper
     {
         internal View Content;
         internal IMenu OptionsMenu;
@@ -142,8 +142,6 @@ namespace Android.App
 
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
 
-        public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
-
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
         public virtual void OnConfigurationChanged(Configuration newConfig)
@@ -184,7 +182,6 @@ namespace Android.App
         internal virtual void CreateOptionsMenu(IMenu menu)
         {
             OnCreateOptionsMenu(menu);
-            OnPrepareOptionsMenu(menu);
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Android.App.ActivityAttribute of Mono.Android: the device reads MainLauncher, Label and Theme.
 using Android.Content.PM;
-using Android.Views;
 
 namespace Android.App
 {
@@ -11,12 +10,6 @@ namespace Android.App
         public string Label { get; set; }
         public string Theme { get; set; }
         public string Icon { get; set; }
-        public string Name { get; set; }
-        public bool Exported { get; set; }
-        public bool NoHistory { get; set; }
         public ConfigChanges ConfigurationChanges { get; set; }
-        public ScreenOrientation ScreenOrientation { get; set; }
-        public LaunchMode LaunchMode { get; set; }
-        public SoftInput WindowSoftInputMode { get; set; }
     }
 }

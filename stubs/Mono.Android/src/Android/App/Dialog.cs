@@ -6,7 +6,7 @@ using Android.Views;
 
 namespace Android.App
 {
-    public class Dialog : Java.Lang.Object, IDialogInterface
+    public class Dialog : Java.Lang.Object
     {
         internal View Content;
         internal bool Cancelable = true;
@@ -28,15 +28,9 @@ namespace Android.App
 
         public bool IsShowing { get; private set; }
 
-        public event EventHandler DismissEvent;
-
         public void SetCancelable(bool flag) => Cancelable = flag;
 
-        public void SetContentView(View view) => Content = view;
-
         public View FindViewById(int id) => Content?.FindViewById(id);
-
-        public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
 
         public virtual void Show()
         {
@@ -53,7 +47,6 @@ namespace Android.App
             {
                 IsShowing = false;
                 AndroidHost.Device.Hide(this);
-                DismissEvent?.Invoke(this, EventArgs.Empty);
             }
         }
 

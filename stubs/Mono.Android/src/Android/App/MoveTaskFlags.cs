@@ -4,7 +4,6 @@ namespace Android.App
     [Flags]
     public enum MoveTaskFlags
     {
-        WithHome = 1,
-        NoUserAction = 2
+        WithHome = 1
     }
 }

@@ -60,11 +60,7 @@ namespace Android.App
 
         public bool GetBoolean(string key, bool defValue) => Get(key, defValue);
 
-        public float GetFloat(string key, float defValue) => Get(key, defValue);
-
         public int GetInt(string key, int defValue) => Get(key, defValue);
-
-        public long GetLong(string key, long defValue) => Get(key, defValue);
 
         public string GetString(string key, string defValue) => Get(key, defValue);
 
@@ -118,11 +114,7 @@ namespace Android.App
 
             public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
 
-            public ISharedPreferencesEditor PutFloat(string key, float value) => Put(key, value);
-
             public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
-
-            public ISharedPreferencesEditor PutLong(string key, long value) => Put(key, value);
 
             public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
 

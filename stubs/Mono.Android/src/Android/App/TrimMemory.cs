@@ -3,12 +3,6 @@ namespace Android.App
 {
     public enum TrimMemory
     {
-        RunningModerate = 5,
-        RunningLow = 10,
-        RunningCritical = 15,
-        UiHidden = 20,
-        Background = 40,
-        Moderate = 60,
-        Complete = 80
+        UiHidden = 20
     }
 }

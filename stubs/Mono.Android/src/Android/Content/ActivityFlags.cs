@@ -6,10 +6,8 @@ namespace Android.Content
     {
         GrantReadUriPermission = 0x1,
         ClearTask = 0x8000,
-        ReorderToFront = 0x20000,
         ClearTop = 0x4000000,
         SingleTop = 0x20000000,
-        NoHistory = 0x40000000,
         NewTask = 0x10000000
     }
 }

@@ -10,10 +10,7 @@ namespace Android.Content
     {
         public const string ActivityService = "activity";
         public const string ConnectivityService = "connectivity";
-        public const string InputMethodService = "input_method";
         public const string BluetoothService = "bluetooth";
-        public const string WindowService = "window";
-
         protected Context()
         {
         }
@@ -30,15 +27,9 @@ namespace Android.Content
 
         public virtual ContentResolver ContentResolver { get; } = new ContentResolver();
 
-        public virtual Android.OS.Looper MainLooper => Android.OS.Looper.MainLooper;
-
         public virtual Java.IO.File FilesDir => new Java.IO.File(AndroidHost.Device.Folder("files"));
 
-        public virtual Java.IO.File CacheDir => new Java.IO.File(AndroidHost.Device.Folder("cache"));
-
         public virtual Java.IO.File GetExternalFilesDir(string type) => new Java.IO.File(AndroidHost.Device.Folder(Path.Combine("external", type ?? "")));
-
-        public virtual Java.IO.File GetDatabasePath(string name) => new Java.IO.File(Path.Combine(AndroidHost.Device.Folder("databases"), name));
 
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => Android.App.SharedPreferencesImpl.Open(name);
 

@@ -7,9 +7,7 @@ namespace Android.Content
         ISharedPreferencesEditor Clear();
         bool Commit();
         ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor PutFloat(string key, float value);
         ISharedPreferencesEditor PutInt(string key, int value);
-        ISharedPreferencesEditor PutLong(string key, long value);
         ISharedPreferencesEditor PutString(string key, string value);
         ISharedPreferencesEditor Remove(string key);
     }

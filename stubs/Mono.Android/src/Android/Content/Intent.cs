@@ -97,17 +97,9 @@ namespace Android.Content
 
         public Intent PutExtra(string name, int value) => Put(b => b.PutInt(name, value));
 
-        public Intent PutExtra(string name, long value) => Put(b => b.PutLong(name, value));
-
-        public Intent PutExtra(string name, double value) => Put(b => b.PutDouble(name, value));
-
         public Intent PutExtras(Bundle extras) => Put(b => b.PutAll(extras));
 
         public string GetStringExtra(string name) => extras?.GetString(name);
-
-        public int GetIntExtra(string name, int defaultValue) => extras?.GetInt(name, defaultValue) ?? defaultValue;
-
-        public bool GetBooleanExtra(string name, bool defaultValue) => extras?.GetBoolean(name, defaultValue) ?? defaultValue;
 
         public ActivityFlags Flags { get; private set; }
 

@@ -6,15 +6,6 @@ namespace Android.Content
         internal readonly List<string> Actions = new List<string>();
         internal readonly List<string> Categories = new List<string>();
 
-        public IntentFilter()
-        {
-        }
-
-        public IntentFilter(string action)
-        {
-            AddAction(action);
-        }
-
         public void AddAction(string action) => Actions.Add(action);
 
         public void AddCategory(string category) => Categories.Add(category);

@@ -4,7 +4,6 @@ namespace Android.Content
     [Flags]
     public enum ReceiverFlags
     {
-        VisibleToInstantApps = 1,
         Exported = 2,
         NotExported = 4
     }

@@ -4,8 +4,6 @@ namespace Android.OS
     public enum BuildVersionCodes
     {
         Q = 29,
-        R = 30,
-        S = 31,
-        Tiramisu = 33
+        R = 30
     }
 }

@@ -5,17 +5,6 @@ namespace Android.OS
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-        public Bundle()
-        {
-        }
-
-        public Bundle(Bundle b)
-        {
-            PutAll(b);
-        }
-
-        public ICollection<string> KeySet() => values.Keys.ToList();
-
         public void PutAll(Bundle b)
         {
             foreach (var pair in b.values)
@@ -28,10 +17,6 @@ namespace Android.OS
 
         public void PutInt(string key, int value) => values[key] = value;
 
-        public void PutLong(string key, long value) => values[key] = value;
-
-        public void PutDouble(string key, double value) => values[key] = value;
-
         public void PutBoolean(string key, bool value) => values[key] = value;
 
         public string GetString(string key) => values.GetValueOrDefault(key) as string;
@@ -39,10 +24,6 @@ namespace Android.OS
         public string GetString(string key, string defaultValue) => values.GetValueOrDefault(key) as string ?? defaultValue;
 
         public int GetInt(string key, int defaultValue = 0) => values.GetValueOrDefault(key) is int value ? value : defaultValue;
-
-        public long GetLong(string key, long defaultValue = 0) => values.GetValueOrDefault(key) is long value ? value : defaultValue;
-
-        public double GetDouble(string key, double defaultValue = 0) => values.GetValueOrDefault(key) is double value ? value : defaultValue;
 
         public bool GetBoolean(string key, bool defaultValue = false) => values.GetValueOrDefault(key) is bool value ? value : defaultValue;
 

@@ -7,8 +7,6 @@ namespace Android.Text
         Null = 0,
         ClassText = 1,
         ClassNumber = 2,
-        NumberFlagDecimal = 8192,
-        TextVariationEmailAddress = 32,
         TextVariationPassword = 128
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Android.Views.Display of Mono.Android: a phone screen of 720 x 1280 pixels.
+// Stand-in for Android.Views.Display of Mono.Android: a phone screen 720 pixels wide.
 using Android.Util;
 
 namespace Android.Views
@@ -8,8 +8,6 @@ namespace Android.Views
         public void GetMetrics(DisplayMetrics outMetrics)
         {
             outMetrics.WidthPixels = 720;
-            outMetrics.HeightPixels = 1280;
-            outMetrics.Density = 1;
         }
     }
 }

@@ -9,7 +9,5 @@ namespace Android.Views
         IMenuItem FindItem(int id);
         IMenuItem GetItem(int index);
         int Size();
-        void Clear();
-        void RemoveItem(int id);
     }
 }

@@ -5,11 +5,7 @@ namespace Android.Views
     {
         int ItemId { get; }
         string Title { get; }
-        bool IsVisible { get; }
         IMenuItem SetTitle(string title);
         IMenuItem SetTitle(int titleRes);
-        IMenuItem SetVisible(bool visible);
-        IMenuItem SetIcon(int iconRes);
-        void SetShowAsAction(ShowAsAction actionEnum);
     }
 }

@@ -3,9 +3,7 @@ namespace Android.Views
 {
     public enum Keycode
     {
-        Back = 4,
         VolumeUp = 24,
-        VolumeDown = 25,
-        Enter = 66
+        VolumeDown = 25
     }
 }

@@ -56,7 +56,7 @@ namespace Android.Views
                 return included;
             }
             var type = ViewType(element.Name.LocalName);
-            var attrs = new AttributeSet(element);
+            var attrs = new AttributeSet();
             var ctor = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) });
             var view = (View)(ctor != null ? ctor.Invoke(new object[] { Context, attrs }) : Activator.CreateInstance(type, Context));
             foreach (var a in element.Attributes().Where(a => a.Name.Namespace == android))
@@ -107,18 +107,6 @@ namespace Android.Views
 
         sealed class AttributeSet : Java.Lang.Object, IAttributeSet
         {
-            readonly List<XAttribute> attributes;
-
-            public AttributeSet(XElement element)
-            {
-                attributes = element.Attributes().ToList();
-            }
-
-            public int AttributeCount => attributes.Count;
-
-            public string GetAttributeName(int index) => attributes[index].Name.LocalName;
-
-            public string GetAttributeValue(int index) => attributes[index].Value;
         }
     }
 }

@@ -29,10 +29,6 @@ namespace Android.Views
         public IMenuItem GetItem(int index) => Items[index];
 
         public int Size() => Items.Count;
-
-        public void Clear() => Items.Clear();
-
-        public void RemoveItem(int id) => Items.RemoveAll(x => x.ItemId == id);
     }
 
     internal sealed class MenuItem : Java.Lang.Object, IMenuItem
@@ -50,8 +46,6 @@ namespace Android.Views
 
         public string Title { get; private set; }
 
-        public bool IsVisible { get; private set; } = true;
-
         public IMenuItem SetTitle(string title)
         {
             Title = title;
@@ -59,18 +53,6 @@ namespace Android.Views
         }
 
         public IMenuItem SetTitle(int titleRes) => SetTitle(context.GetString(titleRes));
-
-        public IMenuItem SetVisible(bool visible)
-        {
-            IsVisible = visible;
-            return this;
-        }
-
-        public IMenuItem SetIcon(int iconRes) => this;
-
-        public void SetShowAsAction(ShowAsAction actionEnum)
-        {
-        }
 
         public override string ToString() => Title;
     }

@@ -17,8 +17,7 @@ namespace Android.Views
             var android = AndroidHost.ResourceTable.AndroidNs;
             foreach (var item in AndroidHost.ResourceTable.Xml(menuRes).Descendants("item"))
             {
-                var added = menu.Add(0, AndroidHost.ResourceTable.IdOf((string)item.Attribute(android + "id")), 0, AndroidHost.ResourceTable.Text((string)item.Attribute(android + "title")));
-                added.SetVisible((string)item.Attribute(android + "visible") != "false");
+                menu.Add(0, AndroidHost.ResourceTable.IdOf((string)item.Attribute(android + "id")), 0, AndroidHost.ResourceTable.Text((string)item.Attribute(android + "title")));
             }
         }
     }

@@ -53,8 +53,6 @@ namespace Android.Views
 
         public IBinder WindowToken => Token ?? (Parent as View)?.WindowToken;
 
-        public View RootView => Parent is View parent ? parent.RootView : this;
-
         public event EventHandler Click;
 
         public void SetOnClickListener(IOnClickListener l)
@@ -79,21 +77,9 @@ namespace Android.Views
         {
         }
 
-        public virtual void SetBackgroundColor(Color color)
-        {
-        }
-
         public void GetWindowVisibleDisplayFrame(Rect outRect)
         {
         }
-
-        public bool Post(Action action)
-        {
-            AndroidHost.UiThread.Post(action);
-            return true;
-        }
-
-        public bool RequestFocus() => true;
 
         // An android: attribute of the layout file.
         internal virtual void ApplyAttribute(string name, string value)

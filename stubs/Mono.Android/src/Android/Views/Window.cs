@@ -27,9 +27,5 @@ namespace Android.Views
         public void SetBackgroundDrawableResource(int resId)
         {
         }
-
-        public void SetSoftInputMode(SoftInput mode)
-        {
-        }
     }
 }

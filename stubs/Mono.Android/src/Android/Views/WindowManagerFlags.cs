@@ -5,8 +5,6 @@ namespace Android.Views
     public enum WindowManagerFlags
     {
         NotFocusable = 8,
-        KeepScreenOn = 128,
-        Fullscreen = 1024,
-        Secure = 8192
+        KeepScreenOn = 128
     }
 }

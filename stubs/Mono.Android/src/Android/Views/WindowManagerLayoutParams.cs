@@ -7,12 +7,8 @@ namespace Android.Views
     {
         public WindowManagerLayoutParams(int w, int h, WindowManagerTypes type, WindowManagerFlags flags, Format format) : base(w, h)
         {
-            Type = type;
-            Flags = flags;
         }
 
-        public WindowManagerTypes Type { get; set; }
-        public WindowManagerFlags Flags { get; set; }
         public GravityFlags Gravity { get; set; }
         public int X { get; set; }
         public int Y { get; set; }

@@ -21,21 +21,5 @@ namespace Android.Widget
             void OnItemSelected(AdapterView parent, View view, int position, long id);
             void OnNothingSelected(AdapterView parent);
         }
-
-        public class ItemSelectedEventArgs : EventArgs
-        {
-            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
-            {
-                Parent = parent;
-                View = view;
-                Position = position;
-                Id = id;
-            }
-
-            public AdapterView Parent { get; }
-            public View View { get; }
-            public int Position { get; }
-            public long Id { get; }
-        }
     }
 }

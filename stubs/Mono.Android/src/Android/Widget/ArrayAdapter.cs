@@ -26,12 +26,6 @@ namespace Android.Widget
         {
         }
 
-        public void Add(Java.Lang.Object item)
-        {
-            items.Add(item);
-            NotifyDataSetChanged();
-        }
-
         public void AddAll(ICollection collection)
         {
             items.AddRange(collection.Cast<object>());

@@ -33,19 +33,14 @@ namespace Android.Widget
                 }
                 isChecked = value;
                 onCheckedChangeListener?.OnCheckedChanged(this, value);
-                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
             }
         }
 
-        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-
         public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => onCheckedChangeListener = listener;
-
-        public virtual void Toggle() => Checked = !Checked;
 
         public override bool PerformClick()
         {
-            Toggle();
+            Checked = !Checked;
             return base.PerformClick();
         }
 
@@ -64,16 +59,6 @@ namespace Android.Widget
         public interface IOnCheckedChangeListener : IJavaObject
         {
             void OnCheckedChanged(CompoundButton buttonView, bool isChecked);
-        }
-
-        public class CheckedChangeEventArgs : EventArgs
-        {
-            public CheckedChangeEventArgs(bool isChecked)
-            {
-                IsChecked = isChecked;
-            }
-
-            public bool IsChecked { get; }
         }
     }
 }

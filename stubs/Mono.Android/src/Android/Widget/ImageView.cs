@@ -37,9 +37,5 @@ namespace Android.Widget
         public void SetImageDrawable(Drawable drawable)
         {
         }
-
-        public void SetImageBitmap(Bitmap bm)
-        {
-        }
     }
 }

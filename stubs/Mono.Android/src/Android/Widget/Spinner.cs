@@ -31,8 +31,6 @@ namespace Android.Widget
 
         public IOnItemSelectedListener OnItemSelectedListener { get; set; }
 
-        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-
         public int SelectedItemPosition { get; private set; } = -1;
 
         public Java.Lang.Object SelectedItem => SelectedItemPosition >= 0 ? adapter.GetItem(SelectedItemPosition) : null;
@@ -66,7 +64,6 @@ namespace Android.Widget
                 return;
             }
             OnItemSelectedListener?.OnItemSelected(this, null, SelectedItemPosition, SelectedItemPosition);
-            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, SelectedItemPosition, SelectedItemPosition));
         }
 
         internal override string Describe() => "\"" + SelectedItem + "\" of [" + string.Join(", ", Enumerable.Range(0, Count).Select(i => adapter.GetItem(i))) + "]";

@@ -42,16 +42,8 @@ namespace Android.Widget
                 watchers.ToList().ForEach(w => w.BeforeTextChanged(new Java.Lang.String(old), 0, old.Length, value.Length));
                 text = value;
                 watchers.ToList().ForEach(w => w.OnTextChanged(editable, 0, old.Length, value.Length));
-                TextChanged?.Invoke(this, new TextChangedEventArgs(value, 0, old.Length, value.Length));
                 watchers.ToList().ForEach(w => w.AfterTextChanged(editable));
-                AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(editable));
             }
-        }
-
-        public Java.Lang.ICharSequence TextFormatted
-        {
-            get => new Java.Lang.String(text);
-            set => Text = value?.ToString();
         }
 
         public string Hint { get; set; }
@@ -59,14 +51,6 @@ namespace Android.Widget
         public GravityFlags Gravity { get; set; }
 
         public InputTypes InputType { get; set; }
-
-        public event EventHandler<TextChangedEventArgs> TextChanged;
-
-        public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
-
-        public event EventHandler<EditorActionEventArgs> EditorAction;
-
-        public void SetText(string text) => Text = text;
 
         public void SetText(int resid) => Text = Context.GetString(resid);
 
@@ -83,10 +67,7 @@ namespace Android.Widget
         // The keyboard's action key (Done...), as the device's "type" ends with it.
         internal bool PerformEditorAction(ImeAction action)
         {
-            bool handled = editorActionListener?.OnEditorAction(this, action, null) ?? false;
-            var args = new EditorActionEventArgs(handled, action, null);
-            EditorAction?.Invoke(this, args);
-            return args.Handled;
+            return editorActionListener?.OnEditorAction(this, action, null) ?? false;
         }
 
         internal override void ApplyAttribute(string name, string value)
@@ -105,20 +86,6 @@ namespace Android.Widget
         public interface IOnEditorActionListener : IJavaObject
         {
             bool OnEditorAction(TextView v, [GeneratedEnum] ImeAction actionId, KeyEvent e);
-        }
-
-        public class EditorActionEventArgs : EventArgs
-        {
-            public EditorActionEventArgs(bool handled, ImeAction actionId, KeyEvent e)
-            {
-                Handled = handled;
-                ActionId = actionId;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
-            public ImeAction ActionId { get; }
-            public KeyEvent Event { get; }
         }
 
         sealed class Editable : Java.Lang.Object, IEditable

@@ -15,8 +15,6 @@ namespace Java.IO
 
         public string Path { get; }
 
-        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
-
         public string Name => System.IO.Path.GetFileName(Path);
 
         public bool Exists() => System.IO.File.Exists(Path) || Directory.Exists(Path);
@@ -34,8 +32,6 @@ namespace Java.IO
         public bool CanWrite() => Exists();
 
         public bool SetReadable(bool readable, bool ownerOnly) => Exists();
-
-        public bool Mkdirs() => Directory.CreateDirectory(Path).Exists;
 
         public override string ToString() => Path;
     }

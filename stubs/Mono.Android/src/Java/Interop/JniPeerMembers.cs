@@ -99,10 +99,6 @@ namespace Java.Interop
         {
         }
 
-        public void InvokeNonvirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
-        {
-        }
-
         public bool InvokeVirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => false;
 
         public int InvokeVirtualInt32Method(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
@@ -119,10 +115,6 @@ namespace Java.Interop
         internal JniStaticMethods(JniPeerMembers members)
         {
             this.members = members;
-        }
-
-        public void InvokeVoidMethod(string encodedMember, JniArgumentValue* parameters)
-        {
         }
 
         public int InvokeInt32Method(string encodedMember, JniArgumentValue* parameters) => 0;

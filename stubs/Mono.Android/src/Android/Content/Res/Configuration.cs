@@ -3,6 +3,5 @@ namespace Android.Content.Res
 {
     public class Configuration : Java.Lang.Object
     {
-        public Orientation Orientation { get; set; } = Orientation.Portrait;
     }
 }

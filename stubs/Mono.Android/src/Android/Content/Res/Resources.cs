@@ -1,15 +1,9 @@
 // Stand-in for Android.Content.Res.Resources of Mono.Android: the app's values from its Resources/ files.
-using Android.Util;
-
 namespace Android.Content.Res
 {
     public class Resources : Java.Lang.Object
     {
         public static Resources System { get; } = new Resources();
-
-        public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
-
-        public Configuration Configuration { get; } = new Configuration();
 
         public string GetString(int id) => AndroidHost.ResourceTable.String(id);
 
@@ -27,23 +21,9 @@ namespace Android.Content.Res
 
         public bool GetBoolean(int id) => bool.Parse(AndroidHost.ResourceTable.Value(id));
 
-        public int GetInteger(int id) => int.Parse(AndroidHost.ResourceTable.Value(id));
-
         public int GetColor(int id) => AndroidHost.ResourceTable.Color(id);
 
-        public int GetColor(int id, Theme theme) => AndroidHost.ResourceTable.Color(id);
-
-        public float GetDimension(int id) => AndroidHost.ResourceTable.Dimension(id);
-
-        public int GetDimensionPixelSize(int id) => (int)Math.Round(GetDimension(id));
-
-        public void UpdateConfiguration(Configuration config, DisplayMetrics metrics)
-        {
-        }
-
-        public class Theme : Java.Lang.Object
-        {
-        }
+        public int GetDimensionPixelSize(int id) => (int)Math.Round(AndroidHost.ResourceTable.Dimension(id));
 
         public class NotFoundException : Exception
         {

@@ -12,9 +12,5 @@ namespace Android.Content.Res
 
         // The device applies no theme: the default is given.
         public int GetDimensionPixelSize(int index, int defValue) => defValue;
-
-        public void Recycle()
-        {
-        }
     }
 }

@@ -3,7 +3,7 @@ using Android.Content;
 
 namespace AndroidX.Core.Content
 {
-    public class FileProvider : ContentProvider
+    public class FileProvider : Java.Lang.Object
     {
         public static Android.Net.Uri GetUriForFile(Context context, string authority, Java.IO.File file) => Android.Net.Uri.Parse("content://" + authority + "/" + file.Name);
     }

@@ -35,19 +35,11 @@ namespace AndroidX.Fragment.App
 
         public View View { get; internal set; }
 
-        public bool IsAdded => Manager?.Fragments.Contains(this) == true;
-
-        public string Tag => FragmentTag;
-
         public bool HasOptionsMenu { get; set; }
 
         public LayoutInflater LayoutInflater => LayoutInflater.From(Activity);
 
         public FragmentManager ChildFragmentManager => childFragmentManager ??= new FragmentManager(() => Activity, () => View);
-
-        public FragmentManager ParentFragmentManager => Manager;
-
-        public void SetHasOptionsMenu(bool hasMenu) => HasOptionsMenu = hasMenu;
 
         public string GetString(int resId) => Activity.GetString(resId);
 
@@ -68,19 +60,11 @@ namespace AndroidX.Fragment.App
 
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
 
-        public virtual void OnViewCreated(View view, Bundle savedInstanceState)
-        {
-        }
-
         public virtual void OnResume()
         {
         }
 
         public virtual void OnPause()
-        {
-        }
-
-        public virtual void OnDestroyView()
         {
         }
 

@@ -1,10 +1,10 @@
 // Stand-in for AndroidX.Fragment.App.FragmentActivity (Xamarin.AndroidX.Fragment): its fragments follow its
-// lifecycle and menu; Back first undoes a fragment transaction put on the back stack.
+// lifecycle and menu.
 using Android.Views;
 
 namespace AndroidX.Fragment.App
 {
-    public class FragmentActivity : AndroidX.Activity.ComponentActivity
+    public class FragmentActivity : Android.App.Activity
     {
         FragmentManager supportFragmentManager;
 
@@ -12,14 +12,6 @@ namespace AndroidX.Fragment.App
 
         public virtual void OnAttachFragment(Fragment fragment)
         {
-        }
-
-        public override void OnBackPressed()
-        {
-            if (!SupportFragmentManager.PopBackStackImmediate())
-            {
-                base.OnBackPressed();
-            }
         }
 
         IEnumerable<Fragment> AllFragments => SupportFragmentManager.Fragments.SelectMany(f => f.WithChildren()).ToList();
@@ -48,7 +40,6 @@ namespace AndroidX.Fragment.App
             {
                 fragment.OnCreateOptionsMenu(menu, MenuInflater);
             }
-            OnPrepareOptionsMenu(menu);
         }
 
         internal override bool SelectOptionsItem(IMenuItem item) => OnOptionsItemSelected(item) || AllFragments.Any(f => f.HasOptionsMenu && f.OnOptionsItemSelected(item));

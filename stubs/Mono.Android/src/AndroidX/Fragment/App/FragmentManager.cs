@@ -1,5 +1,5 @@
 // Stand-in for AndroidX.Fragment.App.FragmentManager (Xamarin.AndroidX.Fragment): the fragments of an activity
-// (or of a parent fragment), each in its container view, with the back stack of transactions.
+// (or of a parent fragment), each in its container view.
 using Android.Views;
 
 namespace AndroidX.Fragment.App
@@ -8,7 +8,6 @@ namespace AndroidX.Fragment.App
     {
         readonly Func<FragmentActivity> activity;
         readonly Func<View> root;
-        readonly Stack<Action> backStack = new Stack<Action>();
         internal readonly List<Fragment> Fragments = new List<Fragment>();
 
         internal FragmentManager(Func<FragmentActivity> activity, Func<View> root)
@@ -19,25 +18,9 @@ namespace AndroidX.Fragment.App
 
         internal FragmentActivity Activity => activity();
 
-        public int BackStackEntryCount => backStack.Count;
-
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
         public Fragment FindFragmentByTag(string tag) => Fragments.LastOrDefault(f => f.FragmentTag == tag);
-
-        public bool PopBackStackImmediate()
-        {
-            if (backStack.Count == 0)
-            {
-                return false;
-            }
-            backStack.Pop()();
-            return true;
-        }
-
-        public void PopBackStack() => AndroidHost.UiThread.Post(() => PopBackStackImmediate());
-
-        internal void PushBack(Action undo) => backStack.Push(undo);
 
         internal ViewGroup Container(int containerId) => containerId == 0 ? null : root()?.FindViewById(containerId) as ViewGroup;
 
@@ -52,7 +35,6 @@ namespace AndroidX.Fragment.App
             if (fragment.View != null)
             {
                 container?.AddView(fragment.View);
-                fragment.OnViewCreated(fragment.View, null);
             }
             if (Activity.Resumed)
             {
@@ -67,7 +49,6 @@ namespace AndroidX.Fragment.App
         internal void Remove(Fragment fragment)
         {
             fragment.Pause();
-            fragment.OnDestroyView();
             if (fragment.View?.Parent is ViewGroup parent)
             {
                 parent.RemoveView(fragment.View);

@@ -25,8 +25,6 @@ namespace AndroidX.RecyclerView.Widget
 
         internal IReadOnlyList<ViewHolder> Rows => holders;
 
-        public Adapter GetAdapter() => adapter;
-
         public void SetAdapter(Adapter adapter)
         {
             this.adapter?.Views.Remove(this);
@@ -80,8 +78,6 @@ namespace AndroidX.RecyclerView.Widget
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
 
             public void NotifyDataSetChanged() => Views.ForEach(v => v.Bind());
-
-            public void NotifyItemChanged(int position) => NotifyDataSetChanged();
         }
 
         public abstract class ViewHolder : Java.Lang.Object
@@ -95,11 +91,7 @@ namespace AndroidX.RecyclerView.Widget
 
             public View ItemView { get; }
 
-            public int AdapterPosition => Position;
-
             public int BindingAdapterPosition => Position;
-
-            public int LayoutPosition => Position;
         }
 
         public abstract class LayoutManager : Java.Lang.Object

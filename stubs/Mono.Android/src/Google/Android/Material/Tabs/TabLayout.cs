@@ -8,7 +8,7 @@ using AndroidX.ViewPager.Widget;
 
 namespace Google.Android.Material.Tabs
 {
-    public class TabLayout : HorizontalScrollView
+    public class TabLayout : FrameLayout
     {
         public const int ModeScrollable = 0;
         public const int GravityCenter = 1;

@@ -1,9 +1,0 @@
-// Stand-in for Android.Content.IDialogInterface of Mono.Android.
-namespace Android.Content
-{
-    public interface IDialogInterface : Android.Runtime.IJavaObject
-    {
-        void Cancel();
-        void Dismiss();
-    }
-}
