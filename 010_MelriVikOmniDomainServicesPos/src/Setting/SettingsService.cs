@@ -38,7 +38,8 @@ namespace MelriVik.Omni.Domain.Services.Pos.Setting
 
         /// <summary>
         /// Choosing the plugin already in use keeps it, with its connection and settings. None
-        /// leaves the POS without a terminal.
+        /// leaves the POS without a terminal. Another plugin starts disconnected, and the screens
+        /// are told.
         /// </summary>
         public void SetPaymentServiceProvider(ExternalAccessoryType externalAccessoryType)
         {
@@ -57,16 +58,17 @@ namespace MelriVik.Omni.Domain.Services.Pos.Setting
             eaManagement = externalAccessoryType == ExternalAccessoryType.None ? null : PluginFactory.GetPluginFactory().GetEAM(externalAccessoryType, PluginId);
             barcodeScanner = null;
             ConnectionInitialized = false;
-            PedConnectionStatus = ConnectionStatus.Disconnected;
 
             if (eaManagement != null)
             {
                 eaManagement.ConnectionStatusChanged += OnConnectionStatusChanged;
             }
+            OnConnectionStatusChanged(ConnectionStatus.Disconnected);
         }
 
         /// <summary>
-        /// Starts the plugin and reads its status. A plugin that fails to start throws its error.
+        /// Starts the plugin and tells the screens its status. A plugin that fails to start throws
+        /// its error.
         /// </summary>
         public async Task InitConnection()
         {
@@ -77,7 +79,7 @@ namespace MelriVik.Omni.Domain.Services.Pos.Setting
 
             await eaManagement.InitAsync();
             ConnectionInitialized = true;
-            PedConnectionStatus = await eaManagement.GetConnectionStatusAsync();
+            OnConnectionStatusChanged(await eaManagement.GetConnectionStatusAsync());
         }
 
         /// <summary>

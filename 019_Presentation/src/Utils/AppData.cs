@@ -27,7 +27,23 @@ namespace Presentation.Utils
         private static BarcodeType lastBarcodeType;
 
         public static RetailTransaction Transaction { get; set; }
-        public static Terminal Terminal { get; set; }
+        private static Terminal terminal;
+
+        /// <summary>
+        /// A terminal read again (replication reloads it) keeps the staff logged in on it.
+        /// </summary>
+        public static Terminal Terminal
+        {
+            get => terminal;
+            set
+            {
+                if (value != null && value.Staff == null)
+                {
+                    value.Staff = terminal?.Staff;
+                }
+                terminal = value;
+            }
+        }
         public static PrinterBase Printer { get; set; }
         public static bool IsReplicating { get; set; }
         public static string LastReplicationMessage { get; set; }

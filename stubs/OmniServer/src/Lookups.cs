@@ -96,7 +96,7 @@ namespace OmniServer
                     ["ItemDescription"] = Text(x, "Item.Description"), ["VariantDescription"] = Text(x, "Item.SelectedVariant.Dimension1"),
                     ["Quantity"] = x["Quantity"], ["Amount"] = x.SelectToken("GrossAmount.Value"), ["DiscountAmount"] = x.SelectToken("LineDiscount.Amount.Value") ?? 0
                 })),
-                ["Payments"] = new JArray(sale["TenderLines"].Select(x => new JObject { ["TenderType"] = Text(x, "Payment.TenderType.Name"), ["Amount"] = x.SelectToken("Payment.Amount.Value") })),
+                ["Payments"] = new JArray(sale["TenderLines"].Select(x => new JObject { ["TenderType"] = Text(x, "Payment.TenderType.Id"), ["Amount"] = x.SelectToken("Payment.Amount.Value") })),
                 ["TotalNetAmount"] = sale.SelectToken("NetAmount.Value"),
                 ["VatAmount"] = sale.SelectToken("TaxAmount.Value"),
                 ["TotalAmount"] = sale.SelectToken("GrossAmount.Value"),

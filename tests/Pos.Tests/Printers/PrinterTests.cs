@@ -31,6 +31,7 @@ namespace Pos.Tests.Printers
         [InlineData(PrinterConnectionTypes.Tcp, "127.0.0.1", "TCP:127.0.0.1")]
         public async Task Epson_prints_a_receipt_over_bluetooth_and_tcp(PrinterConnectionTypes connectionType, string address, string target)
         {
+            Com.Epson.Epos2.Printer.Printer.Received.Remove(target);
             var printer = new EposPrinter(Application.Context, connectionType, PrinterModels.TMT88, PrinterLanguages.ESCPOS);
 
             Assert.True(await printer.Connect(address));

@@ -25,6 +25,10 @@ namespace AndroidHost
 
         public static bool NetworkConnected { get; set; } = true;
 
+        // Other apps installed on the device (payment apps), by the intent action they answer, each giving the
+        // result the caller gets back.
+        public static Dictionary<string, Func<Intent, (Result Code, Intent Data)>> ExternalApps { get; } = new Dictionary<string, Func<Intent, (Result, Intent)>>();
+
         internal static void Event(string text)
         {
             lock (Events)
@@ -38,13 +42,28 @@ namespace AndroidHost
         static void Launch(Intent intent, Action<Result, Intent> onResult)
         {
             var type = intent.Component;
+            var top = Top;
             if (type == null)
             {
                 Event("intent: " + intent.Action + " " + intent.Data);
-                onResult?.Invoke(Result.Canceled, null);
+                if (!ExternalApps.TryGetValue(intent.Action ?? "", out var app))
+                {
+                    onResult?.Invoke(Result.Canceled, null);
+                    return;
+                }
+                // The other app covers the caller while it works, then hands its result back.
+                if (top?.Resumed == true)
+                {
+                    top.Perform("pause");
+                }
+                var (code, data) = app(intent);
+                onResult?.Invoke(code, data);
+                if (top != null)
+                {
+                    Resume(top);
+                }
                 return;
             }
-            var top = Top;
             var attribute = type.GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().FirstOrDefault();
             bool singleTop = intent.Flags.HasFlag(ActivityFlags.SingleTop) || Manifest(type, "launchMode") == "singleTop";
             var existing = intent.Flags.HasFlag(ActivityFlags.ClearTop) ? stack.LastOrDefault(a => a.GetType() == type) : singleTop && top?.GetType() == type ? top : null;

@@ -126,6 +126,7 @@ namespace AndroidHost
             switch (words[0])
             {
                 case "type" when view is TextView text:
+                    Top.CurrentFocus = text;
                     text.Text = words.Length > 2 ? words[2] : "";
                     return null;
                 case "tap" when view is EditText edit:
@@ -159,6 +160,15 @@ namespace AndroidHost
                             return null;
                     }
                     return "no row " + n + " in " + words[1];
+                case "broadcast" when words.Length > 1:
+                    // What another app sends, such as a scanner wedge: broadcast <action> [key=value ...]
+                    var intent = new Intent(words[1]);
+                    foreach (var extra in words.Length > 2 ? words[2].Split(' ') : new string[0])
+                    {
+                        intent.PutExtra(extra.Split('=', 2)[0], extra.Split('=', 2).Last());
+                    }
+                    SendBroadcast(intent);
+                    return null;
                 case "button":
                     return dialogs.LastOrDefault()?.PressButton(words[1]) == true ? null : "no " + words[1] + " button";
                 case "back":

@@ -9,7 +9,7 @@ namespace AndroidHost
         // The app's data folder (/data/data/<package> on Android).
         public static string DataDirectory
         {
-            get => dataDirectory ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PosDevice", PackageName);
+            get => dataDirectory ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "PosDevice", PackageName);
             set => dataDirectory = value;
         }
 

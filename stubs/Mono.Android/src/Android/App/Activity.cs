@@ -46,7 +46,8 @@ namespace Android.App
 
         public string Title { get; set; }
 
-        public View CurrentFocus => null;
+        // The field the user last typed into (the device sets it).
+        public View CurrentFocus { get; internal set; }
 
         public virtual MenuInflater MenuInflater => new MenuInflater(this);
 

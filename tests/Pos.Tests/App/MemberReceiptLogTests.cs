@@ -1,0 +1,124 @@
+using Android.App;
+using Android.Content;
+using AndroidHost;
+using MelriVik.Omni.Domain.DataModel.Pos.Hints;
+using Presentation.Activities.Login;
+using Presentation.Models;
+using Presentation.Utils;
+
+namespace Pos.Tests.App
+{
+    /// <summary>
+    /// A member's purchases and offers, the inventory app's login, the X and Z reports, the tender
+    /// lines of a sale, the log's e-mail and copy actions and the sale screen's guide, on the device.
+    /// </summary>
+    public partial class AppTests
+    {
+        private static string FindMember()
+        {
+            Until("\"Gudrun Member\" |", "type loyaltyContactSearchText Gudrun", "tap loyaltyContactSearchButton");
+            return Until("LoyaltyContactDetail_NameTextView", "tap-row loyaltyContactSearchList 0");
+        }
+
+        [Fact]
+        public void MembersPurchaseOpensWithItsLinesTotalsAndPaymentAndAnOfferIsPicked()
+        {
+            Start();
+            Login("102", "2345");
+            Do("tap-row left_drawer 2");
+            FindMember();
+            Until("posContact TextView \"Gudrun Member\"", "tap LoyaltyContactDetail_AddToTransactionButton");
+            Until("Receipt", "type posItemInput 40000", "tap posAddItem", "tap posPayCash");
+            Until("posTotal TextView \"\"", "button positive");
+
+            Do("tap-row left_drawer 12");
+            FindMember();
+            Until("Harbour Street Store", "tap-row LoyaltyContactDetail_TabLayout 2");
+            string screen = Until("Total", "tap-row LoyaltyContactTransactions_List 0");
+            Assert.StartsWith("== LoyaltyContactTransactionDetailActivity", screen);
+            Assert.Contains("[0] \"Coffee\" | \"1\" | \"3.50  €\"", screen);
+            Assert.Contains("[2] \"Total\" | \"3.50  €\"", screen);
+            Assert.Contains("[4] \"Cash:\" | \"3.50  €\"", screen);
+
+            Until("muffins", "back", "tap-row LoyaltyContactDetail_TabLayout 1");
+            Assert.Contains("[positive: I want this]", Do("tap-row LoyaltyContactDetail_OfferAndCoupon_List 3"));
+            Assert.Contains("[positive: Selected]", Do("button positive", "tap-row LoyaltyContactDetail_OfferAndCoupon_List 3"));
+        }
+
+        [Fact]
+        public void InventoryAppLogsStaffInWithTheStoredPassword()
+        {
+            Start();
+            Func<string, string, string> open = (id, password) =>
+            {
+                UiThread.Run(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(LoginActivity))
+                    .AddFlags(ActivityFlags.NewTask | ActivityFlags.SingleTop).PutExtra("StaffId", id).PutExtra("Password", password)));
+                return Do("screen");
+            };
+            Assert.Contains("dialog: Wrong staff ID or password.", open("102", "9999"));
+            Do("button positive");
+            Assert.StartsWith("== RetailHomeActivity", open("102", "2345"));
+            Assert.Equal("102", AppData.Terminal.Staff.Id);
+        }
+
+        [Fact]
+        public void XAndZReportsArePrintedOnTheChosenPrinterAfterReplication()
+        {
+            Start();
+            Login("102", "2345");
+            Until(screen => !AppData.IsReplicating, "tap-row left_drawer 9");
+            Do("tap-row left_drawer 7", "tap-row printerSpinner 0");
+
+            Assert.Contains("dialog: X report S0001 P0001 staff 102", Until("X report S0001", "tap-row left_drawer 4"));
+            Assert.Contains("dialog: Z report S0001 P0001 staff 102", Until("Z report S0001", "button positive", "tap-row left_drawer 5"));
+        }
+
+        [Fact]
+        public void TenderLineOfTheSaleIsVoided()
+        {
+            Start();
+            Login("102", "2345");
+            Do("tap-row left_drawer 1", "type posItemInput 40000", "tap posAddItem", "type posTenderAmount 1", "tap posPayCash");
+
+            string screen = Do("tap-row left_drawer 18");
+            Assert.Contains("[0] \"Cash\" | \"1.00  €\"", screen);
+            Assert.Contains("tenderLinesBalance TextView \"Balance: 2.50  €\"", screen);
+            screen = Do("tap-row tenderLinesList 0", "button positive");
+            Assert.DoesNotContain("[0]", screen);
+            Assert.Contains("Balance: 3.50  €", screen);
+            Assert.Empty(AppData.Transaction.TenderLines);
+        }
+
+        [Fact]
+        public void LogsAreSentWithTheDatabaseAndTheDatabaseIsCopiedToDocuments()
+        {
+            Start();
+            Login("102", "2345");
+            Until("OnCreate", "tap-row left_drawer 8");
+
+            Assert.Contains("intent: android.intent.action.CHOOSER", Do("tap sendLogs"));
+            string external = Application.Context.GetExternalFilesDir(null).Path;
+            Assert.Contains("RetailHomeActivity:OnCreate", File.ReadAllText(Path.Combine(external, "android_logs.txt")));
+            Assert.Contains("intent: android.intent.action.CHOOSER", Do("tap sendLogsAndDatabase"));
+            Assert.True(File.Exists(Path.Combine(external, "MelriVikMobilePos.db3")));
+
+            Assert.Contains("toast: The database was copied to Documents.", Do("tap action_copy_db_to_documents"));
+            Assert.True(File.Exists(Path.Combine(external, "Documents", "MelriVikMobilePos.db3")));
+        }
+
+        [Fact]
+        public void SaleScreenShowsItsGuideOnceToEachStaffMember()
+        {
+            Start();
+            Login("102", "2345");
+            var hints = new HintModel(Application.Context);
+            Assert.Equal(1, hints.GetHint(Hint.HintTypes.RetailPos).ShowCountLeft);
+            Do("tap-row left_drawer 1");
+            Assert.Equal(0, hints.GetHint(Hint.HintTypes.RetailPos).ShowCountLeft);
+
+            Do("back", "tap-row left_drawer 10");
+            Login("103", "3456");
+            Assert.Equal(1, hints.GetHint(Hint.HintTypes.RetailPos).ShowCountLeft);
+        }
+    }
+}
