@@ -53,7 +53,7 @@ namespace Pos.Tests.App
             {
                 UiThread.Run(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(LoginActivity))
                     .AddFlags(ActivityFlags.NewTask | ActivityFlags.SingleTop).PutExtra("StaffId", id).PutExtra("Password", password)));
-                return Do("screen");
+                return Until(screen => screen.Contains("dialog:") || screen.StartsWith("== RetailHomeActivity"), "screen");
             };
             Assert.Contains("dialog: Wrong staff ID or password.", open("102", "9999"));
             Do("button positive");
