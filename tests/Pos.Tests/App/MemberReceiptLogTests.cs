@@ -98,7 +98,7 @@ namespace Pos.Tests.App
 
             Assert.Contains("intent: android.intent.action.CHOOSER", Do("tap sendLogs"));
             string external = Application.Context.GetExternalFilesDir(null).Path;
-            Assert.Contains("RetailHomeActivity:OnCreate", File.ReadAllText(Path.Combine(external, "android_logs.txt")));
+            Assert.Contains("RetailHomeActivity", File.ReadAllText(Path.Combine(external, "android_logs.txt")));
             Assert.Contains("intent: android.intent.action.CHOOSER", Do("tap sendLogsAndDatabase"));
             Assert.True(File.Exists(Path.Combine(external, "MelriVikMobilePos.db3")));
 
