@@ -216,9 +216,9 @@ namespace Pos.Tests.App
             Assert.Contains("[1] \"Tea\" | \"Price: 3.00  €\" | \"Can Return: 1.0\"", screen);
 
             // One tea back, not more than was bought.
-            screen = Until("Total: -3.50", "tap-row returnLines 1", "tap increaseQty");
-            Assert.Contains("returnTotal TextView \"Total: -3.50  €\"", screen);
-            Assert.Contains("returnTotal TextView \"Total: -3.50  €\"", Do("tap increaseQty"));
+            screen = Until("Total: -3.00", "tap-row returnLines 1", "tap increaseQty:1");
+            Assert.Contains("returnTotal TextView \"Total: -3.00  €\"", screen);
+            Assert.Contains("returnTotal TextView \"Total: -3.00  €\"", Do("tap increaseQty:1"));
 
             Assert.StartsWith("== RetailHomeActivity", Until("== RetailHomeActivity", "tap returnRefund"));
             Assert.Equal(2, server.Data.Sales.Count);

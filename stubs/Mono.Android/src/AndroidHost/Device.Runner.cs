@@ -188,15 +188,25 @@ namespace AndroidHost
             return view == null && words.Length > 1 ? "no view " + words[1] : "unknown command: " + string.Join(" ", words);
         }
 
-        // The view with the id name in the top window (the last dialog, else the activity).
+        // The view with the id name in the top window (the last dialog, else the activity); name:n picks the n-th
+        // view with that id there (0 the first).
         static View Find(string name)
         {
-            int id = ResourceTable.IdOf("id/" + name);
+            string[] parts = name.Split(':');
+            int id = ResourceTable.IdOf("id/" + parts[0]);
             if (id == 0)
             {
                 return null;
             }
-            return dialogs.AsEnumerable().Reverse().Select(d => d.FindViewById(id)).FirstOrDefault(v => v != null) ?? Top?.FindViewById(id);
+            int n = parts.Length > 1 && int.TryParse(parts[1], out int index) ? index : 0;
+            return dialogs.AsEnumerable().Reverse().Select(d => d.Content).Append(Top?.Content)
+                .Select(root => WithId(root, id).ElementAtOrDefault(n)).FirstOrDefault(v => v != null);
+        }
+
+        static IEnumerable<View> WithId(View view, int id)
+        {
+            var own = view?.Id == id ? new[] { view } : Enumerable.Empty<View>();
+            return view is ViewGroup group ? own.Concat(Enumerable.Range(0, group.ChildCount).SelectMany(i => WithId(group.GetChildAt(i), id))) : own;
         }
 
         // Lets the app finish what the last input started, then prints the screen.

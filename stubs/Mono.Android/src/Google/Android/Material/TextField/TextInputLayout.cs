@@ -1,7 +1,8 @@
 // Stand-in for Google.Android.Material.TextField.TextInputLayout (Xamarin.Google.Android.Material): a labelled
-// box around one edit text, with an error line.
+// box around one edit text, with an error line. As Material's, it holds the edit text inside an inner frame.
 using Android.Content;
 using Android.Util;
+using Android.Views;
 using Android.Widget;
 
 namespace Google.Android.Material.TextField
@@ -21,6 +22,18 @@ namespace Google.Android.Material.TextField
         public string Error { get; set; }
 
         public bool ErrorEnabled { get; set; }
+
+        public override void AddView(View child)
+        {
+            if (child is EditText)
+            {
+                var frame = new FrameLayout(Context);
+                base.AddView(frame);
+                frame.AddView(child);
+                return;
+            }
+            base.AddView(child);
+        }
 
         internal override void ApplyAttribute(string name, string value)
         {
