@@ -1,8 +1,11 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Android.App;
 using Android.Content;
 using Android.OS;
 using AndroidX.Fragment.App;
+using MelriVik.Omni.Domain.DataModel.Pos.TenderTypes;
+using MelriVik.Omni.GUIExtensions.Android.Dialog;
 using Presentation.Activities.Base;
 using Presentation.Activities.Log;
 using Presentation.Activities.Login;
@@ -10,6 +13,7 @@ using Presentation.Activities.LoyaltyOrCustomer;
 using Presentation.Activities.RetailPos;
 using Presentation.Activities.RetailPosReturn;
 using Presentation.Activities.Settings;
+using Presentation.Dialogs;
 using Presentation.Models;
 using Presentation.Utils;
 using Presentation.Utils.Utils;
@@ -19,8 +23,9 @@ namespace Presentation.Activities.RetailHome
 {
     /// <summary>
     /// The screen staff reach after login and return to from every flow. Its side menu starts
-    /// the sale, the member and customer search, returns, settings, the log, replication and the
-    /// X and Z reports. The "Logoff" extra logs the staff member off and goes back to login.
+    /// the sale, the member and customer search, returns, settings, the log, replication, the
+    /// X and Z reports, and the float entry and tender drop of cash. The "Logoff" extra logs the
+    /// staff member off and goes back to login.
     /// </summary>
     [Activity]
     public class RetailHomeActivity : PosDrawerActivity
@@ -138,6 +143,8 @@ namespace Presentation.Activities.RetailHome
                 new DrawerMenuItem {Title = Resources.GetString(Resource.String.home_log), ActionType = (int)HomeActionTypes.Log, IsEnabled = true},
                 new DrawerMenuItem {Title = Resources.GetString(Resource.String.home_replicate), ActionType = (int)HomeActionTypes.Replicate, IsEnabled = !AppData.IsReplicating},
                 new DrawerMenuItem {Title = Resources.GetString(Resource.String.home_logoff), ActionType = (int)HomeActionTypes.Logoff, IsEnabled = true},
+                new DrawerMenuItem {Title = Resources.GetString(Resource.String.shift_log_entry_message), ActionType = (int)HomeActionTypes.FloatEntry, IsEnabled = true},
+                new DrawerMenuItem {Title = Resources.GetString(Resource.String.banking_entry), ActionType = (int)HomeActionTypes.TenderDrop, IsEnabled = true},
             };
         }
 
@@ -173,6 +180,32 @@ namespace Presentation.Activities.RetailHome
                 case HomeActionTypes.Logoff:
                     LogoffStaff();
                     break;
+                case HomeActionTypes.FloatEntry:
+                    ShiftChange(true);
+                    break;
+                case HomeActionTypes.TenderDrop:
+                    ShiftChange(false);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Asks the cash amount put in (float entry) or taken out (tender drop); a cancelled or
+        /// unreadable amount sends nothing.
+        /// </summary>
+        private async void ShiftChange(bool isFloatEntry)
+        {
+            CloseDrawer();
+            var dialog = new EditTextDialog(this);
+            dialog.SetTitle(isFloatEntry ? Resource.String.shift_log_entry_message : Resource.String.banking_entry);
+            dialog.SetMessage(Resource.String.pos_enter_value);
+            dialog.SetPositiveButton(Resource.String.ok);
+            dialog.SetNegativeButton(Resource.String.cancel);
+            if (await dialog.Show() == AsyncDialog.PosDialogResult.Ok
+                && decimal.TryParse(dialog.EditText.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal amount))
+            {
+                var terminal = AppData.TerminalGetCurrent(this);
+                transactionModel.ShiftChange(terminal.Store.Id, terminal.Id, terminal.Staff.Id, amount, isFloatEntry, TenderTypeName.Cash);
             }
         }
 
@@ -203,6 +236,8 @@ namespace Presentation.Activities.RetailHome
             Log,
             Replicate,
             Logoff,
+            FloatEntry,
+            TenderDrop,
         }
     }
 }

@@ -3,7 +3,9 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using MelveDex.Domain.ExternalAccessoryManagement;
+using MelriVik.Omni.Domain.DataModel.Pos.Items.SpecialCase;
 using Presentation.Activities.Base;
+using Presentation.Activities.RetailScanLookup;
 using Presentation.Adapters;
 using Presentation.Models;
 using Presentation.Utils.Utils;
@@ -11,8 +13,8 @@ using Presentation.Utils.Utils;
 namespace Presentation.Activities.RetailItemSearch
 {
     /// <summary>
-    /// Searches items by text, or takes a scanned barcode; the tapped item is added to the sale
-    /// and the screen closes.
+    /// Searches items by text, or takes a scanned barcode; the tapped or scanned item is shown in
+    /// the scan look-up, from where it is added to the sale.
     /// </summary>
     public class RetailItemSearchFragment : PosFragment
     {
@@ -32,10 +34,7 @@ namespace Presentation.Activities.RetailItemSearch
             view.FindViewById<Button>(Resource.Id.itemSearchButton).Click += (sender, args) => Search();
 
             adapter = new RetailItemSearchAdapter(Activity, item =>
-            {
-                transactionModel.AddItemToRetailTransaction(item);
-                Activity.Finish();
-            });
+                (Activity as RetailScanLookupActivity).ShowItem(item, () => transactionModel.AddItemToRetailTransaction(item)));
             var list = view.FindViewById<RecyclerView>(Resource.Id.itemSearchList);
             list.SetLayoutManager(new LinearLayoutManager(Activity));
             list.SetAdapter(adapter);
@@ -52,8 +51,11 @@ namespace Presentation.Activities.RetailItemSearch
 
         protected override async void BarcodeScanned(string code, BarcodeType type)
         {
-            await itemModel.AddItemToTransactionByItemBarcode(code);
-            Activity.Finish();
+            var result = await itemModel.GetRetailItemByBarcode(code);
+            if (result != null && !(result.RetailItem is UnknownRetailItem))
+            {
+                (Activity as RetailScanLookupActivity).ShowItem(result.RetailItem, async () => await itemModel.AddItemToTransactionByItemBarcode(code));
+            }
         }
     }
 }
