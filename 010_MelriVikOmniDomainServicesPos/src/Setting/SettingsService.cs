@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using MelveDex.Core;
 using MelveDex.Domain;
 using MelveDex.Domain.ExternalAccessoryManagement;
 using MelveDex.Factory.Droid;
@@ -15,6 +16,7 @@ namespace MelriVik.Omni.Domain.Services.Pos.Setting
     {
         private const string PluginId = "Pos";
 
+        private readonly Logger logger = new Logger();
         private ExternalAccessoryType externalAccessoryType = ExternalAccessoryType.None;
         private IEAManagement eaManagement;
         private IBarcodeReaderService barcodeScanner;
@@ -67,8 +69,9 @@ namespace MelriVik.Omni.Domain.Services.Pos.Setting
         }
 
         /// <summary>
-        /// Starts the plugin and tells the screens its status. A plugin that fails to start throws
-        /// its error.
+        /// Starts the plugin and tells the screens its status. A plugin that fails to start (a
+        /// setting missing, the terminal out of reach) has its error logged, and the screens are
+        /// told the connection failed; the next call tries again.
         /// </summary>
         public async Task InitConnection()
         {
@@ -77,9 +80,17 @@ namespace MelriVik.Omni.Domain.Services.Pos.Setting
                 return;
             }
 
-            await eaManagement.InitAsync();
-            ConnectionInitialized = true;
-            OnConnectionStatusChanged(await eaManagement.GetConnectionStatusAsync());
+            try
+            {
+                await eaManagement.InitAsync();
+                ConnectionInitialized = true;
+                OnConnectionStatusChanged(await eaManagement.GetConnectionStatusAsync());
+            }
+            catch (Exception e)
+            {
+                logger.Log(LoggingLevel.Error, $"Payment terminal {externalAccessoryType} failed to start: {e.Message}");
+                OnConnectionStatusChanged(ConnectionStatus.ConnectionError);
+            }
         }
 
         /// <summary>
@@ -124,14 +135,7 @@ namespace MelriVik.Omni.Domain.Services.Pos.Setting
         public async Task<bool> PairDeviceAsync()
         {
             PairEvent?.Invoke(this, "Connecting to the terminal");
-            try
-            {
-                await InitConnection();
-            }
-            catch (EngineException)
-            {
-                return false;
-            }
+            await InitConnection();
             return eaManagement != null && PedConnectionStatus == ConnectionStatus.Connected;
         }
 

@@ -1,5 +1,6 @@
 using MelveDex.Domain;
 using MelveDex.Domain.ExternalAccessoryManagement;
+using Plugin.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +8,8 @@ using System.Linq;
 namespace MelveDex.Core
 {
     /// <summary>
-    /// Holds one plugin instance's settings, named after the plugin and its id.
+    /// Holds one plugin instance's settings, named after the plugin and its id. A value set is kept
+    /// in the app's settings under that name, so it is there again when the plugin is next built.
     /// </summary>
     public class SettingsService : ISettingsService
     {
@@ -21,12 +23,27 @@ namespace MelveDex.Core
         }
 
         /// <summary>
-        /// A setting added again under the same key replaces the earlier one.
+        /// A setting added again under the same key replaces the earlier one. A value kept from
+        /// earlier replaces the default, read back as the setting's type (a flag, a number or text).
         /// </summary>
         public void AddSetting(Setting setting)
         {
             settings.RemoveAll(s => s.Key == setting.Key);
             settings.Add(setting);
+
+            string name = StoreName(setting.Key);
+            if (setting.Type == DataType.Boolean)
+            {
+                setting.Value = CrossSettings.Current.GetValueOrDefault(name, Convert.ToBoolean(setting.Value));
+            }
+            else if (setting.Type == DataType.Integer)
+            {
+                setting.Value = CrossSettings.Current.GetValueOrDefault(name, Convert.ToInt32(setting.Value));
+            }
+            else if (setting.Value is string text)
+            {
+                setting.Value = CrossSettings.Current.GetValueOrDefault(name, text);
+            }
         }
 
         public List<Setting> GetSettings()
@@ -36,7 +53,7 @@ namespace MelveDex.Core
 
         /// <summary>
         /// Read-only settings, unknown keys and values the setting's check refuses are rejected;
-        /// a check that throws passes its exception on.
+        /// a check that throws passes its exception on. The value is kept as the setting's type.
         /// </summary>
         public void SetValue(SettingType key, object value)
         {
@@ -48,6 +65,19 @@ namespace MelveDex.Core
             if (setting.IsReadOnly || (setting.VerifyValue != null && !setting.VerifyValue(value)))
             {
                 throw new EAException(EAException.EAErrorCode.ConfigCheckError, $"Setting {key} can't be set to {value}");
+            }
+            string name = StoreName(key);
+            if (setting.Type == DataType.Boolean)
+            {
+                CrossSettings.Current.AddOrUpdateValue(name, Convert.ToBoolean(value));
+            }
+            else if (setting.Type == DataType.Integer)
+            {
+                CrossSettings.Current.AddOrUpdateValue(name, Convert.ToInt32(value));
+            }
+            else
+            {
+                CrossSettings.Current.AddOrUpdateValue(name, value?.ToString());
             }
             setting.Value = value;
         }
@@ -67,6 +97,11 @@ namespace MelveDex.Core
         {
             bool.TryParse(GetValueString(key), out bool value);
             return value;
+        }
+
+        private string StoreName(SettingType key)
+        {
+            return Name + "-" + key;
         }
 
         public static bool ValidateDate(object value)

@@ -11,6 +11,8 @@ namespace Pos.Tests.DevicePlugins
         [Fact]
         public async Task Purchase_void_refund_and_last_transaction_through_the_Adyen_terminal_API()
         {
+            // The plugin keeps its settings on the device: a fresh one has no merchant account.
+            AndroidHost.Device.DataDirectory = Directory.CreateTempSubdirectory("adyen").FullName;
             var eam = new EAManagement("cloud");
             var settings = eam.GetSettingsService();
             var missing = await Assert.ThrowsAsync<EAException>(eam.InitAsync);
