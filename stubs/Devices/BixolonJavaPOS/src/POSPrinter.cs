@@ -1,6 +1,7 @@
 // Stand-in for Jpos.POSPrinter of the Bixolon JavaPOS SDK. Open finds the logical name in the saved
 // configuration; what is printed goes to the log of the entry's address. In async mode the end of a
 // transaction raises an output-complete event.
+using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Graphics;
 using Com.Bxl.Config.Editor;
@@ -69,18 +70,22 @@ namespace Jpos
         {
             CheckEnabled();
             Service.Log(data);
+            // The paper shows the text without its escape sequences (ESC|bC, ESC|N...).
+            Service.Paper(Regex.Replace(data, @"\x1b\|!?\d*[a-z]*[A-Z]", ""));
         }
 
         public virtual void PrintBitmap(int station, Bitmap data, int width, int alignment)
         {
             CheckEnabled();
             Service.Log($"bitmap {data.Width}x{data.Height}");
+            Service.Paper($"[image {data.Width}x{data.Height}]\n");
         }
 
-        // Control 12 ends a transaction.
+        // Control 11 starts a transaction, 12 ends it.
         public void TransactionPrint(int station, int control)
         {
             CheckEnabled();
+            Service.Transaction(control == 11);
             if (control == 12 && asyncMode)
             {
                 Task.Delay(20).ContinueWith(_ => outputCompleteListeners.ForEach(x => x.OutputCompleteOccurred(new OutputCompleteEvent())));

@@ -1,5 +1,6 @@
 // Stand-in for Com.Epson.Epos2.Printer.Printer of the Epson ePOS2 SDK. Commands are buffered; SendData writes
-// them to the log of the target ("BT:<address>" or "TCP:<address>") and answers OnPtrReceive with code 0.
+// them to the log of the target ("BT:<address>" or "TCP:<address>"), shows them on the device as the paper
+// reads (text, blank lines fed, [image WxH], [barcode data], [cut]) and answers OnPtrReceive with code 0.
 using Android.Content;
 using Android.Graphics;
 
@@ -77,9 +78,21 @@ namespace Com.Epson.Epos2.Printer
                 }
                 log.AddRange(commands);
             }
+            AndroidHost.Device.Printed("Epson " + target, string.Join("\n", commands.SelectMany(Paper)));
             var status = Status;
             Task.Delay(20).ContinueWith(_ => receiveListener?.OnPtrReceive(this, 0, status, ""));
         }
+
+        // A command as it reads on the paper.
+        static IEnumerable<string> Paper(string command) => command.Split(' ', 2) switch
+        {
+            ["text", var text] => text.Split('\n'),
+            ["feed", var lines] => Enumerable.Repeat("", int.Parse(lines)),
+            ["image", var size] => new[] { $"[image {size}]" },
+            ["barcode", var data] => new[] { $"[barcode {data.Split(' ', 2)[1]}]" },
+            ["cut"] => new[] { "[cut]" },
+            _ => Enumerable.Empty<string>()
+        };
 
         void CheckConnected()
         {

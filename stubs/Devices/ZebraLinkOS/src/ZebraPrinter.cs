@@ -16,7 +16,7 @@ namespace Zebra.Sdk.Printer
 
         public PrinterStatus GetCurrentStatus() => new PrinterStatus { isReadyToPrint = true };
 
-        public void PrintImage(ZebraImageI image, int x, int y, int width, int height, bool insideFormat) => connection.Log($"image {width}x{height} at {x},{y}");
+        public void PrintImage(ZebraImageI image, int x, int y, int width, int height, bool insideFormat) => connection.Log($"image {width}x{height} at {x},{y}", $"[image {width}x{height}]");
     }
 
     public static class ZebraPrinterFactory

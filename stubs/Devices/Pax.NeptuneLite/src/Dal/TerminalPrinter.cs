@@ -1,5 +1,7 @@
 // Stand-in for the PAX terminal's built-in printer (Com.Pax.Dal.IPrinter). It writes what it is sent to its
-// log: buffered text when Start prints it, and a page bitmap with the lines it was drawn from.
+// log: buffered text when Start prints it, and a page bitmap with the lines it was drawn from. The device
+// shows the same as the paper reads: a page line without its units' layout ("Left 26: ").
+using System.Text.RegularExpressions;
 using Android.Graphics;
 using Com.Pax.Dal.Entity;
 using Com.Pax.GL.Page;
@@ -47,6 +49,7 @@ namespace Com.Pax.Dal
             {
                 Log.AddRange(lines);
             }
+            AndroidHost.Device.Printed("PAX terminal", string.Join("\n", lines.Select(l => Regex.Replace(l.TrimEnd('\r', '\n'), @"(?<=^| \| )(Left|Center|Right) \d+( style \d+)?: ", ""))));
         }
     }
 }

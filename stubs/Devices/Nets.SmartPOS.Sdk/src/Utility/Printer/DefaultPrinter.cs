@@ -1,5 +1,5 @@
 // Stand-in for the Nets SmartPOS SDK's printing (EU.Nets.Lab.Smartpos.Sdk.Utility.Printer): pages of lines for
-// the terminal's built-in printer, which writes what it is sent to its log.
+// the terminal's built-in printer, which writes what it is sent to its log and shows it on the device.
 using Android.Content;
 
 namespace EU.Nets.Lab.Smartpos.Sdk.Utility.Printer
@@ -15,6 +15,7 @@ namespace EU.Nets.Lab.Smartpos.Sdk.Utility.Printer
             {
                 Log.AddRange(lines);
             }
+            AndroidHost.Device.Printed("Nets terminal", string.Join("\n", lines));
         }
     }
 
