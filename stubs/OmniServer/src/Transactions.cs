@@ -252,14 +252,15 @@ namespace OmniServer
         }
 
         /// <summary>
-        /// X or Z report of the terminal's posted sales: their count, totals and the shift entries.
+        /// X or Z report of the terminal's posted sales, voided ones left out: their count, totals
+        /// and the shift entries.
         /// </summary>
         private List<JObject> Report(JObject request)
         {
             lock (data)
             {
                 string terminalId = Text(request, "TerminalNo");
-                var sales = data.Sales.Where(x => Text(x, "Terminal.Id") == terminalId).ToList();
+                var sales = data.Sales.Where(x => Text(x, "Terminal.Id") == terminalId && (bool?)x["Voided"] != true).ToList();
                 var floats = shiftEntries.Where(x => Text(x, "TerminalNo") == terminalId).ToList();
                 var text = new List<string>
                 {
