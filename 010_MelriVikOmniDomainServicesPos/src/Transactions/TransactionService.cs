@@ -500,6 +500,9 @@ namespace MelriVik.Omni.Domain.Services.Pos.Transactions
                 // Payment state may not have been saved before the app stopped, so recovered
                 // transactions are flagged for the caller to check.
                 transaction.CouldHaveLostPaymentData = true;
+                // Currencies, terminal, items and tender types are recovered as for the other
+                // stored sales.
+                localTransactionRepository.RecoverRetailTransaction(transaction);
                 // Calculators are not restored from storage and are rebuilt here; each sale line
                 // must share the transaction's price calculator.
                 transaction.TaxCalculator = new VATTaxCalculator(localTransactionRepository);

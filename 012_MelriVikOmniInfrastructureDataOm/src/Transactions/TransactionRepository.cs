@@ -8,6 +8,7 @@ using MelriVik.Omni.Domain.DataModel.Pos.Payments;
 using MelriVik.Omni.Domain.DataModel.Pos.Replication;
 using MelriVik.Omni.Domain.DataModel.Pos.TenderTypes;
 using MelriVik.Omni.Domain.DataModel.Pos.Transactions;
+using MelriVik.Omni.Domain.DataModel.Pos.Transactions.Exceptions;
 using MelriVik.Omni.Domain.Services.Pos.TenderTypes;
 using MelriVik.Omni.Domain.Services.Pos.Transactions;
 using MelriVik.Omni.Infrastructure.Data.Omniservice.Base;
@@ -111,9 +112,17 @@ namespace MelriVik.Omni.Infrastructure.Data.Omniservice.Pos.Transactions
             return PostData<List<SuspendedTransaction>>(new { storeId = storeId }, "SuspendedTransactionsByStoreId");
         }
 
+        /// <summary>
+        /// The server answers no sale for an identifier it holds no suspended sale under.
+        /// </summary>
         public RetailTransaction GetSuspendedRetailTransaction(string id, ILocalTransactionRepository localTransactionRepository)
         {
-            return RecoverRetailTransaction(PostData<RetailTransactionActionResult>(new { id = id }, "TransactionGetSuspended"), null, localTransactionRepository).Transaction;
+            var result = PostData<RetailTransactionActionResult>(new { id = id }, "TransactionGetSuspended");
+            if (result.Transaction == null)
+            {
+                throw new SuspendedTransactionNotFoundException();
+            }
+            return RecoverRetailTransaction(result, null, localTransactionRepository).Transaction;
         }
 
         public RetailTransaction GetTransactionByReceiptNumber(string storeId, string terminalId, string receiptNumber)

@@ -722,6 +722,7 @@ namespace Presentation.Models
             dialog.SetMessage(Resource.String.enter_email_for_receipt);
             dialog.SetPositiveButton(Resource.String.void_transaction_continue);
             dialog.SetNegativeButton(Resource.String.cancel);
+            dialog.EditText.Text = email;
 
             if (await dialog.Show() == AsyncDialog.PosDialogResult.YES)
             {

@@ -196,13 +196,17 @@ namespace OmniServer
         }
 
         /// <summary>
-        /// A recalled sale leaves the suspended list.
+        /// A recalled sale leaves the suspended list; an id with no suspended sale gets no sale.
         /// </summary>
         private JObject Recall(string id)
         {
             lock (data)
             {
-                var entry = data.Suspended.FirstOrDefault(x => Text(x, "Id") == id) ?? throw new ServerException("ErrorMessageToUser", "No suspended sale " + id);
+                var entry = data.Suspended.FirstOrDefault(x => Text(x, "Id") == id);
+                if (entry == null)
+                {
+                    return null;
+                }
                 data.Suspended.Remove(entry);
                 return (JObject)entry["Transaction"];
             }

@@ -171,6 +171,10 @@ namespace Presentation.Activities.RetailPos
             {
                 transactionModel.AddItemToRetailTransaction(item);
             }
+            else
+            {
+                Toast.MakeText(this, string.Format(GetString(Resource.String.item_not_found), code.Trim()), ToastLength.Short).Show();
+            }
         }
 
         /// <summary>
@@ -263,8 +267,8 @@ namespace Presentation.Activities.RetailPos
         }
 
         /// <summary>
-        /// Cash paid over the balance is given back as change. A sale paid in full is posted,
-        /// printed and e-mailed, and the next sale starts empty.
+        /// Cash paid over the balance is given back as change (the change line is negative, the
+        /// toast shows the amount handed back). A sale paid in full is posted.
         /// </summary>
         private async Task Tendered()
         {
@@ -272,14 +276,23 @@ namespace Presentation.Activities.RetailPos
             if (transaction.BalanceAmount.Value < 0 && transaction.GrossAmount.Value > 0)
             {
                 var change = transactionModel.CashBack(transaction);
-                Toast.MakeText(this, string.Format(GetString(Resource.String.pay_change), change.Amount.RoundForDisplay(true, DecimalUtils.GetDecimalFormat(this))), ToastLength.Short).Show();
+                Toast.MakeText(this, string.Format(GetString(Resource.String.pay_change), new Money(-change.Amount.Value, change.Amount.Currency).RoundForDisplay(true, DecimalUtils.GetDecimalFormat(this))), ToastLength.Short).Show();
             }
             Refresh();
             if (transaction.GetStatus(false) != TransactionStatus.Concluded)
             {
                 return;
             }
+            await Post();
+        }
 
+        /// <summary>
+        /// The paid sale is posted (kept offline when the server is marked away), printed and
+        /// e-mailed, and the next sale starts empty. A post that fails leaves the sale paid on the
+        /// screen, and the side menu posts it again.
+        /// </summary>
+        private async Task Post()
+        {
             bool online = AppData.NetworkManagerGetCurrent(this).IsConnected;
             if (!await transactionModel.PostRetailTransactionRemotelyAsync(false))
             {
@@ -377,6 +390,7 @@ namespace Presentation.Activities.RetailPos
                 Item(Resource.String.pos_recall, PosActionTypes.Recall, AppData.Transaction == null || AppData.Transaction.IsEmpty()),
                 Item(Resource.String.ViewTenderLines, PosActionTypes.TenderLines, AppData.Transaction != null),
                 Item(Resource.String.VoidTransaction, PosActionTypes.VoidTransaction, AppData.Transaction != null),
+                Item(Resource.String.pos_post_sale, PosActionTypes.PostSale, hasSale && AppData.Transaction.GetStatus(false) == TransactionStatus.Concluded),
             };
         }
 
@@ -468,6 +482,9 @@ namespace Presentation.Activities.RetailPos
                         Refresh();
                     }
                     break;
+                case PosActionTypes.PostSale:
+                    await Post();
+                    break;
             }
         }
 
@@ -519,6 +536,7 @@ namespace Presentation.Activities.RetailPos
             Recall,
             TenderLines,
             VoidTransaction,
+            PostSale,
         }
     }
 }
