@@ -257,7 +257,7 @@ namespace OmniServer
 
         /// <summary>
         /// X or Z report of the terminal's posted sales, voided ones left out: their count, totals
-        /// and the shift entries.
+        /// and the shift entries (float entries and tender drops).
         /// </summary>
         private List<JObject> Report(JObject request)
         {
@@ -272,7 +272,8 @@ namespace OmniServer
                     "Sales " + sales.Count,
                     string.Format(CultureInfo.InvariantCulture, "Total {0:0.00}", sales.Sum(x => (decimal?)x.SelectToken("GrossAmount.Value") ?? 0)),
                     string.Format(CultureInfo.InvariantCulture, "Tax {0:0.00}", sales.Sum(x => (decimal?)x.SelectToken("TaxAmount.Value") ?? 0)),
-                    string.Format(CultureInfo.InvariantCulture, "Float entries {0:0.00}", floats.Sum(x => (decimal)x["Amount"]))
+                    string.Format(CultureInfo.InvariantCulture, "Float entries {0:0.00}", floats.Where(x => Text(x, "ShiftAction") == "FloatEntry").Sum(x => (decimal)x["Amount"])),
+                    string.Format(CultureInfo.InvariantCulture, "Tender drops {0:0.00}", floats.Where(x => Text(x, "ShiftAction") == "DropNoSale").Sum(x => (decimal)x["Amount"]))
                 };
                 return text.Select((x, i) => PrintLine(0, x, "", i + 1)).ToList();
             }

@@ -15,7 +15,9 @@ namespace Pos.Tests.App
             Assert.Contains("dialog \"Banking entry…\"", Do("tap-row left_drawer 12"));
             Until(screen => !screen.Contains("progress:"), "type editText 40", "button positive");
 
-            Assert.Contains("Float entries 140.00", Until("X report S0001", "tap-row left_drawer 4"));
+            string report = Until("X report S0001", "tap-row left_drawer 4");
+            Assert.Contains("Float entries 100.00", report);
+            Assert.Contains("Tender drops 40.00", report);
         }
 
         [Fact]
