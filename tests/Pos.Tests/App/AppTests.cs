@@ -45,12 +45,12 @@ namespace Pos.Tests.App
         }
 
         /// <summary>
-        /// Starts the app as a provisioned device would be, and waits for the splash and the first
-        /// replication, which login starts.
+        /// Starts the app as a provisioned device would be (with the device's further start
+        /// options), and waits for the splash and the first replication, which login starts.
         /// </summary>
-        private string Start()
+        private string Start(params string[] options)
         {
-            Device.Main(new[] { "--pref", "ServerUrl=" + server.Url, "--pref", "StoreId=S0001", "--pref", "TerminalId=P0001" },
+            Device.Main(new[] { "--pref", "ServerUrl=" + server.Url, "--pref", "StoreId=S0001", "--pref", "TerminalId=P0001" }.Concat(options).ToArray(),
                 typeof(PosApplication).Assembly, new StringReader("wait 2500\n"), new StringWriter());
             for (int i = 0; i < 300 && (AppData.IsReplicating || !PreferenceUtils.GetBool(Application.Context, "FullReplicationDone")); i++)
             {

@@ -49,15 +49,11 @@ namespace Pos.Tests.App
         public void InventoryAppLogsStaffInWithTheStoredPassword()
         {
             Start();
-            Func<string, string, string> open = (id, password) =>
-            {
-                UiThread.Run(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(LoginActivity))
-                    .AddFlags(ActivityFlags.NewTask | ActivityFlags.SingleTop).PutExtra("StaffId", id).PutExtra("Password", password)));
-                return Until(screen => screen.Contains("dialog:") || screen.StartsWith("== RetailHomeActivity"), "screen");
-            };
-            Assert.Contains("dialog: Wrong staff ID or password.", open("102", "9999"));
-            Do("button positive");
-            Assert.StartsWith("== RetailHomeActivity", open("102", "2345"));
+            // The inventory app starts the POS with its staff in the launch extras.
+            Restart("--extra", "StaffId=102", "--extra", "Password=9999");
+            Assert.Contains("dialog: Wrong staff ID or password.", Until("dialog:", "screen"));
+            Restart("--extra", "StaffId=102", "--extra", "Password=2345");
+            Assert.StartsWith("== RetailHomeActivity", Until(screen => screen.StartsWith("== RetailHomeActivity"), "screen"));
             Assert.Equal("102", AppData.Terminal.Staff.Id);
         }
 
@@ -109,16 +105,17 @@ namespace Pos.Tests.App
         [Fact]
         public void SaleScreenShowsItsGuideOnceToEachStaffMember()
         {
+            const string guide = "overlay: \"Add items\" | \"Type an item id or scan a barcode to add it to the sale.\"";
             Start();
             Login("102", "2345");
-            var hints = new HintModel(Application.Context);
-            Assert.Equal(1, hints.GetHint(Hint.HintTypes.RetailPos).ShowCountLeft);
-            Do("tap-row left_drawer 1");
-            Assert.Equal(0, hints.GetHint(Hint.HintTypes.RetailPos).ShowCountLeft);
+            Assert.Contains(guide, Do("tap-row left_drawer 1"));
+            // A touch anywhere dismisses it, and the same staff member does not see it again.
+            Assert.DoesNotContain("overlay:", Do("type posItemInput 40000"));
+            Assert.DoesNotContain("overlay:", Do("back", "tap-row left_drawer 1"));
 
             Do("back", "tap-row left_drawer 10");
             Login("103", "3456");
-            Assert.Equal(1, hints.GetHint(Hint.HintTypes.RetailPos).ShowCountLeft);
+            Assert.Contains(guide, Do("tap-row left_drawer 1"));
         }
     }
 }

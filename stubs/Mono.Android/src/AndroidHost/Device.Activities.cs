@@ -12,6 +12,8 @@ namespace AndroidHost
         static readonly List<Activity> stack = new List<Activity>();
         static readonly List<(Context Context, BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(Context, BroadcastReceiver, IntentFilter)>();
         static readonly HashSet<string> granted = new HashSet<string>();
+        static Action<Result, Intent> picker;
+        static readonly ManualResetEventSlim trimmed = new ManualResetEventSlim();
 
         // What the device shows once on the next screen: toasts, permission answers, intents for other apps.
         internal static readonly List<string> Events = new List<string>();
@@ -48,6 +50,16 @@ namespace AndroidHost
                 Event("intent: " + intent.Action + " " + intent.Data);
                 if (!ExternalApps.TryGetValue(intent.Action ?? "", out var app))
                 {
+                    if (intent.Action == Intent.ActionOpenDocument)
+                    {
+                        // The system's document picker covers the caller until the user picks a file or goes back.
+                        if (top?.Resumed == true)
+                        {
+                            top.Perform("pause");
+                        }
+                        picker = onResult;
+                        return;
+                    }
                     onResult?.Invoke(Result.Canceled, null);
                     return;
                 }
@@ -108,6 +120,44 @@ namespace AndroidHost
                 top.Perform("stop");
             }
         }
+
+        // The document picker closes: the caller gets its answer and comes back.
+        static void Pick(Result code, Intent data)
+        {
+            var answer = picker;
+            picker = null;
+            answer?.Invoke(code, data);
+            if (Top != null)
+            {
+                Resume(Top);
+            }
+        }
+
+        // The app leaves the foreground (quit): its screen is paused and stopped and the application hears that its
+        // UI is hidden. The device waits (at most 10 s) until the app has handled that (its base OnTrimMemory).
+        static void LeaveForeground()
+        {
+            trimmed.Reset();
+            UiThread.Run(() =>
+            {
+                var top = Top;
+                if (top?.Resumed == true)
+                {
+                    top.Perform("pause");
+                }
+                if (top?.Started == true)
+                {
+                    top.Perform("stop");
+                }
+                App?.OnTrimMemory(TrimMemory.UiHidden);
+            });
+            if (App != null)
+            {
+                trimmed.Wait(10000);
+            }
+        }
+
+        internal static void TrimMemoryHandled() => trimmed.Set();
 
         static void Resume(Activity activity)
         {

@@ -21,15 +21,31 @@ namespace AndroidHost
 
         internal static void Hide(Dialog dialog) => dialogs.Remove(dialog);
 
-        // The console device: dotnet run --project stubs/AndroidHost -- [--pref key=value ...] [--script file]
+        // The commands the device program adds (for the devices in stubs/Devices, which this project can't
+        // reference), by name, each given the rest of the line.
+        public static Dictionary<string, Action<string>> Commands { get; } = new Dictionary<string, Action<string>>();
+
+        // The console device: dotnet run --project stubs/AndroidHost -- [--pref key=value ...]
+        // [--bluetooth address=name ...] [--extra key=value ...] [--script file]
         public static int Main(string[] args, Assembly app, TextReader input, TextWriter output)
         {
             var prefs = new List<string>();
+            var extras = new List<string>();
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "--pref")
                 {
                     prefs.Add(args[i + 1]);
+                }
+                else if (args[i] == "--bluetooth")
+                {
+                    // A paired Bluetooth device.
+                    BondedBluetoothDevices[args[i + 1].Split('=', 2)[0]] = args[i + 1].Split('=', 2).Last();
+                }
+                else if (args[i] == "--extra")
+                {
+                    // An extra on the launcher intent, as another app starting this one puts it.
+                    extras.Add(args[i + 1]);
                 }
                 else if (args[i] == "--script")
                 {
@@ -40,8 +56,8 @@ namespace AndroidHost
             var editor = Android.Preferences.PreferenceManager.GetDefaultSharedPreferences(null).Edit();
             prefs.ForEach(p => editor.PutString(p.Split('=', 2)[0], p.Split('=', 2)[1]));
             editor.Commit();
-            output.WriteLine(Start(app));
-            for (string line; UiThread.Crash == null && (line = input.ReadLine()) != null && line.Trim() != "quit";)
+            output.WriteLine(Start(app, extras.ToArray()));
+            for (string line = ""; UiThread.Crash == null && line.Trim() != "quit" && (line = input.ReadLine()) != null;)
             {
                 if (line.Trim().Length > 0 && !line.StartsWith("#"))
                 {
@@ -63,6 +79,7 @@ namespace AndroidHost
                 App?.OnTerminate();
                 granted.Clear();
                 Events.Clear();
+                picker = null;
                 App = null;
                 Application.Context = null;
                 manifest = null;
@@ -82,7 +99,8 @@ namespace AndroidHost
             .FirstOrDefault(a => string.Equals((string)a.Attribute(ResourceTable.AndroidNs + "name"), activity.FullName, StringComparison.OrdinalIgnoreCase))
             ?.Attribute(ResourceTable.AndroidNs + attribute);
 
-        public static string Start(Assembly app)
+        // Starts the app; extras (key=value) go on the launcher intent.
+        public static string Start(Assembly app, params string[] extras)
         {
             if (manifest == null)
             {
@@ -95,7 +113,12 @@ namespace AndroidHost
                 Application.Context = App;
                 App.OnCreate();
                 var launcher = app.GetTypes().First(t => t.GetCustomAttributes<ActivityAttribute>(false).Any(a => a.MainLauncher));
-                Launch(new Intent(App, launcher).SetAction(Intent.ActionMain), null);
+                var intent = new Intent(App, launcher).SetAction(Intent.ActionMain);
+                foreach (var extra in extras)
+                {
+                    intent.PutExtra(extra.Split('=', 2)[0], extra.Split('=', 2).Last());
+                }
+                Launch(intent, null);
             });
             return Settle();
         }
@@ -108,6 +131,10 @@ namespace AndroidHost
             if (words[0] == "wait")
             {
                 Thread.Sleep(int.Parse(words[1]));
+            }
+            else if (words[0] == "quit")
+            {
+                LeaveForeground();
             }
             else if (words[0] != "screen")
             {
@@ -169,10 +196,31 @@ namespace AndroidHost
                     }
                     SendBroadcast(intent);
                     return null;
+                case "key":
+                    // A hardware key (key VolumeDown): no view here takes keys, so the activity gets it.
+                    if (!Enum.TryParse(words[1], true, out Keycode code))
+                    {
+                        return "no key " + words[1];
+                    }
+                    Top?.OnKeyDown(code, new KeyEvent(KeyEventActions.Down, code));
+                    return null;
+                case "pick" when picker != null:
+                    // The document picker answers with the file: pick <file>
+                    Pick(Result.Ok, new Intent().SetData(Android.Net.Uri.Parse("file://" + Path.GetFullPath(string.Join(" ", words.Skip(1))))));
+                    return null;
+                case "pick":
+                    return "no document picker open";
+                case var name when Commands.TryGetValue(name, out var run):
+                    run(string.Join(" ", words.Skip(1)));
+                    return null;
                 case "button":
                     return dialogs.LastOrDefault()?.PressButton(words[1]) == true ? null : "no " + words[1] + " button";
                 case "back":
-                    if (dialogs.Count > 0)
+                    if (picker != null)
+                    {
+                        Pick(Result.Canceled, null);
+                    }
+                    else if (dialogs.Count > 0)
                     {
                         if (dialogs.Last().Cancelable)
                         {
@@ -247,7 +295,7 @@ namespace AndroidHost
             }
             foreach (var overlay in (top?.WindowManager as WindowManagerImpl)?.Views ?? new List<View>())
             {
-                text.AppendLine("  overlay: " + overlay.Describe());
+                text.AppendLine("  overlay: " + string.Join(" | ", States(overlay)));
             }
             foreach (var dialog in dialogs)
             {
@@ -256,6 +304,10 @@ namespace AndroidHost
                 {
                     Write(text, dialog.Content, "  ");
                 }
+            }
+            if (picker != null)
+            {
+                text.AppendLine("document picker: pick <file> or back");
             }
             lock (Events)
             {

@@ -151,7 +151,12 @@ namespace Android.App
 
         public virtual bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e) => false;
 
-        public virtual bool DispatchTouchEvent(MotionEvent ev) => true;
+        // The views laid over the activity get the touch first, the last added on top.
+        public virtual bool DispatchTouchEvent(MotionEvent ev)
+        {
+            ((WindowManagerImpl)WindowManager).Views.AsEnumerable().Reverse().ToList().Any(v => v.DispatchTouchEvent(ev));
+            return true;
+        }
 
         public virtual void OnWindowFocusChanged(bool hasFocus)
         {

@@ -1,5 +1,5 @@
 // Stand-in for Android.App.Application of Mono.Android. The device sets the running app; without one a
-// plain application context serves (tests).
+// plain application context serves (tests). The base OnTrimMemory tells the device the app has handled it.
 using Android.Content;
 using Android.Runtime;
 
@@ -33,6 +33,7 @@ namespace Android.App
 
         public virtual void OnTrimMemory([GeneratedEnum] TrimMemory level)
         {
+            AndroidHost.Device.TrimMemoryHandled();
         }
     }
 }

@@ -6,7 +6,19 @@ namespace Android.Runtime
     {
         public static IntPtr ToLocalJniHandle(IJavaObject value) => value?.Handle ?? IntPtr.Zero;
 
-        public static IntPtr NewString(string text) => text == null ? IntPtr.Zero : new Java.Lang.String(text).Handle;
+        // A local reference keeps its object until it is deleted, as in JNI.
+        static readonly System.Collections.Concurrent.ConcurrentDictionary<IntPtr, Java.Lang.Object> locals = new System.Collections.Concurrent.ConcurrentDictionary<IntPtr, Java.Lang.Object>();
+
+        public static IntPtr NewString(string text)
+        {
+            if (text == null)
+            {
+                return IntPtr.Zero;
+            }
+            var value = new Java.Lang.String(text);
+            locals[value.Handle] = value;
+            return value.Handle;
+        }
 
         public static string GetString(IntPtr value, JniHandleOwnership transfer) => Java.Lang.Object.GetObject<Java.Lang.String>(value, transfer)?.ToString();
 
@@ -22,9 +34,7 @@ namespace Android.Runtime
         {
         }
 
-        public static void DeleteLocalRef(IntPtr jobject)
-        {
-        }
+        public static void DeleteLocalRef(IntPtr jobject) => locals.TryRemove(jobject, out _);
 
         public static IntPtr NewGlobalRef(IntPtr jobject) => jobject;
 

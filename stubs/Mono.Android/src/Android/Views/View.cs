@@ -55,6 +55,8 @@ namespace Android.Views
 
         public event EventHandler Click;
 
+        public event EventHandler<TouchEventArgs> Touch;
+
         public void SetOnClickListener(IOnClickListener l)
         {
             onClickListener = l;
@@ -65,6 +67,14 @@ namespace Android.Views
             onClickListener?.OnClick(this);
             Click?.Invoke(this, EventArgs.Empty);
             return onClickListener != null || Click != null;
+        }
+
+        // The touch reaches the view's touch listeners (the device touches the views laid over an activity).
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            var args = new TouchEventArgs(true, e);
+            Touch?.Invoke(this, args);
+            return Touch != null && args.Handled;
         }
 
         public View FindViewById(int id) => FindViewTraversal(id);
@@ -105,6 +115,19 @@ namespace Android.Views
         public interface IOnClickListener : IJavaObject
         {
             void OnClick(View v);
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e)
+            {
+                Handled = handled;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+
+            public MotionEvent Event { get; }
         }
     }
 }

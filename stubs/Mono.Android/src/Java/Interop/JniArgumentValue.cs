@@ -1,4 +1,4 @@
-// Stand-in for Java.Interop.JniArgumentValue: one argument of a Java call (kept, never read: no Java here).
+// Stand-in for Java.Interop.JniArgumentValue: one argument of a Java call (the stand-in reads string arguments).
 namespace Java.Interop
 {
     public struct JniArgumentValue
@@ -12,5 +12,7 @@ namespace Java.Interop
         public JniArgumentValue(float value) => this.value = BitConverter.SingleToInt32Bits(value);
         public JniArgumentValue(double value) => this.value = BitConverter.DoubleToInt64Bits(value);
         public JniArgumentValue(JniObjectReference value) => this.value = value.Handle;
+
+        internal IntPtr Handle => (IntPtr)value;
     }
 }

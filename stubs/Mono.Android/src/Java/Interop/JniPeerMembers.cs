@@ -1,13 +1,24 @@
 // Stand-in for Java.Interop.JniPeerMembers: the Java library behind a binding is a plain stand-in. Calls do
 // nothing; a method or field of an object type answers the receiver when it returns the receiver's own class
 // (a builder's setters), else a new peer of the bound type that the Java class maps to, else null.
+// An object keeps the strings its setters are given (setTitle, setContentText...) and hands them on to the
+// object it answers (a builder's build()). A bound view's show() lays it over the top activity with its title
+// and text until dismiss() or a touch anywhere takes it off, as 016's guide overlay does (the app dismisses it
+// anywhere).
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using Android.App;
 using Android.Runtime;
+using Android.Views;
+using Android.Widget;
 
 namespace Java.Interop
 {
     public class JniPeerMembers
     {
+        static readonly ConditionalWeakTable<IJavaPeerable, Dictionary<string, string>> texts = new ConditionalWeakTable<IJavaPeerable, Dictionary<string, string>>();
+        static readonly ConditionalWeakTable<IJavaPeerable, Activity> shown = new ConditionalWeakTable<IJavaPeerable, Activity>();
+
         public JniPeerMembers(string jniPeerTypeName, Type managedPeerType)
         {
             JniPeerTypeName = jniPeerTypeName;
@@ -28,7 +39,41 @@ namespace Java.Interop
         // The object a call with the given member id ("name.(args)Ltype;" or "name.Ltype;") answers.
         internal JniObjectReference Result(string id, IJavaPeerable self)
         {
-            return Peer(id, self)?.PeerReference ?? default;
+            var peer = Peer(id, self);
+            if (peer != null && peer != self && self != null && texts.TryGetValue(self, out var given))
+            {
+                texts.AddOrUpdate(peer, new Dictionary<string, string>(given));
+            }
+            return peer?.PeerReference ?? default;
+        }
+
+        // Keeps the string a setter is given ("setTitle.(Ljava/lang/String;)...").
+        internal unsafe void Keep(string id, IJavaPeerable self, JniArgumentValue* parameters)
+        {
+            if (self != null && id.StartsWith("set") && id.Contains(".(Ljava/lang/String;)") && Java.Lang.Object.GetObject<Java.Lang.String>(parameters[0].Handle, JniHandleOwnership.DoNotTransfer) is Java.Lang.String text)
+            {
+                texts.GetOrCreateValue(self)[id.Substring(0, id.IndexOf('.'))] = text.ToString();
+            }
+        }
+
+        internal void Call(string id, IJavaPeerable self)
+        {
+            if (id == "show.()V" && self is ViewGroup view && AndroidHost.Device.Top is Activity activity && !shown.TryGetValue(self, out _))
+            {
+                texts.TryGetValue(self, out var given);
+                foreach (string name in new[] { "setTitle", "setContentText" })
+                {
+                    view.AddView(new TextView(activity) { Text = given?.GetValueOrDefault(name) ?? "" });
+                }
+                view.Touch += (sender, e) => Call("dismiss.()V", view);
+                activity.WindowManager.AddView(view, new ViewGroup.LayoutParams(-1, -1));
+                shown.Add(self, activity);
+            }
+            else if (id == "dismiss.()V" && shown.TryGetValue(self, out var over))
+            {
+                over.WindowManager.RemoveView((View)self);
+                shown.Remove(self);
+            }
         }
 
         // A binding that carries a stand-in of its Java class (a type named as the Java class, e.g.
@@ -97,6 +142,8 @@ namespace Java.Interop
 
         public void InvokeVirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
         {
+            members.Keep(encodedMember, self, parameters);
+            members.Call(encodedMember, self);
         }
 
         public bool InvokeVirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => false;
@@ -105,7 +152,11 @@ namespace Java.Interop
 
         public long InvokeVirtualInt64Method(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
 
-        public JniObjectReference InvokeVirtualObjectMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => members.Result(encodedMember, self);
+        public JniObjectReference InvokeVirtualObjectMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
+        {
+            members.Keep(encodedMember, self, parameters);
+            return members.Result(encodedMember, self);
+        }
     }
 
     public sealed unsafe class JniStaticMethods
