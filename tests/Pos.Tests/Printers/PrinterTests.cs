@@ -48,6 +48,7 @@ namespace Pos.Tests.Printers
         public async Task Zebra_prints_a_receipt_as_zpl_over_bluetooth_and_tcp(PrinterConnectionTypes connectionType, string address, string device)
         {
             AndroidHost.Device.BondedBluetoothDevices["AC:3F:A4:00:00:01"] = "XXRAJ ZQ320";
+            Zebra.Sdk.Comm.ConnectionA.Received.Remove(device);
             var printer = new ZebraPrinter(connectionType, 72);
 
             Assert.True(await printer.Connect(address));
