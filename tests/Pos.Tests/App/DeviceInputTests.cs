@@ -16,7 +16,7 @@ namespace Pos.Tests.App
     {
         /// <summary>
         /// Ends the app with quit and starts it again as a new process: nothing of the last run is
-        /// kept but the device's data folder.
+        /// kept but the device's data folder (a new process has no settings service yet).
         /// </summary>
         private string Restart(params string[] options)
         {
@@ -29,6 +29,7 @@ namespace Pos.Tests.App
             Device.Reset();
             AppData.Transaction = null;
             AppData.Terminal = null;
+            typeof(AppData).GetField("settingsService", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             return Start(options);
         }
 

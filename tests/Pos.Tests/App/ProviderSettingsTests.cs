@@ -44,21 +44,5 @@ namespace Pos.Tests.App
             Assert.Equal(true, new SettingsService(ExternalAccessoryType.NetsSmartPOS).GetPaymentProviderSettings().Single(s => s.Key == SettingType.RequireCardholderSignatureOnRefundReceipts).Value);
             Assert.Equal(9600, new SettingsService(ExternalAccessoryType.Dalmero).GetPaymentProviderSettings().Single(s => s.Key == SettingType.ListenPort).Value);
         }
-
-        /// <summary>
-        /// Ends the app as Dispose does and starts it again on the same data folder; a new process
-        /// has no settings service yet.
-        /// </summary>
-        private void Restart()
-        {
-            if (Application.Context is PosApplication app)
-            {
-                app.Logoff();
-                app.StopPingTimer();
-            }
-            Device.Reset();
-            typeof(AppData).GetField("settingsService", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            Start();
-        }
     }
 }
