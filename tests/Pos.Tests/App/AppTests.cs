@@ -88,6 +88,8 @@ namespace Pos.Tests.App
 
         private static string Login(string staffId, string password)
         {
+            // Logging off reaches the login screen a moment after the tap.
+            Until(screen => screen.StartsWith("== LoginActivity"), "screen");
             return Until(screen => !screen.StartsWith("== LoginActivity") || screen.Contains("dialog:"), "type loginStaffId " + staffId, "type loginPassword " + password, "tap loginButton");
         }
 
