@@ -26,22 +26,39 @@ namespace Pos.Tests.App
             Device.Reset();
             Device.DataDirectory = folder;
             SqliteHelper.CustomPath = null;
-            AppData.Transaction = null;
-            AppData.Terminal = null;
+            ForgetTheProcess();
         }
 
         public void Dispose()
         {
-            // The app's timers outlive the device's reset.
+            EndTheApp();
+            server.Dispose();
+            SqliteConnection.ClearAllPools();
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// Ends the app and forgets the device's state; the app's timers outlive the device's reset.
+        /// </summary>
+        private static void EndTheApp()
+        {
             if (Application.Context is PosApplication app)
             {
                 app.Logoff();
                 app.StopPingTimer();
             }
             Device.Reset();
-            server.Dispose();
-            SqliteConnection.ClearAllPools();
-            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// The app's static state, which a new process starts without: the open sale, the
+        /// terminal and the payment provider's settings service.
+        /// </summary>
+        private static void ForgetTheProcess()
+        {
+            AppData.Transaction = null;
+            AppData.Terminal = null;
+            typeof(AppData).GetField("settingsService", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         /// <summary>

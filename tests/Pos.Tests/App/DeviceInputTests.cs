@@ -1,9 +1,6 @@
-using System.Reflection;
-using Android.App;
 using AndroidHost;
 using Infrastructure.Data.SQLite.Pos.DB;
 using Microsoft.Data.Sqlite;
-using Presentation.Activities.Base;
 using Presentation.Utils;
 
 namespace Pos.Tests.App
@@ -21,15 +18,8 @@ namespace Pos.Tests.App
         private string Restart(params string[] options)
         {
             Do("quit");
-            if (Application.Context is PosApplication app)
-            {
-                app.Logoff();
-                app.StopPingTimer();
-            }
-            Device.Reset();
-            AppData.Transaction = null;
-            AppData.Terminal = null;
-            typeof(AppData).GetField("settingsService", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            EndTheApp();
+            ForgetTheProcess();
             return Start(options);
         }
 
@@ -69,13 +59,11 @@ namespace Pos.Tests.App
             // As the device program does; the settings service is made when the app starts, with
             // the terminal the device is provisioned with.
             Device.Commands["rear-scan"] = Com.Pax.Dal.TerminalScanner.Rear.Present;
-            typeof(AppData).GetField("settingsService", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Start("--pref", "SelectedExternalAccessory=51");
             Login("102", "2345");
             Until(screen => AppData.SettingsService.ConnectionInitialized, "tap-row left_drawer 1");
 
             Assert.Contains("[0] \"Tea\"", Until("[0] \"Tea\"", "key VolumeDown", "rear-scan 5690000400102"));
-            typeof(AppData).GetField("settingsService", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         [Fact]

@@ -1,8 +1,4 @@
-using System.Reflection;
-using Android.App;
 using AndroidHost;
-using Presentation.Utils;
-using Presentation.Utils.Utils;
 
 namespace Pos.Tests.App
 {
@@ -12,12 +8,8 @@ namespace Pos.Tests.App
         public void CardPaymentRunsThroughThePaxPaymentApp()
         {
             PaymentApps.Install();
-            Start();
-            // The PAX provider is provisioned (the settings screen doesn't list it), with the demo printer. The app
-            // reads its provider once a process, which on the device starts anew.
-            PreferenceUtils.SetInt(Application.Context, "SelectedExternalAccessory", 51);
-            PreferenceUtils.SetInt(Application.Context, "SelectedPrinter", 3);
-            typeof(AppData).GetField("settingsService", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // The PAX provider is provisioned (the settings screen doesn't list it), with the demo printer.
+            Start("--pref", "SelectedExternalAccessory=51", "--pref", "SelectedPrinter=3");
             Login("102", "2345");
             Do("tap-row left_drawer 1", "type posItemInput 40000", "tap posAddItem");
 

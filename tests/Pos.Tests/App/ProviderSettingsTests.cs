@@ -1,11 +1,6 @@
-using System.Reflection;
-using Android.App;
-using AndroidHost;
 using MelriVik.Omni.Domain.Services.Pos.Setting;
 using MelveDex.Domain.ExternalAccessoryManagement;
 using MelveDex.Factory.Droid;
-using Presentation.Activities.Base;
-using Presentation.Utils;
 
 namespace Pos.Tests.App
 {

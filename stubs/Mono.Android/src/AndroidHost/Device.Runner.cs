@@ -113,14 +113,19 @@ namespace AndroidHost
                 Application.Context = App;
                 App.OnCreate();
                 var launcher = app.GetTypes().First(t => t.GetCustomAttributes<ActivityAttribute>(false).Any(a => a.MainLauncher));
-                var intent = new Intent(App, launcher).SetAction(Intent.ActionMain);
-                foreach (var extra in extras)
-                {
-                    intent.PutExtra(extra.Split('=', 2)[0], extra.Split('=', 2).Last());
-                }
-                Launch(intent, null);
+                Launch(WithExtras(new Intent(App, launcher).SetAction(Intent.ActionMain), extras), null);
             });
             return Settle();
+        }
+
+        // Extras given as key=value (start options, a broadcast's) put on the intent.
+        static Intent WithExtras(Intent intent, IEnumerable<string> extras)
+        {
+            foreach (var extra in extras)
+            {
+                intent.PutExtra(extra.Split('=', 2)[0], extra.Split('=', 2).Last());
+            }
+            return intent;
         }
 
         // Runs one command as a user would and gives the screen after it.
@@ -189,12 +194,7 @@ namespace AndroidHost
                     return "no row " + n + " in " + words[1];
                 case "broadcast" when words.Length > 1:
                     // What another app sends, such as a scanner wedge: broadcast <action> [key=value ...]
-                    var intent = new Intent(words[1]);
-                    foreach (var extra in words.Length > 2 ? words[2].Split(' ') : new string[0])
-                    {
-                        intent.PutExtra(extra.Split('=', 2)[0], extra.Split('=', 2).Last());
-                    }
-                    SendBroadcast(intent);
+                    SendBroadcast(WithExtras(new Intent(words[1]), words.Length > 2 ? words[2].Split(' ') : new string[0]));
                     return null;
                 case "key":
                     // A hardware key (key VolumeDown): no view here takes keys, so the activity gets it.
