@@ -122,11 +122,11 @@ namespace MelveDex.Plugin.SytaRen.PAX.Droid
             this._pluginLogger.Log(LoggingLevel.Debug, "GetConnectionStatusAsync()");
             try
             {
-                this.connectionStatus = ConnectionStatus.Online;
-                this._pluginLogger.Log(LoggingLevel.Verbose, $"Connection status: " + this.connectionStatus.ToString());
+                ConnectionStatus status = ConnectionStatus.Online;
+                this._pluginLogger.Log(LoggingLevel.Verbose, $"Connection status: " + status.ToString());
                 await Task.Run(() =>
                 {
-                    this.UpdateConnectionStatusAndNotifyIfChanged(this.connectionStatus);
+                    this.UpdateConnectionStatusAndNotifyIfChanged(status);
                     return;
                 });
                 return this.connectionStatus;
