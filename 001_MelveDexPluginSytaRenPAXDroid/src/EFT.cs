@@ -284,10 +284,10 @@ namespace MelveDex.Plugin.SytaRen.PAX.Droid
             {
                 var data = intent.Data.ToString();
                 _pluginLogger.Log(LoggingLevel.Information, $"Data: {data}");
-                // Splits the whole link on '&' and '=' together, so each value is read as the
+                // Splits the link's query on '&' and '=' together, so each value is read as the
                 // token right after its key. Keys match case-insensitively; values are used
-                // exactly as they appear in the link.
-                var splitData = data.Split('&', '=');
+                // after URL decoding.
+                var splitData = Array.ConvertAll((intent.Data.EncodedQuery ?? string.Empty).Split('&', '='), Android.Net.Uri.Decode);
                 TransactionResponse transactionResponse = new TransactionResponse()
                 {
                     AmountBreakdown = new AmountBreakdown(),

@@ -41,6 +41,8 @@ namespace Android.Net
 
         public static Uri Parse(string uriString) => new Uri(uriString);
 
+        public static string Decode(string s) => s == null ? null : System.Uri.UnescapeDataString(s);
+
         public static Uri FromParts(string scheme, string ssp, string fragment) => new Uri(scheme + ":" + ssp + (fragment != null ? "#" + fragment : ""));
 
         public string GetQueryParameter(string key)
