@@ -59,8 +59,8 @@ namespace Pos.Tests.Plugins
                 Assert.IsType(pluginType, factory.GetEAM(type.ToString(), "t"));
             }
 
-            // An unknown name becomes Mock; a number names its member; None has no plugin.
-            Assert.IsType<MelveDex.Plugin.Mock.EAManagement>(factory.GetEAM("NoSuchPlugin", "t"));
+            // An unknown name is refused; a number names its member; None has no plugin.
+            Assert.Equal(EAException.EAErrorCode.Plugin_GeneralError, Assert.Throws<EAException>(() => factory.GetEAM("NoSuchPlugin", "t")).ErrorCode);
             Assert.IsType<MelveDex.Plugin.Dalmero.iSMP.Droid.EAManagement>(factory.GetEAM("53", "t"));
             var ex = Assert.Throws<EAException>(() => factory.GetEAM(ExternalAccessoryType.None, "t"));
             Assert.Equal(EAException.EAErrorCode.Plugin_GeneralError, ex.ErrorCode);

@@ -88,10 +88,9 @@ namespace MelveDex.Factory.Droid
 
 			try
 			{
-				// TryParse does not throw on an unknown or null name; it returns false and leaves
-				// the value at 0, which is Mock. Numeric strings also parse, so "3" gives
+				// Parse throws on an unknown or null name. Numeric strings also parse, so "3" gives
 				// AdyenCloud.
-				Enum.TryParse<ExternalAccessoryType>(plugin, out externalAccessoryType);
+				externalAccessoryType = (ExternalAccessoryType)Enum.Parse(typeof(ExternalAccessoryType), plugin);
 			}
 			catch (Exception ex)
 			{
