@@ -355,21 +355,22 @@ namespace Infrastructure.Devices.Printer.EpsonEpos
                 if (status.Connection == 1 && status.Online == 1)
                 {
                     printer.AddCut(Com.Epson.Epos2.Printer.Printer.ParamDefault);
+                    // tcs is created before SendData so that OnPtrReceive always finds this job's tcs.
+                    tcs = new TaskCompletionSource<bool>();
                     printer.SendData(Com.Epson.Epos2.Printer.Printer.ParamDefault);
                 }
                 else
                 {
+                    printer.EndTransaction();
                     return false;
                 }
             }
             catch(Exception e)
             {
+                try { printer.EndTransaction(); } catch (Exception) { }
                 return false;
             }
 
-            // tcs is created only after SendData has been issued. If OnPtrReceive runs before this
-            // line, it sees an earlier tcs or null, and this await may never complete.
-            tcs = new TaskCompletionSource<bool>();
             return await tcs.Task;
         }
 
@@ -404,7 +405,10 @@ namespace Infrastructure.Devices.Printer.EpsonEpos
                     tcs.TrySetResult(true);
                 }
                 else
+                {
+                    printer.EndTransaction();
                     tcs.TrySetResult(false);
+                }
             }
             catch(Exception e)
             {
