@@ -14,7 +14,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Images
     public class ImagePosService
     {
         private IImagePosRepository iImageRepository;
-        private static SemaphoreSlim imageSemaphore;
+        private static SemaphoreSlim imageSemaphore = new SemaphoreSlim(1, 1);
         private static ImageCache imageCache;
 
         public ImagePosService(IImagePosRepository iImageRepository)
