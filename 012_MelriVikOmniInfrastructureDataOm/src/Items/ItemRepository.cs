@@ -166,7 +166,7 @@ namespace MelriVik.Omni.Infrastructure.Data.Omniservice.Pos.Items
 
             ItemPriceCheckResponse response = new ItemPriceCheckResponse();
             string PATH = "ItemPriceCheck";
-            var body = new { request = lineRequest };
+            var body = new { request };
             response = PostData<ItemPriceCheckResponse>(body, PATH);
 
             // Prices are matched by item id alone, so every item in the list with that id gets the
@@ -260,7 +260,7 @@ namespace MelriVik.Omni.Infrastructure.Data.Omniservice.Pos.Items
             // This instance is replaced by the deserialized response on the next lines.
             ItemPriceCheckResponse response = new ItemPriceCheckResponse();
             string PATH = "ItemPriceCheck";
-            var body = new { request = lineRequest };
+            var body = new { request };
             response = PostData<ItemPriceCheckResponse>(body, PATH);
 
             // An item with no matching response line keeps its earlier Price.
