@@ -72,9 +72,7 @@ public class CustomerRepository
         var customerList = new List<Customer>();
         var sqlCommandText = string.Empty;
 
-        // Split always returns at least one element, so this check never returns early. An empty
-        // criteria becomes one empty term, and that term matches every row up to the limit.
-        var keyWords = criteria.Split(' ');
+        var keyWords = criteria.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
         if (!keyWords.Any())
         {
@@ -124,7 +122,7 @@ public class CustomerRepository
         var customerList = new List<Customer>();
         var sqlCommandText = string.Empty;
 
-        var keyWords = criteria.Split(' ');
+        var keyWords = criteria.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
         if (!keyWords.Any())
         {
