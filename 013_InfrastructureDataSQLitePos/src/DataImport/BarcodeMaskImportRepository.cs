@@ -86,9 +86,9 @@ VALUES(@ID, @MASK, @DESCRIPTION, @TYPE, @PREFIX, @SYMBOLOGY, @NUMBER_SERIES)
                                 continue;
                             }
 
-                            // Both the MASK and TYPE columns are filled from item.MaskType.
+                            // The MASK column is filled from item.Mask and the TYPE column from item.MaskType.
                             paramId.Value = item.Id;
-                            paramMask.Value = item.MaskType;
+                            paramMask.Value = item.Mask;
                             paramDescription.Value = item.Description;
                             paramType.Value = item.MaskType;
                             paramPrefix.Value = item.Prefix;
