@@ -77,11 +77,11 @@ VALUES(
 
                         foreach (var item in currencies)
                         {
-                            // One deleted record removes every rate stored for its currency code,
-                            // not only the rate for its starting date.
+                            // One deleted record removes only the rate stored for its currency code
+                            // and starting date.
                             if (item.IsDeleted)
                             {
-                                Delete(item.CurrencyCode, conn);
+                                DeleteRate(item, conn);
                                 continue;
                             }
 
@@ -109,6 +109,20 @@ VALUES(
             {
                 command.CommandText = "delete from CURRENCYEXCHRATE where CURRENCYCODE = @ID";
                 command.Parameters.AddWithValue("@ID", (object)Id ?? DBNull.Value);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// Removes the rate matching both the currency code and the starting date of the record.
+        /// </summary>
+        private void DeleteRate(ReplCurrencyExchRate item, SqliteConnection conn)
+        {
+            using (var command = conn.CreateCommand())
+            {
+                command.CommandText = "delete from CURRENCYEXCHRATE where CURRENCYCODE = @ID and STARTINGDATE = @STARTINGDATE";
+                command.Parameters.AddWithValue("@ID", (object)item.CurrencyCode ?? DBNull.Value);
+                command.Parameters.Add(new SqliteParameter("@STARTINGDATE", DbType.DateTime) { Value = (object)item.StartingDate ?? DBNull.Value });
                 command.ExecuteNonQuery();
             }
         }
