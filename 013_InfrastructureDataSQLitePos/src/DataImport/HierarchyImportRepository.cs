@@ -67,7 +67,7 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
                             }
 
                             prCode.Value = hierarchy.Id;
-                            prDescription.Value = hierarchy.Description;
+                            prDescription.Value = hierarchy.Description ?? string.Empty;
                             prHierarchyType.Value = hierarchy.Type;
                             
                             cmd.ExecuteNonQuery();
