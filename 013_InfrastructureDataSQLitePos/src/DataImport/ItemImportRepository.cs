@@ -114,13 +114,13 @@ VALUES(@ID,@DESCRIPTION,@DETAIL,@PRODUCTGROUPID,@UOMID,@TAXITEMGROUPID,@ZEROPRIC
                         else
                         {
                             paramId.Value = item.Id;
-                            paramDescription.Value = item.Description;
-                            paramDetail.Value = item.Details;
-                            paramProductGroupId.Value = item.ProductGroupId;
+                            paramDescription.Value = item.Description ?? string.Empty;
+                            paramDetail.Value = item.Details ?? string.Empty;
+                            paramProductGroupId.Value = item.ProductGroupId ?? string.Empty;
                             // The UOMID column is filled from SalseUnitOfMeasure, the sales unit
                             // of measure on the record.
-                            paramUOMId.Value = item.SalseUnitOfMeasure;
-                            paramTaxItemGroupId.Value = item.TaxItemGroupId;
+                            paramUOMId.Value = item.SalseUnitOfMeasure ?? string.Empty;
+                            paramTaxItemGroupId.Value = item.TaxItemGroupId ?? string.Empty;
                             paramZeroPriceValid.Value = item.ZeroPriceValId;
                             paramNoDiscountAllowed.Value = item.NoDiscountAllowed;
                             paramKeyingInPrice.Value = item.KeyingInPrice;

@@ -70,6 +70,10 @@ namespace Pos.Tests.Data
             Assert.Equal("Red", Assert.Single(items.GetVariantsByItemId("I1")).Dimension1);
             Assert.Equal("I1", Assert.Single(items.RetailItemSearch("shi")).Id);
             Assert.Equal("I1", Assert.Single(items.PluMenuRetailItemsGet()).ItemId);
+
+            // An item without details or product group is imported all the same.
+            new ItemImportRepository().Save(new List<ReplItem> { new ReplItem { Id = "I3", Description = "Scarf", SalseUnitOfMeasure = "PCS", TaxItemGroupId = "STD" } });
+            Assert.Equal("I3", Assert.Single(items.RetailItemSearch("scarf")).Id);
         }
 
         [Fact]
