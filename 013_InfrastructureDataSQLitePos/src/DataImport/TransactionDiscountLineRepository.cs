@@ -54,17 +54,17 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
 
         /// <summary>
         /// Direct casts require non-null values of the exact stored type. A NULL column raises
-        /// InvalidCastException. An integer column read back as long may fail the (int) cast.
+        /// InvalidCastException. Integer columns, read back as long, are converted to int.
         /// </summary>
         private ReplicateTransactionDiscountLine ReaderToTransactionLine(System.Data.Common.DbDataReader reader)
         {
             return new ReplicateTransactionDiscountLine((string)reader["ID"])
             {
-                LineNo = (int)reader["LINENO"],                
-                No = (int)reader["NO"],
-                PeriodicDiscType = (int)reader["PERIODICDISCTYPE"],                                                
+                LineNo = Convert.ToInt32(reader["LINENO"]),                
+                No = Convert.ToInt32(reader["NO"]),
+                PeriodicDiscType = Convert.ToInt32(reader["PERIODICDISCTYPE"]),                                                
                 Description = (string)reader["DESCRIPTION"],
-                DiscountType = (int)reader["DISCOUNTTYPE"],
+                DiscountType = Convert.ToInt32(reader["DISCOUNTTYPE"]),
                 PeriodicDiscGroup = (string)reader["PERIODICDISCGROUP"],
                 DiscountPercent = Convert.ToDecimal(reader["DISCOUNTPERCENT"]),
                 DiscountAmonut = Convert.ToDecimal(reader["DISCOUNTAMOUNT"])
