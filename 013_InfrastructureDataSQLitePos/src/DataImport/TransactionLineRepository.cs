@@ -51,15 +51,15 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
         }
 
         /// <summary>
-        /// Each string and int column is cast directly, so a NULL in any of them throws and fails
+        /// Each string column is cast directly and each int column converted, so a NULL in any of them throws and fails
         /// the whole read.
         /// </summary>
         private ReplicateTransactionLine ReaderToTransactionLine(System.Data.Common.DbDataReader reader)
         {                        
             return new ReplicateTransactionLine((string)reader["ID"])
             {
-                LineNo = (int)reader["LINENO"],
-                LineType = (int)reader["LINETYPE"],
+                LineNo = Convert.ToInt32(reader["LINENO"]),
+                LineType = Convert.ToInt32(reader["LINETYPE"]),
                 Number = (string)reader["NUMBER"],
                 Barcode = (string)reader["BARCODE"],
                 CurrencyCode = (string)reader["CURRENCYCODE"],
@@ -81,7 +81,7 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
                 CurrencyFactor = Convert.ToDecimal(reader["CURRENCYFACTOR"]),
                 VariantCode = (string)reader["VARIANTCODE"],
                 TaxBusinessCode = (string)reader["TAXBUSINESSCODE"],
-                EntryStatus = (int)reader["ENTRYSTATUS_LOCAL"],
+                EntryStatus = Convert.ToInt32(reader["ENTRYSTATUS_LOCAL"]),
                 IsReturnLine = Convert.ToBoolean(reader["ISRETURNLINE"]),
                 EFTNo = (string)reader["EFTTRANSACTIONID"]
             };
