@@ -84,12 +84,14 @@ VALUES(@ID,@DESCRIPTION,@SHORTDESCRIPTION ,@UNITDECIMALS)
                             //try catch for duplicate rows
                             try
                             {
-                                // Any insert failure for a single row is swallowed and that row is
-                                // skipped, while the rest of the batch still commits.
+                                // Any insert failure for a single row is rethrown, so the whole
+                                // batch is rolled back and the caller is informed.
                                 command.ExecuteNonQuery();
                             }
                             catch (System.Exception) 
-                            {}    
+                            {
+                                throw;
+                            }    
                         }                        
 
                         transaction.Commit();
