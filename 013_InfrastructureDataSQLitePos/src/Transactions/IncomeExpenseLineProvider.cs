@@ -114,7 +114,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
             st.AddField("ISVOIDED", line.Voided ? 1 : 0, SqliteType.Integer);
             st.AddField("ACCOUNTNUMBER", line.AccountNumber);
             st.AddField("AMOUNT", line.Amount.Value, SqliteType.Real);
-            st.AddField("TENDERLINEREFERENCE", line.AccountNumber);
+            st.AddField("TENDERLINEREFERENCE", line.TenderLineReference);
             // The currency saved is the store's currency from the transaction's terminal, not one
             // held on the line.
             st.AddField("CURRENCYCODE", transaction.Terminal.Store.Currency.Id);
