@@ -167,12 +167,16 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                     TransactionProvider provider = new TransactionProvider();
                     provider.Save(connection, offLineTransaction.RetailTransaction, recursive, TransactionRepository.SavedTransactionType.Offline, transactionToUse, false);
                 }
+
+                if (transactionToUse != null)
+                {
+                    transactionToUse.Commit();
+                }
             }
             finally
             {
                 if (transactionToUse != null)
                 {
-                    transactionToUse.Commit();
                     transactionToUse.Dispose();
                 }
             }
