@@ -322,14 +322,15 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                 statement.AddCondition("TRANSACTIONTYPE", (int)transactionType, SqliteType.Integer, Statement.ConditionType.Equals);
                 Save(connection, statement);
                 UpdateLineTransactionIds(connection, transactionID, newID, transactionType);
-            }
-            finally
-            {
-                // The commit sits in finally, so it also runs after an exception. Any statements
-                // that succeeded before the failure are kept, not rolled back.
                 if (transaction != null)
                 {
                     transaction.Commit();
+                }
+            }
+            finally
+            {
+                if (transaction != null)
+                {
                     transaction.Dispose();
                 }
             }
@@ -383,12 +384,15 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
 
                 var offlineProvider = new OfflineTransactionProvider();
                 offlineProvider.MarkAsPosted(connection, transactionID, newID);
+                if (transaction != null)
+                {
+                    transaction.Commit();
+                }
             }
             finally
             {
                 if (transaction != null)
                 {
-                    transaction.Commit();
                     transaction.Dispose();
                 }
             }
@@ -493,15 +497,19 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                         incomeExpenseLineProvider.Save(connection, transaction, incomeExpenseLine, transactionType);
                     }
                 }
-            }
-            finally
-            {
-                // Only a transaction started by this call is committed, and it is committed even
-                // when saving a line failed. A dbTransaction passed in by the caller is never
-                // committed or disposed here.
+
                 if (localTransaction && dbTransaction != null)
                 {
                     dbTransaction.Commit();
+                }
+            }
+            finally
+            {
+                // Only a transaction started by this call is committed, and only when every save
+                // succeeded. A dbTransaction passed in by the caller is never
+                // committed or disposed here.
+                if (localTransaction && dbTransaction != null)
+                {
                     dbTransaction.Dispose();
                 }
             }
