@@ -238,6 +238,7 @@ namespace MelveDex.Plugin.Pax.Hardware.COM
 		public async Task<bool> StartPrinter(bool lineFeed = false)
 		{
 			_pluginLogger.Log(LoggingLevel.Information, "Neptune.StartPrinter");
+			int startStatus = 0;
 			try
 			{
 				await Task.Run(() =>
@@ -254,12 +255,17 @@ namespace MelveDex.Plugin.Pax.Hardware.COM
 						printer.PrintStr(System.Environment.NewLine, "ISO-8859-1");
 					}
 					// Start printing
-					_ = printer.Start();
+					startStatus = printer.Start();
 				});
 			}
 			catch (System.Exception e)
 			{
 				_pluginLogger.Log(LoggingLevel.Critical, $"Exception when printing: message={e.Message}");
+				return false;
+			}
+			if (startStatus != 0)
+			{
+				_pluginLogger.Log(LoggingLevel.Critical, $"Printer start failed: status={startStatus}");
 				return false;
 			}
 			return true;
