@@ -58,6 +58,8 @@ namespace MelveDex.Plugin.Pax.Hardware
 			catch (Exception ex)
 			{
 				PluginLogger.Log(LoggingLevel.Error, "Something failed in Init: " + ex.Message);
+				OnConnectionStatusChanged(ConnectionStatus.ConnectionError);
+				throw;
 			}
 		}
 
