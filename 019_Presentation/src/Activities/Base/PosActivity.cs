@@ -414,15 +414,17 @@ namespace Presentation.Activities.Base
                 case "Com.Melrivik.Omni.Pos.ReplicationStarted":
                     Window.AddFlags(WindowManagerFlags.KeepScreenOn);
 
-                    // Assumes the layout has a replication_bar. On a screen without one this line
-                    // would fail, unlike the null-checked path in OnResume.
-                    replicationView.Visibility = ViewStates.Visible;
+                    // Layouts without a replication_bar are skipped, as in OnResume.
+                    if (replicationView != null)
+                        replicationView.Visibility = ViewStates.Visible;
                     break;
                 case "Com.Melrivik.Omni.Pos.ReplicationStatusUpdated":
-                    replicationTextView.Text = intent.GetStringExtra("MessageExtra");
+                    if (replicationTextView != null)
+                        replicationTextView.Text = intent.GetStringExtra("MessageExtra");
                     break;
                 case "Com.Melrivik.Omni.Pos.ReplicationEnded":
-                    replicationView.Visibility = ViewStates.Gone;
+                    if (replicationView != null)
+                        replicationView.Visibility = ViewStates.Gone;
 
                     Window.ClearFlags(WindowManagerFlags.KeepScreenOn);
                     break;
