@@ -41,11 +41,10 @@ namespace Presentation.Activities.Base
         {
             OnAttachFragmentSkipContent(fragment);
 
-            // The same checks as SetContentView, so the card is only looked up when the two-pane
-            // layout, with its CardView at DetailContentId, was inflated.
-            if (IsTablet && fragment is PosFragment && PreferenceUtils.GetBool(this, "UseLandscape", false))
+            // The colour is only set when the view at DetailContentId is the CardView of the
+            // two-pane layout that was actually inflated.
+            if (fragment is PosFragment && FindViewById(DetailContentId) is CardView cardView)
             {
-                var cardView = FindViewById<CardView>(DetailContentId);
                 cardView.SetCardBackgroundColor((int)(fragment as PosFragment).TabletBackgroundColor);
             }
         }
