@@ -51,6 +51,11 @@ namespace Pos.Tests.App
             Assert.Contains("document picker", Do("tap action_import_db"));
             Do("pick " + picked);
             Assert.Equal(File.ReadAllBytes(picked), File.ReadAllBytes(SqliteHelper.DatabaseFilePath));
+
+            // A file that can't be read leaves the database as it was.
+            Do("tap action_import_db");
+            Assert.Contains("Something went wrong.", Do("pick " + Path.Combine(folder, "missing.db3")));
+            Assert.Equal(File.ReadAllBytes(picked), File.ReadAllBytes(SqliteHelper.DatabaseFilePath));
         }
 
         [Fact]

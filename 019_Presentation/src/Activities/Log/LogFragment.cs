@@ -174,7 +174,7 @@ namespace Presentation.Activities.Log
             var intent = new Android.Content.Intent(Android.Content.Intent.ActionSend);
 
             Java.IO.File file = new Java.IO.File(filePath);
-            file.SetReadable(false, false);
+            file.SetReadable(true, false);
             Android.Net.Uri uri = FileProvider.GetUriForFile(Activity, "com.melrivik", file);
 
             intent.PutExtra(Android.Content.Intent.ExtraSubject, "Logger");
@@ -261,23 +261,35 @@ namespace Presentation.Activities.Log
                 var uri = resultObj.Data.Data;
                 if (uri != null)
                 {
-                    // The live database is deleted before the picked file is opened. If the open
-                    // or copy fails after this, the app is left with no database or a partial one,
-                    // and any exception here is not caught.
+                    // The picked file is copied beside the live database first. The live database
+                    // is replaced only after that copy completes, so a failed open or copy leaves
+                    // it untouched.
                     var currentDB = new Java.IO.File(SqliteHelper.DatabaseFilePath);
-                    if (currentDB.Exists())
-                        currentDB.Delete();
+                    var tempDB = new Java.IO.File(SqliteHelper.DatabaseFilePath + ".import");
+                    try
+                    {
+                        // The URI is read through the content resolver, because a document picker URI
+                        // has no direct file path.
+                        var input = Activity.ContentResolver.OpenFileDescriptor(uri, "r");
 
-                    // The URI is read through the content resolver, because a document picker URI
-                    // has no direct file path.
-                    var input = Activity.ContentResolver.OpenFileDescriptor(uri, "r");
+                        var src = new Java.IO.FileInputStream(input.FileDescriptor).Channel;
+                        var dst = new Java.IO.FileOutputStream(tempDB).Channel;
+                        dst.TransferFrom(src, 0, src.Size());
+                        src.Close();
+                        dst.Close();
+                        input.Close();
 
-                    var src = new Java.IO.FileInputStream(input.FileDescriptor).Channel;
-                    var dst = new Java.IO.FileOutputStream(currentDB).Channel;
-                    dst.TransferFrom(src, 0, src.Size());
-                    src.Close();
-                    dst.Close();
-                    input.Close();
+                        if (currentDB.Exists())
+                            currentDB.Delete();
+                        tempDB.RenameTo(currentDB);
+                    }
+                    catch (Exception)
+                    {
+                        if (tempDB.Exists())
+                            tempDB.Delete();
+                        Toast.MakeText(Activity, Resource.String.globalGeneralError,
+                            ToastLength.Short)?.Show();
+                    }
                 }
             }
         }

@@ -29,6 +29,16 @@ namespace Java.IO
             return true;
         }
 
+        public bool RenameTo(File dest)
+        {
+            if (!System.IO.File.Exists(Path))
+            {
+                return false;
+            }
+            System.IO.File.Move(Path, dest.Path, true);
+            return true;
+        }
+
         public bool CanWrite() => Exists();
 
         public bool SetReadable(bool readable, bool ownerOnly) => Exists();
