@@ -203,12 +203,12 @@ namespace Presentation.Activities.RetailPosReturn
                 if (image == null)
                 {
                     // Clearing the tag on a miss marks the load as finished for this row.
-                    if (saleLineViewHolder?.Image != null && saleLineViewHolder.Image.Tag.ToString() == saleLine.Item.Id)
+                    if (saleLineViewHolder?.Image != null && saleLineViewHolder.Image.Tag?.ToString() == saleLine.Item.Id)
                         saleLineViewHolder.Image.Tag = null;
                     return;
                 }
 
-                if (saleLineViewHolder?.Image != null && saleLineViewHolder.Image.Tag.ToString() == saleLine.Item.Id)
+                if (saleLineViewHolder?.Image != null && saleLineViewHolder.Image.Tag?.ToString() == saleLine.Item.Id)
                 {
                     saleLineViewHolder.Image.Tag = null;
                     saleLineViewHolder.Image.SetImageDrawable(new ImageUtils.CircleDrawable(ImageUtils.DecodeImage(image.Image, true)));
@@ -223,6 +223,7 @@ namespace Presentation.Activities.RetailPosReturn
             return new RetailPosReturnViewHolder(ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.ReturnByReceiptRow, parent, true),
                 (position, clickType) =>
                 {
+                    if (position == RecyclerView.NoPosition) return;
                     itemClickedListener(transation.SaleLines[position], clickType);
                 });
         }
@@ -269,7 +270,7 @@ namespace Presentation.Activities.RetailPosReturn
                 {
                     case Resource.Id.decreaseQty:
                         // BindingAdapterPosition can be NO_POSITION while the row is being removed
-                        // or rebound; the adapter indexes with it directly.
+                        // or rebound; the adapter ignores such clicks.
                         itemClicked(BindingAdapterPosition, ItemClickType.DecreaseQuantity);
                         break;
                     case Resource.Id.increaseQty:

@@ -10,6 +10,8 @@ namespace AndroidX.RecyclerView.Widget
 {
     public class RecyclerView : ViewGroup
     {
+        public const int NoPosition = -1;
+
         readonly List<ViewHolder> holders = new List<ViewHolder>();
         Adapter adapter;
 
