@@ -89,7 +89,11 @@ namespace Presentation.Adapters
             {
                 // BindingAdapterPosition is NO_POSITION (-1) while the row is being removed or
                 // rebound, and items[-1] would then throw in the adapter's callback.
-                itemClicked(base.BindingAdapterPosition);
+                int position = base.BindingAdapterPosition;
+                if (position != RecyclerView.NoPosition)
+                {
+                    itemClicked(position);
+                }
             }
         }
     }
