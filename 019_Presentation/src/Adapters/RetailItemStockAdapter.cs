@@ -44,10 +44,9 @@ namespace Presentation.Adapters
             if (item != null && itemHolder != null)
             {
                 // The format always shows the integer part and up to 29 fraction digits with no
-                // trailing zeros, so 5 shows as "5" and 2.5 shows as "2.5". The separator in the
-                // format is the culture's currency separator, but the output uses the number
-                // separator.
-                var stock = item.QtyInventory.ToString("0" + CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator + "#############################");
+                // trailing zeros, so 5 shows as "5" and 2.5 shows as "2.5". The output uses the
+                // culture's number decimal separator.
+                var stock = item.QtyInventory.ToString("0.#############################", CultureInfo.CurrentCulture);
                 itemHolder.ItemStock.Text = stock;
                 // Zero or negative stock is shown in the danger colour.
                 if (item.QtyInventory > 0)
