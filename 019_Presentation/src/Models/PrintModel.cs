@@ -465,6 +465,11 @@ namespace Presentation.Models
         /// </summary>
         private async Task<bool> Print(List<string> textList)
         {
+            if (textList == null)
+            {
+                return true;
+            }
+
             List<PrintLine> printLines = new();
             foreach (var text in textList)
             {
