@@ -146,8 +146,8 @@ namespace Presentation.Models
                 if (AppData.TerminalGetCurrent(Context).TerminalType != TerminalType.TransactionFree)
                 {
                     TransactionModel sale = new TransactionModel(Context);
-                    // Passes the quantity from the lookup result, not the qty argument.
-                    sale.AddItemToRetailTransaction(result.RetailItem, result.RetailItem.SelectedVariant, result.Qty);
+                    // Passes the qty argument when the caller sets one; otherwise the quantity from the lookup result.
+                    sale.AddItemToRetailTransaction(result.RetailItem, result.RetailItem.SelectedVariant, qty != 1 ? qty : result.Qty);
                 }
                 else
                     ShowToast(string.Format(Context.Resources.GetString(Resource.String.item_not_found), code));
