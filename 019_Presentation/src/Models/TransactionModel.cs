@@ -101,9 +101,12 @@ namespace Presentation.Models
             item = retailItemModel.GetRetailItemById(item.Id, uomId);
             if (!(item is UnknownRetailItem))
             {
-                // Creation may fail and leave AppData.Transaction null; the result is not checked
-                // before the item is added.
-                await CreateRetailTransaction();
+                // Creation may fail and leave AppData.Transaction null; the item is then not
+                // added.
+                if (!await CreateRetailTransaction())
+                {
+                    return;
+                }
                 item.SelectedVariant = variant;
                 transactionService.AddItemToRetailTransaction(AppData.Transaction, item, qty, originalTransactionLineNo, false, saleLine);
 
@@ -250,7 +253,10 @@ namespace Presentation.Models
         /// </summary>
         public async Task CreateRetailTransaction(RetailTransaction retailTransaction)
         {
-            await CreateRetailTransaction();
+            if (!await CreateRetailTransaction())
+            {
+                return;
+            }
             AppData.Transaction.RefundedReceiptNo = retailTransaction.ReceiptNumber;
             AppData.Transaction.RefundedFromStoreNo = retailTransaction.Terminal.Store.Id;
             AppData.Transaction.RefundedFromTerminalNo = retailTransaction.Terminal.Id;
