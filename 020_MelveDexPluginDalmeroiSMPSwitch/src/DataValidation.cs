@@ -37,7 +37,7 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
             if (amount <= 0)
                 strAmt = "00";
 
-            var start = long.Parse(string.Format("{0}{1}{2}", type, strAmt, random.ToString().PadLeft(5, '0'))) % InitMOD;
+            var start = long.Parse(string.Format("{0}{1}{2}", type, strAmt, random.ToString())) % InitMOD;
             var calcCheck = int.Parse(string.Format("{0}{1}", start, TerminalCode)) % CheckMOD;
             return calcCheck.Equals(checkValue);
         }
