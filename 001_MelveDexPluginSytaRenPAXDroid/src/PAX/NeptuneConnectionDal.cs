@@ -281,7 +281,7 @@ namespace MelveDex.Plugin.SytaRen.PAX.Droid.PAX
         public async Task<bool> StartPrinter(bool lineFeed = false)
         {
             _pluginLogger.Log(LoggingLevel.Information, string.Format("Neptune.StartPrinter"));
-
+            int startStatus = 0;
             try
             {
                 await Task.Run(() =>
@@ -296,12 +296,17 @@ namespace MelveDex.Plugin.SytaRen.PAX.Droid.PAX
                         printer.PrintStr(Environment.NewLine, "ISO-8859-1");
                     }
 
-                    printer.Start();
+                    startStatus = printer.Start();
                 });
             }
             catch (Exception e)
             {
                 _pluginLogger.Log(LoggingLevel.Error, String.Format("Exception when printing: message={0}", e.Message));
+                return false;
+            }
+            if (startStatus != 0)
+            {
+                _pluginLogger.Log(LoggingLevel.Error, String.Format("Printer start failed: status={0}", startStatus));
                 return false;
             }
 
