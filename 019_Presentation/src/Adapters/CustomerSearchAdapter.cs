@@ -64,7 +64,8 @@ namespace Presentation.Adapters
 
             public void OnClick(View v)
             {
-                itemClicked.Invoke(this.BindingAdapterPosition);
+                if (this.BindingAdapterPosition != RecyclerView.NoPosition)
+                    itemClicked.Invoke(this.BindingAdapterPosition);
             }
         }
     }

@@ -44,13 +44,15 @@ namespace Presentation.Adapters
 
             public void OnCheckedChanged(CompoundButton buttonView, bool isChecked)
             {
-                itemChecked.Invoke(this.BindingAdapterPosition, isChecked);
+                if (this.BindingAdapterPosition != RecyclerView.NoPosition)
+                    itemChecked.Invoke(this.BindingAdapterPosition, isChecked);
                 AppData.Transaction.IsDirty = true;
             }
 
             public void OnClick(View v)
             {
-                itemClicked.Invoke(this.BindingAdapterPosition);
+                if (this.BindingAdapterPosition != RecyclerView.NoPosition)
+                    itemClicked.Invoke(this.BindingAdapterPosition);
             }
         }
 

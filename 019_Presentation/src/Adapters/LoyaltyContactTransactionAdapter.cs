@@ -89,7 +89,8 @@ namespace Presentation.Adapters
 
             public void OnClick(View v)
             {
-                itemClicked(base.BindingAdapterPosition);
+                if (base.BindingAdapterPosition != RecyclerView.NoPosition)
+                    itemClicked(base.BindingAdapterPosition);
             }
         }
     }

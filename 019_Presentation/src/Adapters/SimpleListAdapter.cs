@@ -66,7 +66,8 @@ namespace Presentation.Adapters
 
             public void OnClick(View v)
             {
-                itemClicked(BindingAdapterPosition);
+                if (BindingAdapterPosition != RecyclerView.NoPosition)
+                    itemClicked(BindingAdapterPosition);
             }
         }
     }
