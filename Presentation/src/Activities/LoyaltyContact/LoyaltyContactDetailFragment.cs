@@ -104,7 +104,10 @@ namespace Presentation.Activities.LoyaltyContact
                 {
                     if (AppData.Transaction == null)
                     {
-                        await transactionModel.CreateRetailTransaction();
+                        if (!await transactionModel.CreateRetailTransaction())
+                        {
+                            return;
+                        }
                         Intent intent = new Intent();
                         intent.SetClass(Activity, typeof(Presentation.Activities.RetailHome.RetailHomeActivity));
                         intent.AddFlags(ActivityFlags.SingleTop);
