@@ -89,9 +89,9 @@ namespace MelriVik.Omni.Domain.Services.Pos.Terminals
         {
             try
             {
-                string lastOrderId = repository.GetLastReceiptID(terminalId);
+                string lastReceiptId = repository.GetLastReceiptID(terminalId);
                 CrossSettings.Current.AddOrUpdateValue("ReceiptIdIsGeneratedOnPos", true);
-                return lastOrderId;
+                return lastReceiptId;
             }
             catch(DordaViaException lse) 
             {
