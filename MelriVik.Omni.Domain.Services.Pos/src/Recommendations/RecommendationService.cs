@@ -27,11 +27,11 @@ namespace MelriVik.Omni.Domain.Services.Pos.Recommendations
             var itemIDList = repository.GetRecommendedItemIDList(userID, storeID, itemIDs);
             RetailItem retItem;
             List<RetailItem> retItemList = new List<RetailItem>();
-            foreach (var recommendItem in itemIDList)
+            foreach (var recommendedItemId in itemIDList)
             {
                 try
                 {
-                    retItem = itemRepository.GetRetailItemById(recommendItem, "");
+                    retItem = itemRepository.GetRetailItemById(recommendedItemId, "");
                     if (retItem != null)
                     {
                         retItemList.Add(retItem);
