@@ -31,11 +31,11 @@ namespace MelriVik.Omni.Domain.Services.Pos.Transactions.Calculators
 
             // A missing variant or unit of measure is passed as an empty code. The last two lookup
             // arguments are always empty here.
-            decimal prices = TransactionRepository.GetItemPrice(retailTransaction.Terminal.Store.Id, item.Id, variantCode, uomItemCode, string.Empty, string.Empty);
+            decimal price = TransactionRepository.GetItemPrice(retailTransaction.Terminal.Store.Id, item.Id, variantCode, uomItemCode, string.Empty, string.Empty);
 
             // An item whose stored price really is zero also falls back to UnitPrice.
-            if (prices != decimal.Zero)
-                item.Price = new DataModel.Base.Retail.Money(prices, retailTransaction.Terminal.Store.Currency);
+            if (price != decimal.Zero)
+                item.Price = new DataModel.Base.Retail.Money(price, retailTransaction.Terminal.Store.Currency);
             else
                 item.Price = new DataModel.Base.Retail.Money(item.UnitPrice, retailTransaction.Terminal.Store.Currency);
 
