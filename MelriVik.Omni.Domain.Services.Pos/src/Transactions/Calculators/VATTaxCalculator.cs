@@ -36,9 +36,9 @@ namespace MelriVik.Omni.Domain.Services.Pos.Transactions.Calculators
 
             string taxcode = customerTaxGroup + ";" + itemTaxGroup;
 
-            string taxamount = string.Empty;
-            if(TaxSetup.TryGetValue(taxcode, out taxamount))
-                return Convert.ToDecimal(taxamount);            
+            string taxPercentage = string.Empty;
+            if(TaxSetup.TryGetValue(taxcode, out taxPercentage))
+                return Convert.ToDecimal(taxPercentage);            
             else            
                 return decimal.Zero;            
         }        
