@@ -117,12 +117,10 @@ namespace MelriVik.Omni.Domain.Services.Pos.Calculation
             // each line's share of gross.
             DiscountCalc(transRq);
 
-            RetailTransactionActionResult r = new RetailTransactionActionResult
+            return new RetailTransactionActionResult
             {
                 Transaction = transRq
             };
-
-            return r;
         }
 
         /// <summary>

@@ -286,9 +286,7 @@ namespace MelriVik.Omni.Infrastructure.Data.Omniservice.Pos.Items
 
             var body = new { storeId, itemId };
 
-            List<string> itemIds = PostData<List<string>>(body, PATH);
-
-            return itemIds;
+            return PostData<List<string>>(body, PATH);
         }
         #endregion
     }

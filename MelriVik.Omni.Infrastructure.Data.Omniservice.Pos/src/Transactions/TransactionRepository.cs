@@ -260,8 +260,7 @@ namespace MelriVik.Omni.Infrastructure.Data.Omniservice.Pos.Transactions
                         // a different media id than the cached one.
                         if (string.IsNullOrEmpty(base64Logo) || logoMediaId != id)
                         {
-                            var repo = new ImagePosRepository();
-                            base64Logo = repo.ImageGetByMediaId(id, new ImageSize(500, 500)).Image;
+                            base64Logo = new ImagePosRepository().ImageGetByMediaId(id, new ImageSize(500, 500)).Image;
                             logoMediaId = id;
                         }
 

@@ -32,9 +32,7 @@ namespace MelriVik.Omni.Domain.Services.Pos.Transactions.Calculators
             else if(!string.IsNullOrEmpty(retailTransaction.Customer.TaxGroup))
                 customerTaxGroup = retailTransaction.Customer.TaxGroup;
 
-            string itemTaxGroup = item.TaxGroupId;
-
-            string taxcode = customerTaxGroup + ";" + itemTaxGroup;
+            string taxcode = customerTaxGroup + ";" + item.TaxGroupId;
 
             string taxPercentage = string.Empty;
             if(TaxSetup.TryGetValue(taxcode, out taxPercentage))
