@@ -53,7 +53,7 @@ namespace MelriVik.Omni.Domain.Services.Pos.Calculation
                 ReplPrice price;
 
                 RetailItem saleLineItem;
-                if ((saleLineItem = item.Item as RetailItem) != null)
+                if ((saleLineItem = item.Item) != null)
                 {
                     // The 1 passed as the sales type and the current time select which price
                     // applies; variant and unit of measure are optional.
