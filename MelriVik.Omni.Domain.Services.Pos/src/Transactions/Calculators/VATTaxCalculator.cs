@@ -32,13 +32,11 @@ namespace MelriVik.Omni.Domain.Services.Pos.Transactions.Calculators
             else if(!string.IsNullOrEmpty(retailTransaction.Customer.TaxGroup))
                 customerTaxGroup = retailTransaction.Customer.TaxGroup;
 
-            string itemTaxGroup = item.TaxGroupId;
+            string taxcode = customerTaxGroup + ";" + item.TaxGroupId;
 
-            string taxcode = customerTaxGroup + ";" + itemTaxGroup;
-
-            string taxamount = string.Empty;
-            if(TaxSetup.TryGetValue(taxcode, out taxamount))
-                return Convert.ToDecimal(taxamount);            
+            string taxPercentage = string.Empty;
+            if(TaxSetup.TryGetValue(taxcode, out taxPercentage))
+                return Convert.ToDecimal(taxPercentage);            
             else            
                 return decimal.Zero;            
         }        
