@@ -572,18 +572,18 @@ namespace MelriVik.Omni.OfflinePrintManager
         private LineType MapLineType(string attType)
         {
             attType = attType.Trim();
-            LineType rtrnAlign = LineType.Unknown;
+            LineType rtrnLineType = LineType.Unknown;
 
             if (attType.ToLower() == "qrcode")
             {
-                rtrnAlign = LineType.QRcode;
+                rtrnLineType = LineType.QRcode;
             }
             else if (attType.ToLower() == "translines")
             {
-                rtrnAlign = LineType.Translines;
+                rtrnLineType = LineType.Translines;
             }
 
-            return rtrnAlign;
+            return rtrnLineType;
         }
 
         private void ValidateXmlDocReceipt(XDocument doc)
