@@ -57,42 +57,42 @@ namespace MelriVik.Omni.OfflinePrintManager
         /// </summary>
         public List<OfflinePrintLine> ReplaceText(List<OfflinePrintLine> printLines, string searchText, string textReplacement)
         {
-            foreach (OfflinePrintLine l in printLines)
+            foreach (OfflinePrintLine line in printLines)
             {
                 #region Header line
-                l.LineText = l.LineText.Replace(searchText, textReplacement);
-                l.Column1.Text = l.Column1.Text.Replace(searchText, textReplacement);
-                l.Column2.Text = l.Column2.Text.Replace(searchText, textReplacement);
-                l.Column3.Text = l.Column3.Text.Replace(searchText, textReplacement);
+                line.LineText = line.LineText.Replace(searchText, textReplacement);
+                line.Column1.Text = line.Column1.Text.Replace(searchText, textReplacement);
+                line.Column2.Text = line.Column2.Text.Replace(searchText, textReplacement);
+                line.Column3.Text = line.Column3.Text.Replace(searchText, textReplacement);
 
-                if (l.LineText.Contains("[DT]"))
+                if (line.LineText.Contains("[DT]"))
                 {
-                    if (!string.IsNullOrWhiteSpace(l.DatetimeFormat))
+                    if (!string.IsNullOrWhiteSpace(line.DatetimeFormat))
                     {
                         try
                         {
                             // ToString throws FormatException on an invalid custom format, which
                             // falls back to the fixed pattern below.
-                            l.LineText = l.LineText.Replace("[DT]", DateTime.Now.ToString(l.DatetimeFormat));
+                            line.LineText = line.LineText.Replace("[DT]", DateTime.Now.ToString(line.DatetimeFormat));
                         }
                         catch (Exception)
                         {
-                            l.LineText = l.LineText.Replace("[DT]", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                            line.LineText = line.LineText.Replace("[DT]", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                         }
                     }
                     else
                     {
-                        l.LineText = l.LineText.Replace("[DT]", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                        line.LineText = line.LineText.Replace("[DT]", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                     }
                 }
 
                 // Checked after the [DT] step, so a line holding both markers still ends up as a
                 // pure rule of ColumnWidth underscores.
-                if (l.LineText.Contains("[HL]"))
+                if (line.LineText.Contains("[HL]"))
                 {
                     // The whole line text is discarded, not just the marker. With ColumnWidth 40
                     // this gives 40 underscores.
-                    l.LineText = string.Empty.PadLeft(l.ColumnWidth, '_');
+                    line.LineText = string.Empty.PadLeft(line.ColumnWidth, '_');
                 }
                 #endregion // End of Header line
             }
@@ -146,16 +146,16 @@ namespace MelriVik.Omni.OfflinePrintManager
 
                 // Descendants also picks up nested line elements, while ReOrderXmlLines only sorts
                 // direct children.
-                foreach (XElement l in doc.Element("MPOSPrint").Element(xmlDataNode).Element("lines").Descendants("line"))
+                foreach (XElement lineElement in doc.Element("MPOSPrint").Element(xmlDataNode).Element("lines").Descendants("line"))
                 {
                     OfflinePrintLine pl = new OfflinePrintLine();
 
-                    string align = GetAttributeValue(l, "align", "left");
-                    string fontstyle = GetAttributeValue(l, "fontstyle", "normal");
-                    string fontsize = GetAttributeValue(l, "fontsize", "normal");
-                    string dateFormat = GetAttributeValue(l, "dateformat", "");
-                    string attType = GetAttributeValue(l, "type");
-                    string txt = l.Value;
+                    string align = GetAttributeValue(lineElement, "align", "left");
+                    string fontstyle = GetAttributeValue(lineElement, "fontstyle", "normal");
+                    string fontsize = GetAttributeValue(lineElement, "fontsize", "normal");
+                    string dateFormat = GetAttributeValue(lineElement, "dateformat", "");
+                    string attType = GetAttributeValue(lineElement, "type");
+                    string txt = lineElement.Value;
 
                     pl.ColumnWidth = colWidth;
                     pl.FontSize = MapFontSize(fontsize);
@@ -164,16 +164,16 @@ namespace MelriVik.Omni.OfflinePrintManager
                     pl.LineType = MapLineType(attType);
                     pl.DatetimeFormat = dateFormat;
 
-                    if (l.Element("cols") != null && l.Element("cols").Element("col") != null)
+                    if (lineElement.Element("cols") != null && lineElement.Element("cols").Element("col") != null)
                     {
                         string tWidthConvert = string.Empty;
                         int width = 0;
                         // Every col must carry a "no" attribute or the lambda throws. Two cols
                         // with the same number make SingleOrDefault throw
                         // InvalidOperationException.
-                        XElement col1 = l.Element("cols").Elements("col").SingleOrDefault(x => x.Attribute("no").Value == "1");
-                        XElement col2 = l.Element("cols").Elements("col").SingleOrDefault(x => x.Attribute("no").Value == "2");
-                        XElement col3 = l.Element("cols").Elements("col").SingleOrDefault(x => x.Attribute("no").Value == "3");
+                        XElement col1 = lineElement.Element("cols").Elements("col").SingleOrDefault(x => x.Attribute("no").Value == "1");
+                        XElement col2 = lineElement.Element("cols").Elements("col").SingleOrDefault(x => x.Attribute("no").Value == "2");
+                        XElement col3 = lineElement.Element("cols").Elements("col").SingleOrDefault(x => x.Attribute("no").Value == "3");
 
                         if (col1 != null)
                         {
