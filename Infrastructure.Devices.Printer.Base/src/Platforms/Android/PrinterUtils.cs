@@ -13,9 +13,9 @@ namespace Infrastructure.Devices.Printer.Base.Platforms.Android
         public static Bitmap ConvertBase64ToBitmap(string base64String)
         {
             // Regular expression to extract the data type and base64 string.
-            var regex = Regex.Match(base64String, @"data:(?<type>.+?);base64,(?<data>.+)");
-            string type = regex.Groups["type"].Value;
-            string data = regex.Groups["data"].Value;
+            var match = Regex.Match(base64String, @"data:(?<type>.+?);base64,(?<data>.+)");
+            string type = match.Groups["type"].Value;
+            string data = match.Groups["data"].Value;
 
             // If the string doesn't have the "data:image/*;base64," prefix, assume it's already base64.
             if (String.IsNullOrEmpty(data))
