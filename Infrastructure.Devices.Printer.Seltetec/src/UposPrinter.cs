@@ -129,12 +129,12 @@ public class UposPrinter : PrinterBase
 
         // One listener takes error, status, output-complete and direct-IO events, but only status
         // and output-complete raise StatusChanged.
-        var listenter = new SeltetecPosPrinterListener();
-        listenter.StatusChanged += ListenerOnStatusChanged;
-        printer.AddErrorListener(listenter);
-        printer.AddStatusUpdateListener(listenter);
-        printer.AddOutputCompleteListener(listenter);
-        printer.AddDirectIOListener(listenter);
+        var listener = new SeltetecPosPrinterListener();
+        listener.StatusChanged += ListenerOnStatusChanged;
+        printer.AddErrorListener(listener);
+        printer.AddStatusUpdateListener(listener);
+        printer.AddOutputCompleteListener(listener);
+        printer.AddDirectIOListener(listener);
     }
 
 
