@@ -68,13 +68,13 @@ namespace Infrastructure.Devices.Printer.Seltetec
 
         public override void PrintBitmap(int station, Android.Graphics.Bitmap bitmap, int width, int alignment)
         {
-            var _printerService = Service12 as POSPrinterService12;
-            var printerObj = _printerService.Printer; // BXLPosPrintAPI object.
+            var printerService = Service12 as POSPrinterService12;
+            var printerObj = printerService.Printer; // BXLPosPrintAPI object.
             // Fixed brightness 80, compression 1 (RLE) and dither 0 are used for every bitmap; the
             // station argument is not passed on.
             byte[] printerData = getBitmapData(bitmap, width, alignment, 80 , 1, 0);
 
-            _printerService.InputPublicData(printerData);
+            printerService.InputPublicData(printerData);
         }
     }
 
