@@ -256,50 +256,50 @@ namespace Infrastructure.Devices.Printer.EpsonEpos
 
         public override Task<bool> PrintBarCode(string data, BarcodeSystem barcodeSystem, int width, int height, int characterPosition)
         {
-            var barCodeSystem = 0;
+            var barcodeType = 0;
             var barHRIPosition = Com.Epson.Epos2.Printer.Printer.HriBelow;
 
-            // Systems not listed here keep barCodeSystem at 0, the same code as Auto and Other.
+            // Systems not listed here keep barcodeType at 0, the same code as Auto and Other.
             switch (barcodeSystem)
             {
                 case BarcodeSystem.DataBarOmnidirectional:
-                    barCodeSystem = 8;
+                    barcodeType = 8;
                     break;
                 case BarcodeSystem.DataBarOmnidirectionalStacked:
                     // The stacked DataBar case gets a "{A" prefix before the data. No other system
                     // changes the data.
                     data = "{A" + data;
-                    barCodeSystem = 10;
+                    barcodeType = 10;
                     break;
                 case BarcodeSystem.Ean128:
-                    barCodeSystem = 6;
+                    barcodeType = 6;
                     break;
                 case BarcodeSystem.Upce:
-                    barCodeSystem = 9;
+                    barcodeType = 9;
                     break;
                 case BarcodeSystem.Ean8:
-                    barCodeSystem = 2;
+                    barcodeType = 2;
                     break;
                 case BarcodeSystem.Itf:
-                    barCodeSystem = 4;
+                    barcodeType = 4;
                     break;
                 case BarcodeSystem.Code39:
-                    barCodeSystem = 7;
+                    barcodeType = 7;
                     break;
                 case BarcodeSystem.Other:
-                    barCodeSystem = 0;
+                    barcodeType = 0;
                     break;
                 case BarcodeSystem.Auto:
-                    barCodeSystem = 0;
+                    barcodeType = 0;
                     break;
                 case BarcodeSystem.Upca:
-                    barCodeSystem = 1;
+                    barcodeType = 1;
                     break;
             }
 
             // The width and height arguments are ignored; the module width is always 2 and the
             // height 50. The human-readable text always goes below the bars in font A.
-            printer.AddBarcode(data, barCodeSystem, barHRIPosition, Com.Epson.Epos2.Printer.Printer.FontA, 2, 50);
+            printer.AddBarcode(data, barcodeType, barHRIPosition, Com.Epson.Epos2.Printer.Printer.FontA, 2, 50);
 
             return Task.FromResult(true);
         }
