@@ -224,9 +224,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
         }
         public async override Task<bool> Print(MelriVik.Omni.Domain.DataModel.Base.Printer.PrinterConfig printerConfig, string text, FontType fontType, FontSize fontSize)
         {
-            var normalText = GetNormalText(printerConfig, text, fontSize, fontType);
-
-            return await Print(normalText);
+            return await Print(GetNormalText(printerConfig, text, fontSize, fontType));
         }
 
         public async override Task<bool> Print(string text)
@@ -577,9 +575,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
 
         private string QRCode(string text)
         {
-            var label = "^XA^LL300^FO70,10^BQ,2,10^FDQA," + text + "^FS^XZ";
-
-            return label;
+            return "^XA^LL300^FO70,10^BQ,2,10^FDQA," + text + "^FS^XZ";
         }
         protected string[] FontFromConfig(string config)
         {

@@ -235,8 +235,7 @@ public class UposPrinter : PrinterBase
         var result = false;
         try
         {
-            var status = printer.CharacterSet;
-            result = status != 0;
+            result = printer.CharacterSet != 0;
         }
         catch
         {
