@@ -522,7 +522,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
                         // Scales the module width down by the ratio of print width to barcode
                         // width. For example, 576 / 624 * 3 = 2.77, which floors to 2. A ratio
                         // below one module floors to 0.
-                        width = (int)Math.Floor((double)((printerPrintWidth / (double)textWidth) * width));
+                        width = (int)Math.Floor((printerPrintWidth / (double)textWidth) * width);
                         textWidth = (text.Length * 13 + 26) * width;
                     }
                     // Centres the barcode; the offset goes negative if it is still wider than the
@@ -540,7 +540,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
                     //Decrease barcode width if it is wider than printer can print
                     if (textWidth > printerPrintWidth)
                     {
-                        width = (int)Math.Floor((double)((printerPrintWidth / (double)textWidth) * width));
+                        width = (int)Math.Floor((printerPrintWidth / (double)textWidth) * width);
                         textWidth = (text.Length * 11 + 22 + 11) * width;
                     }
                     originOffset = $"^FO{(((printerPrintWidth) - textWidth) / 2)},10";
