@@ -104,7 +104,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
 
         private void ConnectToBluetooth(string bluetoothAddress)
         {
-            var bluetoothManager = Platform.AppContext.GetSystemService("bluetooth") as BluetoothManager;
+            var bluetoothManager = Platform.AppContext.GetSystemService(Android.Content.Context.BluetoothService) as BluetoothManager;
             var bluetoothAdapter = bluetoothManager.Adapter;
 
             if (bluetoothAdapter == null)
