@@ -511,7 +511,7 @@ public class UposPrinter : PrinterBase
                 printText += escapeCharacters + "bM";
             }
 
-            if (fontType == FontType.a)
+            if (fontType == FontType.FontA)
             {
                 printText += escapeCharacters + 'b' + 'C';
             }
