@@ -104,7 +104,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
 
         private void ConnectToBluetooth(string bluetoothAddress)
         {
-            var bluetoothManager = Platform.AppContext.GetSystemService("bluetooth") as BluetoothManager;
+            var bluetoothManager = Platform.AppContext.GetSystemService(Android.Content.Context.BluetoothService) as BluetoothManager;
             var bluetoothAdapter = bluetoothManager.Adapter;
 
             if (bluetoothAdapter == null)
@@ -224,9 +224,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
         }
         public async override Task<bool> Print(MelriVik.Omni.Domain.DataModel.Base.Printer.PrinterConfig printerConfig, string text, FontType fontType, FontSize fontSize)
         {
-            var normalText = GetNormalText(printerConfig, text, fontSize, fontType);
-
-            return await Print(normalText);
+            return await Print(GetNormalText(printerConfig, text, fontSize, fontType));
         }
 
         public async override Task<bool> Print(string text)
@@ -524,7 +522,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
                         // Scales the module width down by the ratio of print width to barcode
                         // width. For example, 576 / 624 * 3 = 2.77, which floors to 2. A ratio
                         // below one module floors to 0.
-                        width = (int)Math.Floor((double)((printerPrintWidth / (double)textWidth) * width));
+                        width = (int)Math.Floor((printerPrintWidth / (double)textWidth) * width);
                         textWidth = (text.Length * 13 + 26) * width;
                     }
                     // Centres the barcode; the offset goes negative if it is still wider than the
@@ -542,7 +540,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
                     //Decrease barcode width if it is wider than printer can print
                     if (textWidth > printerPrintWidth)
                     {
-                        width = (int)Math.Floor((double)((printerPrintWidth / (double)textWidth) * width));
+                        width = (int)Math.Floor((printerPrintWidth / (double)textWidth) * width);
                         textWidth = (text.Length * 11 + 22 + 11) * width;
                     }
                     originOffset = $"^FO{(((printerPrintWidth) - textWidth) / 2)},10";
@@ -577,9 +575,7 @@ namespace Infrastructure.Devices.Printer.LinkOS
 
         private string QRCode(string text)
         {
-            var label = "^XA^LL300^FO70,10^BQ,2,10^FDQA," + text + "^FS^XZ";
-
-            return label;
+            return "^XA^LL300^FO70,10^BQ,2,10^FDQA," + text + "^FS^XZ";
         }
         protected string[] FontFromConfig(string config)
         {

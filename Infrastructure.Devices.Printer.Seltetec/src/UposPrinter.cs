@@ -129,12 +129,12 @@ public class UposPrinter : PrinterBase
 
         // One listener takes error, status, output-complete and direct-IO events, but only status
         // and output-complete raise StatusChanged.
-        var listenter = new SeltetecPosPrinterListener();
-        listenter.StatusChanged += ListenerOnStatusChanged;
-        printer.AddErrorListener(listenter);
-        printer.AddStatusUpdateListener(listenter);
-        printer.AddOutputCompleteListener(listenter);
-        printer.AddDirectIOListener(listenter);
+        var listener = new SeltetecPosPrinterListener();
+        listener.StatusChanged += ListenerOnStatusChanged;
+        printer.AddErrorListener(listener);
+        printer.AddStatusUpdateListener(listener);
+        printer.AddOutputCompleteListener(listener);
+        printer.AddDirectIOListener(listener);
     }
 
 
@@ -235,8 +235,7 @@ public class UposPrinter : PrinterBase
         var result = false;
         try
         {
-            var status = printer.CharacterSet;
-            result = status != 0;
+            result = printer.CharacterSet != 0;
         }
         catch
         {
@@ -512,7 +511,7 @@ public class UposPrinter : PrinterBase
                 printText += escapeCharacters + "bM";
             }
 
-            if (fontType == FontType.a)
+            if (fontType == FontType.FontA)
             {
                 printText += escapeCharacters + 'b' + 'C';
             }
