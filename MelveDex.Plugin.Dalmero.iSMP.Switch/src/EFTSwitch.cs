@@ -582,11 +582,11 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
                 HandleErrorMessages(response, purchaseRequest);
 
             TransactionResponse pr = new TransactionResponse(purchaseRequest);
-            TransactionResponse dictToPaymentResponse = DictToPaymentResponse(pr, response);
+            TransactionResponse paymentResponse = DictToPaymentResponse(pr, response);
             // TransactionId is overwritten with the caller's id so the result matches the request.
             // The terminal's own id is kept separately in Ids.EFTTransactionId.
-            dictToPaymentResponse.Ids.TransactionId = purchaseRequest.TransactionId;
-            return dictToPaymentResponse;
+            paymentResponse.Ids.TransactionId = purchaseRequest.TransactionId;
+            return paymentResponse;
         }
 
         /// <summary>
@@ -605,9 +605,9 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
 
             TransactionResponse rr = new TransactionResponse(refundRequest);
 
-            TransactionResponse dictToRefundResponse = DictToRefundResponse(rr, response);
-            dictToRefundResponse.Ids.TransactionId = refundRequest.TransactionId;
-            return dictToRefundResponse;
+            TransactionResponse refundResponse = DictToRefundResponse(rr, response);
+            refundResponse.Ids.TransactionId = refundRequest.TransactionId;
+            return refundResponse;
         }
 
         /// <summary>
@@ -630,9 +630,9 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
             }
 
             TransactionResponse vr = new TransactionResponse(voidRequest);
-            TransactionResponse response1 = DictToVoidResponse(vr, response);
-            response1.Ids.TransactionId = voidRequest.TransactionId;
-            return response1;
+            TransactionResponse voidResponse = DictToVoidResponse(vr, response);
+            voidResponse.Ids.TransactionId = voidRequest.TransactionId;
+            return voidResponse;
         }
 
         /// <summary>
@@ -833,30 +833,30 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
                 {
                     break;
                 }
-                string[] strArray = responseData.Split('=');
+                string[] parts = responseData.Split('=');
 
                 try
                 {
                     // A value that itself contains '=' is rejoined. "Receipt=a=b" gives key
                     // Receipt and value "a=b". Only pieces different from the key are joined back.
-                    if (strArray.Length > 2)
+                    if (parts.Length > 2)
                     {
                         string value = string.Empty;
-                        foreach (string str3 in strArray)
+                        foreach (string part in parts)
                         {
-                            if (!str3.Equals(strArray[0]))
+                            if (!part.Equals(parts[0]))
                             {
-                                value = value + (value.Length > 0 ? "=" : string.Empty) + str3;
+                                value = value + (value.Length > 0 ? "=" : string.Empty) + part;
                             }
                         }
-                        dictionary.Add(strArray[0], value);
+                        dictionary.Add(parts[0], value);
                     }
                     else
                     {
                         // A segment without '=' throws IndexOutOfRange here. A repeated key makes
                         // Add throw. Both are caught below, so the segment is skipped and the
                         // first value of a key is kept.
-                        dictionary.Add(strArray[0], strArray[1]);
+                        dictionary.Add(parts[0], parts[1]);
                     }
                 }
                 catch
