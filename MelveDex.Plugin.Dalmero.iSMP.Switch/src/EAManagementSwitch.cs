@@ -171,13 +171,12 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
 
         private string ConstructRawBatchStatusRequest()
         { 
-            var request = new BatchRequest()
+            return new BatchRequest()
             {
                 MsgType = MessageType.Management,
                 MsgCode = MessageCode.PrintTransactionSummary,
                 PosPrint = "0"
-            };
-            return request.ToString();
+            }.ToString();
         }
 
         // return all the interesting parts of the receipt.

@@ -381,8 +381,7 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
             try
             {
                 string rawGetLastTransactionResponse = await this.eam.dal.ProcessTransactionAsync(rawGetLastTransactionRequest, _pluginLogger);
-                TransactionResponse response = ProcessLastTransResponse(rawGetLastTransactionResponse);
-                return response;
+                return ProcessLastTransResponse(rawGetLastTransactionResponse);
             }
             catch (EngineException e)
             {
@@ -444,12 +443,10 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
 
             try
             {
-                string rawZReportRequest = zReportRequest.ToString();
-                string rawZReportReportResponse = await eam.dal.ProcessTransactionAsync(rawZReportRequest, _pluginLogger);
-                string response = rawZReportReportResponse;
+                string rawZReportReportResponse = await eam.dal.ProcessTransactionAsync(zReportRequest.ToString(), _pluginLogger);
                 // Parsing runs on the thread pool. Its exceptions surface through the await and
                 // are handled below.
-                return await Task.Run(() => ProcessZReport(response));
+                return await Task.Run(() => ProcessZReport(rawZReportReportResponse));
             }
             catch (EngineException e)
             {
@@ -581,8 +578,7 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
             if (!GetDictionaryValue(response, "MsgType").Equals("0110"))
                 HandleErrorMessages(response, purchaseRequest);
 
-            TransactionResponse pr = new TransactionResponse(purchaseRequest);
-            TransactionResponse paymentResponse = DictToPaymentResponse(pr, response);
+            TransactionResponse paymentResponse = DictToPaymentResponse(new TransactionResponse(purchaseRequest), response);
             // TransactionId is overwritten with the caller's id so the result matches the request.
             // The terminal's own id is kept separately in Ids.EFTTransactionId.
             paymentResponse.Ids.TransactionId = purchaseRequest.TransactionId;
@@ -603,9 +599,7 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
             if (!GetDictionaryValue(response, "MsgType").Equals("0210"))
                 HandleErrorMessages(response, refundRequest);
 
-            TransactionResponse rr = new TransactionResponse(refundRequest);
-
-            TransactionResponse refundResponse = DictToRefundResponse(rr, response);
+            TransactionResponse refundResponse = DictToRefundResponse(new TransactionResponse(refundRequest), response);
             refundResponse.Ids.TransactionId = refundRequest.TransactionId;
             return refundResponse;
         }
@@ -629,8 +623,7 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
                 throw new EFTException(EFTException.EFTErrorCode.PaymentFailed, responseCode);
             }
 
-            TransactionResponse vr = new TransactionResponse(voidRequest);
-            TransactionResponse voidResponse = DictToVoidResponse(vr, response);
+            TransactionResponse voidResponse = DictToVoidResponse(new TransactionResponse(voidRequest), response);
             voidResponse.Ids.TransactionId = voidRequest.TransactionId;
             return voidResponse;
         }
@@ -1120,13 +1113,12 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
         /// <returns></returns>
         private string ConstructRawPaymentRequest(PurchaseRequest purchaseRequest)
         {
-            string paymentData = new DalmeroRequest.BaseRequest
+            return new DalmeroRequest.BaseRequest
             {
                 MsgType = MessageType.Purchase,
                 TransAmount = purchaseRequest.AmountBreakdown.TotalAmount,
                 TransactionCurrency = purchaseRequest.AmountBreakdown.CurrencyCode
             }.ToString();
-            return paymentData;
         }
 
         /// <summary>
@@ -1169,7 +1161,7 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
         {
             Dictionary<string, string> parsedData = ReceiptParser.Parse(receipt, _pluginLogger);
 
-            TransactionResponse tpr = new TransactionResponse
+            return new TransactionResponse
             {
                 Ids = {EFTTransactionId = GetDictionaryValue(parsedData, "MsgID")},
                 AmountBreakdown = CreateAmountBreakdown(parsedData),
@@ -1178,7 +1170,6 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
                 CardDetails = {CardNumber = GetDictionaryValue(parsedData, "CardNumber")},
                 EftMessage = GetDictionaryValue(parsedData, "ResponseText")
             };
-            return tpr;
         }
 
         private TransactionType GetTransactionType(string dalmeroMessageType)

@@ -194,22 +194,18 @@ namespace MelveDex.Plugin.Nets.SmartPOS
                 {
                     // Payment slips always pass true, while refund slips pass the flag set by
                     // SetSignatureRequired.
-                    Receipt customerReceipt = GetStringAsReceipt(slipPrinter.GetCustomerPaymentSlip(true));
-                    response.CustomerReceipt = customerReceipt;
+                    response.CustomerReceipt = GetStringAsReceipt(slipPrinter.GetCustomerPaymentSlip(true));
                     // GetStringAsReceipt never returns null, so ReceiptType can be set directly.
                     response.CustomerReceipt.ReceiptType = ReceiptType.Customer;
-                    Receipt merchantReceipt = GetStringAsReceipt(slipPrinter.GetMerchantPaymentSlip(true));
-                    response.MerchantReceipt = merchantReceipt;
+                    response.MerchantReceipt = GetStringAsReceipt(slipPrinter.GetMerchantPaymentSlip(true));
                     response.MerchantReceipt.ReceiptType = ReceiptType.Merchant;
                 }
 
                 if (resultPayload is RefundResult refundResult)
                 {
-                    string customerSlip = slipPrinter.GetCustomerRefundSlip(isSignatureRequired);
-                    response.CustomerReceipt = GetStringAsReceipt(customerSlip);
+                    response.CustomerReceipt = GetStringAsReceipt(slipPrinter.GetCustomerRefundSlip(isSignatureRequired));
                     response.CustomerReceipt.ReceiptType = ReceiptType.Customer;
-                    string merchantSlip = slipPrinter.GetMerchantRefundSlip(isSignatureRequired);
-                    response.MerchantReceipt = GetStringAsReceipt(merchantSlip);
+                    response.MerchantReceipt = GetStringAsReceipt(slipPrinter.GetMerchantRefundSlip(isSignatureRequired));
                     response.MerchantReceipt.ReceiptType = ReceiptType.Merchant;
                 }
             }

@@ -184,8 +184,7 @@ namespace MelveDex.Plugin.SytaRen.PAX.Droid
         public async Task<List<InterfaceTypes>> GetPluginFeaturesAsync()
         {
             this._pluginLogger.Log(LoggingLevel.Debug, "GetPluginFeaturesAsync()");
-            System.Collections.Generic.List<InterfaceTypes> features = await Core.InterfaceService.GetTypesAsync(this);
-            return features;
+            return await Core.InterfaceService.GetTypesAsync(this);
         }
     }
 }

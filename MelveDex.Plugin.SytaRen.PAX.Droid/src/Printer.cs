@@ -307,8 +307,7 @@ namespace MelveDex.Plugin.SytaRen.PAX.Droid
         {
             if (eAManagement.npConnection == null)
             {
-                MelveDex.Plugin.SytaRen.PAX.Droid.PAX.NeptuneConnectionDal npConn = new MelveDex.Plugin.SytaRen.PAX.Droid.PAX.NeptuneConnectionDal(eAManagement.PluginLogger);
-                eAManagement.npConnection = npConn;
+                eAManagement.npConnection = new MelveDex.Plugin.SytaRen.PAX.Droid.PAX.NeptuneConnectionDal(eAManagement.PluginLogger);
             }
         }
 
