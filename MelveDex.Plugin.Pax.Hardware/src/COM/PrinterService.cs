@@ -34,7 +34,7 @@ namespace MelveDex.Plugin.Pax.Hardware.COM
             // The constructor requires the concrete EAManagement. Any other IEAManagement makes
             // the cast null and the next line throws NullReferenceException.
             _eam = IEAManagement as EAManagement;
-            _pluginLogger = (IEAManagement as EAManagement).PluginLogger;
+            _pluginLogger = _eam.PluginLogger;
         }
 
         public string GetFontFamily()
