@@ -28,7 +28,7 @@ namespace MelveDex.Factory.Droid
 		VerifoneGlobalDroid = 106,
 		MultiPayDroid = 107,
 		PAXHardware = 200,
-		// The settings screen (019) names these plugins so.
+		// The app's settings screen names these plugins so.
 		Unintegrated = None,
 		Demo = Mock,
 		VerifonePoint = Verifone_Point,
