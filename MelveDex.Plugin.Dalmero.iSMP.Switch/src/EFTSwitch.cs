@@ -381,8 +381,7 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
             try
             {
                 string rawGetLastTransactionResponse = await this.eam.dal.ProcessTransactionAsync(rawGetLastTransactionRequest, _pluginLogger);
-                TransactionResponse response = ProcessLastTransResponse(rawGetLastTransactionResponse);
-                return response;
+                return ProcessLastTransResponse(rawGetLastTransactionResponse);
             }
             catch (EngineException e)
             {
@@ -444,12 +443,10 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
 
             try
             {
-                string rawZReportRequest = zReportRequest.ToString();
-                string rawZReportReportResponse = await eam.dal.ProcessTransactionAsync(rawZReportRequest, _pluginLogger);
-                string response = rawZReportReportResponse;
+                string rawZReportReportResponse = await eam.dal.ProcessTransactionAsync(zReportRequest.ToString(), _pluginLogger);
                 // Parsing runs on the thread pool. Its exceptions surface through the await and
                 // are handled below.
-                return await Task.Run(() => ProcessZReport(response));
+                return await Task.Run(() => ProcessZReport(rawZReportReportResponse));
             }
             catch (EngineException e)
             {
@@ -581,12 +578,11 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
             if (!GetDictionaryValue(response, "MsgType").Equals("0110"))
                 HandleErrorMessages(response, purchaseRequest);
 
-            TransactionResponse pr = new TransactionResponse(purchaseRequest);
-            TransactionResponse dictToPaymentResponse = DictToPaymentResponse(pr, response);
+            TransactionResponse paymentResponse = DictToPaymentResponse(new TransactionResponse(purchaseRequest), response);
             // TransactionId is overwritten with the caller's id so the result matches the request.
             // The terminal's own id is kept separately in Ids.EFTTransactionId.
-            dictToPaymentResponse.Ids.TransactionId = purchaseRequest.TransactionId;
-            return dictToPaymentResponse;
+            paymentResponse.Ids.TransactionId = purchaseRequest.TransactionId;
+            return paymentResponse;
         }
 
         /// <summary>
@@ -603,11 +599,9 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
             if (!GetDictionaryValue(response, "MsgType").Equals("0210"))
                 HandleErrorMessages(response, refundRequest);
 
-            TransactionResponse rr = new TransactionResponse(refundRequest);
-
-            TransactionResponse dictToRefundResponse = DictToRefundResponse(rr, response);
-            dictToRefundResponse.Ids.TransactionId = refundRequest.TransactionId;
-            return dictToRefundResponse;
+            TransactionResponse refundResponse = DictToRefundResponse(new TransactionResponse(refundRequest), response);
+            refundResponse.Ids.TransactionId = refundRequest.TransactionId;
+            return refundResponse;
         }
 
         /// <summary>
@@ -629,10 +623,9 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
                 throw new EFTException(EFTException.EFTErrorCode.PaymentFailed, responseCode);
             }
 
-            TransactionResponse vr = new TransactionResponse(voidRequest);
-            TransactionResponse response1 = DictToVoidResponse(vr, response);
-            response1.Ids.TransactionId = voidRequest.TransactionId;
-            return response1;
+            TransactionResponse voidResponse = DictToVoidResponse(new TransactionResponse(voidRequest), response);
+            voidResponse.Ids.TransactionId = voidRequest.TransactionId;
+            return voidResponse;
         }
 
         /// <summary>
@@ -833,30 +826,30 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
                 {
                     break;
                 }
-                string[] strArray = responseData.Split('=');
+                string[] parts = responseData.Split('=');
 
                 try
                 {
                     // A value that itself contains '=' is rejoined. "Receipt=a=b" gives key
                     // Receipt and value "a=b". Only pieces different from the key are joined back.
-                    if (strArray.Length > 2)
+                    if (parts.Length > 2)
                     {
                         string value = string.Empty;
-                        foreach (string str3 in strArray)
+                        foreach (string part in parts)
                         {
-                            if (!str3.Equals(strArray[0]))
+                            if (!part.Equals(parts[0]))
                             {
-                                value = value + (value.Length > 0 ? "=" : string.Empty) + str3;
+                                value = value + (value.Length > 0 ? "=" : string.Empty) + part;
                             }
                         }
-                        dictionary.Add(strArray[0], value);
+                        dictionary.Add(parts[0], value);
                     }
                     else
                     {
                         // A segment without '=' throws IndexOutOfRange here. A repeated key makes
                         // Add throw. Both are caught below, so the segment is skipped and the
                         // first value of a key is kept.
-                        dictionary.Add(strArray[0], strArray[1]);
+                        dictionary.Add(parts[0], parts[1]);
                     }
                 }
                 catch
@@ -1120,13 +1113,12 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
         /// <returns></returns>
         private string ConstructRawPaymentRequest(PurchaseRequest purchaseRequest)
         {
-            string paymentData = new DalmeroRequest.BaseRequest
+            return new DalmeroRequest.BaseRequest
             {
                 MsgType = MessageType.Purchase,
                 TransAmount = purchaseRequest.AmountBreakdown.TotalAmount,
                 TransactionCurrency = purchaseRequest.AmountBreakdown.CurrencyCode
             }.ToString();
-            return paymentData;
         }
 
         /// <summary>
@@ -1169,7 +1161,7 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
         {
             Dictionary<string, string> parsedData = ReceiptParser.Parse(receipt, _pluginLogger);
 
-            TransactionResponse tpr = new TransactionResponse
+            return new TransactionResponse
             {
                 Ids = {EFTTransactionId = GetDictionaryValue(parsedData, "MsgID")},
                 AmountBreakdown = CreateAmountBreakdown(parsedData),
@@ -1178,7 +1170,6 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
                 CardDetails = {CardNumber = GetDictionaryValue(parsedData, "CardNumber")},
                 EftMessage = GetDictionaryValue(parsedData, "ResponseText")
             };
-            return tpr;
         }
 
         private TransactionType GetTransactionType(string dalmeroMessageType)
