@@ -162,8 +162,8 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
             var transactions = Get(connection, false, transactionType);
             // DateTime.Now is evaluated again for each element, so the cutoff can move slightly
             // during the scan.
-            var item = transactions.Where(x => x.EndDateTime < DateTime.Now.AddDays(-days)).ToList();
-            foreach (var transaction in item)
+            var oldTransactions = transactions.Where(x => x.EndDateTime < DateTime.Now.AddDays(-days)).ToList();
+            foreach (var transaction in oldTransactions)
             {
                 var statement = new Statement(TableName, Statement.StatementType.Delete);
                 statement.AddCondition("ID", transaction.Id, SqliteType.Text, Statement.ConditionType.Equals);
@@ -432,13 +432,13 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
 
                 // Terminal, its Store, Staff and Store.Currency must all be non-null, or building
                 // the row throws.
-                Terminal local_3 = transaction.Terminal;
+                Terminal terminal = transaction.Terminal;
 
                 statement.AddField("ID", transaction.Id);
                 statement.AddField("TRANSACTIONNO", transaction.TransactionNumber ?? "");
-                statement.AddField("STOREID", local_3.Store.Id);
-                statement.AddField("TERMINALID", local_3.Id);
-                statement.AddField("STAFFID", local_3.Staff.Id);
+                statement.AddField("STOREID", terminal.Store.Id);
+                statement.AddField("TERMINALID", terminal.Id);
+                statement.AddField("STAFFID", terminal.Staff.Id);
                 statement.AddField("RECEIPTNO", transaction.ReceiptNumber ?? "");
                 statement.AddField("ISVOIDED", transaction.Voided == true ? 1 : 0, SqliteType.Integer);
                 // Dates are written in invariant-culture text so the reader can parse them with
