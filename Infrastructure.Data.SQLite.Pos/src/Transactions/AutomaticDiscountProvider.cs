@@ -42,13 +42,13 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
         {
             using (SqliteCommand command = connection.CreateCommand("SELECT * FROM TRANSACTIONDISCOUNTS WHERE LINEID = @LINEID AND TRANSACTIONTYPE = @TRANSACTIONTYPE"))
             {
-                SqliteParameter param = new SqliteParameter("@LINEID", SqliteType.Text);
-                SqliteParameter param2 = new SqliteParameter("@TRANSACTIONTYPE", SqliteType.Integer);
-                param.Value = lineID;
-                param2.Value = (int)transactionType;
+                SqliteParameter lineIdParam = new SqliteParameter("@LINEID", SqliteType.Text);
+                SqliteParameter transactionTypeParam = new SqliteParameter("@TRANSACTIONTYPE", SqliteType.Integer);
+                lineIdParam.Value = lineID;
+                transactionTypeParam.Value = (int)transactionType;
 
-                command.Parameters.Add(param);
-                command.Parameters.Add(param2);
+                command.Parameters.Add(lineIdParam);
+                command.Parameters.Add(transactionTypeParam);
 
                 return GetList<DiscountLine, string>(connection, command, currencyCode, DiscountPopulator);
             }

@@ -29,14 +29,14 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
         /// <returns></returns>
         private static IncomeExpenseLine IncomeExpenseLinePopulator(IDataReader dr)
         {
-            IncomeExpenseLine IncomeExpenseLine = null;
+            IncomeExpenseLine incomeExpenseLine = null;
             // The currency comes from the row itself, unlike discounts, so each line keeps the
             // currency it was saved with.
             Currency currency = new Currency((string)dr["CURRENCYCODE"]);
 
             // LINENO is read with GetInt32, so the column must hold an integer; a null there
             // throws instead of giving a default.
-            IncomeExpenseLine = new IncomeExpenseLine(dr.GetInt32(dr.GetOrdinal("LINENO")),
+            incomeExpenseLine = new IncomeExpenseLine(dr.GetInt32(dr.GetOrdinal("LINENO")),
                                                       (string)dr["ACCOUNTNUMBER"],
                                                       Convert.ToDecimal(dr["AMOUNT"]),
                                                       (string)dr["TENDERLINEREFERENCE"],
@@ -47,10 +47,10 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                 // The voided state is not a constructor argument, so it is applied after building
                 // the line. Only the value 1 counts as voided, matching the 1 or 0 written by
                 // Save.
-                IncomeExpenseLine.Void();
+                incomeExpenseLine.Void();
             }
 
-            return IncomeExpenseLine;
+            return incomeExpenseLine;
         }
 
         /// <summary>
@@ -85,13 +85,13 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
             using (SqliteCommand command = connection.CreateCommand(
                          "SELECT * FROM TRANSACTIONINCOMEEXPENSELINE WHERE TRANSACTIONID = @TRANSACTIONID AND TRANSACTIONTYPE = @TRANSACTIONTYPE"))
             {
-                SqliteParameter param = new SqliteParameter("@TRANSACTIONID", SqliteType.Text);
-                SqliteParameter param2 = new SqliteParameter("@TRANSACTIONTYPE", SqliteType.Integer);
-                param.Value = transactionID;
-                param2.Value = (int)transactionType;
+                SqliteParameter transactionIdParam = new SqliteParameter("@TRANSACTIONID", SqliteType.Text);
+                SqliteParameter transactionTypeParam = new SqliteParameter("@TRANSACTIONTYPE", SqliteType.Integer);
+                transactionIdParam.Value = transactionID;
+                transactionTypeParam.Value = (int)transactionType;
 
-                command.Parameters.Add(param);
-                command.Parameters.Add(param2);
+                command.Parameters.Add(transactionIdParam);
+                command.Parameters.Add(transactionTypeParam);
 
                 return GetList<IncomeExpenseLine>(connection, command, IncomeExpenseLinePopulator);
             }
