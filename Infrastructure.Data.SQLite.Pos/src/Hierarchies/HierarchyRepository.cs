@@ -23,10 +23,10 @@ namespace Infrastructure.Data.SQLite.Pos.Hierarchies
             // provider throws, before the exception is wrapped.
             try
             {
-                using (Connection c = new Connection())
+                using (Connection conn = new Connection())
                 {
-                    HierarchyProvider p = new HierarchyProvider();
-                    return p.GetList(c, HierarchyType.MobileMenu);
+                    HierarchyProvider provider = new HierarchyProvider();
+                    return provider.GetList(conn, HierarchyType.MobileMenu);
                 }  
             }
             catch (Exception ex)
@@ -45,17 +45,17 @@ namespace Infrastructure.Data.SQLite.Pos.Hierarchies
         {
             try
             {
-                using (Connection c = new Connection())
+                using (Connection conn = new Connection())
                 {
-                    HierarchyProvider pH = new HierarchyProvider();
-                    Hierarchy hierarchy = pH.Get(c, HierarchyType.MobileMenu, id);
+                    HierarchyProvider hierarchyProvider = new HierarchyProvider();
+                    Hierarchy hierarchy = hierarchyProvider.Get(conn, HierarchyType.MobileMenu, id);
 
-                    HierarchyNodeProvider pHn = new HierarchyNodeProvider();
-                    HierarchyNodeLeafProvider pHl = new HierarchyNodeLeafProvider();
+                    HierarchyNodeProvider nodeProvider = new HierarchyNodeProvider();
+                    HierarchyNodeLeafProvider leafProvider = new HierarchyNodeLeafProvider();
                     // All nodes and leafs of the hierarchy are loaded once each and then linked in
                     // memory, not queried node by node.
-                    List<HierarchyNode> nodes = pHn.GetList(c, hierarchy.Id);
-                    List<HierarchyLeaf> leafs = pHl.GetList(c, hierarchy.Id);
+                    List<HierarchyNode> nodes = nodeProvider.GetList(conn, hierarchy.Id);
+                    List<HierarchyLeaf> leafs = leafProvider.GetList(conn, hierarchy.Id);
 
                     // Children are attached to the same node instances, so a node reached through
                     // its parent's Nodes list already has its own children filled in. Each lookup

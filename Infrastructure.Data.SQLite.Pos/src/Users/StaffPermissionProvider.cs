@@ -10,7 +10,7 @@ namespace Infrastructure.Data.SQLite.Pos.Users
     class StaffPermissionProvider : DataProvider
     {
         const string TableName = "STAFFPERMISSION";
-        private static StaffPermission UserPopulator(IDataReader dr)
+        private static StaffPermission StaffPermissionPopulator(IDataReader dr)
         {
             var result = new StaffPermission((PermissionEntry)dr.GetInt32(dr.GetOrdinal("ID")));
             result.Type = (PermissionType)dr.GetInt32(dr.GetOrdinal("TYPE"));
@@ -31,7 +31,7 @@ namespace Infrastructure.Data.SQLite.Pos.Users
             {
 
                 cmd.Parameters.Add(new SqliteParameter("@STAFFID", SqliteType.Text) { Value = staffId });
-                return GetList<StaffPermission>(connection, cmd, UserPopulator);
+                return GetList<StaffPermission>(connection, cmd, StaffPermissionPopulator);
             }
         }
 
