@@ -158,7 +158,7 @@ VALUES( @STOREID,
         /// Null text keys become empty strings, so a null field only matches a row stored with an
         /// empty value, never a NULL column.
         /// </summary>
-        private void Delete(string storeId, string itemId, string variantId, string UOMID, int PN, string CDG,  string LSC, DateTime fromDate, DateTime ToDate, decimal mq, SqliteConnection conn)
+        private void Delete(string storeId, string itemId, string variantId, string unitOfMeasureId, int priorityNo, string customerDiscountGroup,  string loyaltySchemeCode, DateTime fromDate, DateTime toDate, decimal minimumQuantity, SqliteConnection conn)
         {
             using (SqliteCommand cmd = conn.CreateCommand())
             {
@@ -169,16 +169,16 @@ VALUES( @STOREID,
                 cmd.Parameters.AddWithValue("@STOREID", storeId ?? string.Empty);
                 cmd.Parameters.AddWithValue("@ITEMID", itemId ?? string.Empty);
                 cmd.Parameters.AddWithValue("@VARIANTID", variantId ?? string.Empty);
-                cmd.Parameters.AddWithValue("@UOMID", UOMID ?? string.Empty);
-                cmd.Parameters.AddWithValue("@PRIORITYNO", PN);
-                cmd.Parameters.AddWithValue("@CUSTOMERDISCOUNTGROUP", CDG ?? string.Empty);
-                cmd.Parameters.AddWithValue("@LOYALTYSCHEMECODE", LSC ?? string.Empty);
+                cmd.Parameters.AddWithValue("@UOMID", unitOfMeasureId ?? string.Empty);
+                cmd.Parameters.AddWithValue("@PRIORITYNO", priorityNo);
+                cmd.Parameters.AddWithValue("@CUSTOMERDISCOUNTGROUP", customerDiscountGroup ?? string.Empty);
+                cmd.Parameters.AddWithValue("@LOYALTYSCHEMECODE", loyaltySchemeCode ?? string.Empty);
                 // Dates are formatted with the invariant culture to "yyyy-MM-dd HH:mm:ss" so
                 // DateTime() can parse them; for example 5 March 2024 14:30 becomes "2024-03-05
                 // 14:30:00". Fractions of a second are dropped.
                 cmd.Parameters.AddWithValue("@FROMDATE", fromDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
-                cmd.Parameters.AddWithValue("@TODATE", ToDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
-                cmd.Parameters.AddWithValue("@MINIMUMQUANTITY", mq);
+                cmd.Parameters.AddWithValue("@TODATE", toDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+                cmd.Parameters.AddWithValue("@MINIMUMQUANTITY", minimumQuantity);
                 cmd.ExecuteNonQuery();
             }
         }

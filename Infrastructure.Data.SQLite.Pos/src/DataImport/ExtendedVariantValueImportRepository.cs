@@ -103,12 +103,12 @@ VALUES(@ITEMID,@DIMENSION,@CODE,@VALUE,@LOGICALORDER,@ISDELETED)
         /// <summary>
         /// Null keys are matched as empty strings, so a null field never matches a NULL column.
         /// </summary>
-        private void Delete(string Id, string Dimension, string Code, string Value, SqliteConnection conn)
+        private void Delete(string itemId, string Dimension, string Code, string Value, SqliteConnection conn)
         {
             using (SqliteCommand cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from EXTENDEDVARIANTVALUES where ITEMID = @ITEMID AND DIMENSION=@DIMENSION AND CODE  = @CODE AND VALUE  = @VALUE ";
-                cmd.Parameters.AddWithValue("@ITEMID", Id ?? string.Empty);
+                cmd.Parameters.AddWithValue("@ITEMID", itemId ?? string.Empty);
                 cmd.Parameters.AddWithValue("@DIMENSION", Dimension ?? string.Empty);
                 cmd.Parameters.AddWithValue("@CODE", Code ?? string.Empty);
                 cmd.Parameters.AddWithValue("@VALUE", Value ?? string.Empty);

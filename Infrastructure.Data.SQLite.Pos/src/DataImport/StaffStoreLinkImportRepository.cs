@@ -98,12 +98,12 @@ VALUES( @STOREID,
         /// A null key is bound as an empty string, so the delete matches only rows whose key text
         /// is empty.
         /// </summary>
-        private void Delete(string Id, string staffId, SqliteConnection conn)
+        private void Delete(string storeId, string staffId, SqliteConnection conn)
         {
             using (SqliteCommand cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from STAFFSTORELINK where STOREID= @STOREID and STAFFID= @STAFFID";
-                cmd.Parameters.AddWithValue("@STOREID", Id ?? string.Empty);
+                cmd.Parameters.AddWithValue("@STOREID", storeId ?? string.Empty);
                 cmd.Parameters.AddWithValue("@STAFFID", staffId ?? string.Empty);
                 cmd.ExecuteNonQuery();
             }

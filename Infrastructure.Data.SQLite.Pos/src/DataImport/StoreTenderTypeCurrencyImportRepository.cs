@@ -102,13 +102,13 @@ VALUES( @STOREID,
         /// Each null key is bound as an empty string, so the match covers only rows whose key text
         /// is empty.
         /// </summary>
-        private void Delete(string Id, string tendertypeId, string currencycode, SqliteConnection conn)
+        private void Delete(string storeId, string tendertypeId, string currencycode, SqliteConnection conn)
         {
             using (SqliteCommand cmd = conn.CreateCommand())
             {
                 cmd.CommandText = @"delete from STORETENDERTYPECURRENCY where STOREID = @STOREID AND 
                     TENDERTYPEID = @TENDERTYPEID AND CURRENCYCODE = @CURRENCYCODE";
-                cmd.Parameters.AddWithValue("@STOREID", Id ?? string.Empty);
+                cmd.Parameters.AddWithValue("@STOREID", storeId ?? string.Empty);
                 cmd.Parameters.AddWithValue("@TENDERTYPEID", tendertypeId ?? string.Empty);
                 cmd.Parameters.AddWithValue("@CURRENCYCODE", currencycode ?? string.Empty);
                 cmd.ExecuteNonQuery();

@@ -197,14 +197,14 @@ VALUES( @STOREID,
         /// Null keys are matched as empty strings, so a deleted entry with a null key only removes
         /// a row stored with an empty key.
         /// </summary>
-        private void Delete(string Id, string tendertypeId, SqliteConnection conn)
+        private void Delete(string storeId, string tendertypeId, SqliteConnection conn)
         {
             using (var command = conn.CreateCommand())
             {
                 // The key is STOREID plus TENDERTYPEID, so only that one store's tender type is
                 // removed.
                 command.CommandText = "delete from STORETENDERTYPE where STOREID = @STOREID AND TENDERTYPEID = @TENDERTYPEID ";
-                command.Parameters.AddWithValue("@STOREID", Id ?? string.Empty);
+                command.Parameters.AddWithValue("@STOREID", storeId ?? string.Empty);
                 command.Parameters.AddWithValue("@TENDERTYPEID", tendertypeId ?? string.Empty);
                 command.ExecuteNonQuery();
             }

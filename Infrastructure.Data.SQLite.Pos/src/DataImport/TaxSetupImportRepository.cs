@@ -95,13 +95,13 @@ VALUES( @BUSINESSTAXGROUP,
         /// <summary>
         /// Both group codes together form the key. A null code is matched as an empty string.
         /// </summary>
-        private void Delete(string BTG, string PTG, SqliteConnection conn)
+        private void Delete(string businessTaxGroup, string productTaxGroup, SqliteConnection conn)
         {
             using (var command = conn.CreateCommand())
             {
                 command.CommandText = "delete from TAXSETUP where BUSINESSTAXGROUP = @BUSINESSTAXGROUP AND PRODUCTTAXGROUP = @PRODUCTTAXGROUP";
-                command.Parameters.AddWithValue("@BUSINESSTAXGROUP", BTG ?? string.Empty);
-                command.Parameters.AddWithValue("@PRODUCTTAXGROUP", PTG ?? string.Empty);
+                command.Parameters.AddWithValue("@BUSINESSTAXGROUP", businessTaxGroup ?? string.Empty);
+                command.Parameters.AddWithValue("@PRODUCTTAXGROUP", productTaxGroup ?? string.Empty);
                 command.ExecuteNonQuery();
             }
         }
