@@ -65,7 +65,7 @@ VALUES(@ID, @MASK_ID, @NUMBER, @LENGTH, @TYPE, @DECIMALS, @CHAR)
                         var paramLength = new SqliteParameter("@LENGTH", SqliteType.Integer);
                         var paramSegmentType = new SqliteParameter("@TYPE", SqliteType.Integer);
                         var paramDecimals = new SqliteParameter("@DECIMALS", SqliteType.Integer);
-                        var paramStr = new SqliteParameter("@CHAR", SqliteType.Text);
+                        var paramChar = new SqliteParameter("@CHAR", SqliteType.Text);
 
                         command.Parameters.Add(paramId);
                         command.Parameters.Add(paramMaskId);
@@ -73,7 +73,7 @@ VALUES(@ID, @MASK_ID, @NUMBER, @LENGTH, @TYPE, @DECIMALS, @CHAR)
                         command.Parameters.Add(paramLength);
                         command.Parameters.Add(paramSegmentType);
                         command.Parameters.Add(paramDecimals);
-                        command.Parameters.Add(paramStr);
+                        command.Parameters.Add(paramChar);
 
                         command.Prepare();
 
@@ -93,7 +93,7 @@ VALUES(@ID, @MASK_ID, @NUMBER, @LENGTH, @TYPE, @DECIMALS, @CHAR)
                             paramLength.Value = item.Length;
                             paramSegmentType.Value = item.SegmentType;
                             paramDecimals.Value = item.Decimals;
-                            paramStr.Value = item.Char;
+                            paramChar.Value = item.Char;
 
                             command.ExecuteNonQuery();
                         }

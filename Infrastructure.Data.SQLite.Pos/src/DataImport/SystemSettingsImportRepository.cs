@@ -51,10 +51,10 @@ VALUES(@ID, @VALUE)
                     {
                         command.CommandText = sqlInsert;
 
-                        var id1 = new SqliteParameter("@ID", SqliteType.Text);
+                        var id = new SqliteParameter("@ID", SqliteType.Text);
                         var value = new SqliteParameter("@VALUE", SqliteType.Text);
 
-                        command.Parameters.Add(id1);
+                        command.Parameters.Add(id);
                         command.Parameters.Add(value);
 
                         command.Prepare();
@@ -69,7 +69,7 @@ VALUES(@ID, @VALUE)
                                 continue;
                             }
 
-                            id1.Value = setting.Id;
+                            id.Value = setting.Id;
                             value.Value = setting.Value;
 
                             command.ExecuteNonQuery();

@@ -56,12 +56,12 @@ VALUES(@ID,@DESCRIPTION,@SHORTDESCRIPTION ,@UNITDECIMALS)
                         var shortDescription = new SqliteParameter("@SHORTDESCRIPTION", SqliteType.Text);
                         // UnitDecimals is bound as an integer, so it carries the count of decimal
                         // places.
-                        var unitDeciamls = new SqliteParameter("@UNITDECIMALS", SqliteType.Integer);
+                        var unitDecimals = new SqliteParameter("@UNITDECIMALS", SqliteType.Integer);
 
                         command.Parameters.Add(id);
                         command.Parameters.Add(description);
                         command.Parameters.Add(shortDescription);
-                        command.Parameters.Add(unitDeciamls);
+                        command.Parameters.Add(unitDecimals);
 
                         command.Prepare();
 
@@ -79,7 +79,7 @@ VALUES(@ID,@DESCRIPTION,@SHORTDESCRIPTION ,@UNITDECIMALS)
                             id.Value = measure.Id;
                             description.Value = measure.Description;
                             shortDescription.Value = measure.ShortDescription;
-                            unitDeciamls.Value = measure.UnitDecimals;                            
+                            unitDecimals.Value = measure.UnitDecimals;                            
                             
                             //try catch for duplicate rows
                             try

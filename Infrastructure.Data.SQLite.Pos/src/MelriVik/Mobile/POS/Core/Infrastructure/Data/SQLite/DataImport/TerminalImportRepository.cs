@@ -100,10 +100,10 @@ VALUES( @ID,
                         SqliteParameter parmAutoLogOffAfterMin = new SqliteParameter("@AUTOLOGOFFAFTERMIN", SqliteType.Integer);
                         SqliteParameter parmAllowOffline = new SqliteParameter("@ALLOWOFFLINE", SqliteType.Integer);
                         SqliteParameter parmSendReceiptInEmail = new SqliteParameter("@SENDRECEIPTINEMAIL", SqliteType.Integer);
-                        SqliteParameter parmUseLoayltySystem = new SqliteParameter("@USELOYALTYSYSTEM", SqliteType.Integer);
+                        SqliteParameter parmUseLoyaltySystem = new SqliteParameter("@USELOYALTYSYSTEM", SqliteType.Integer);
                         SqliteParameter parmPosShowInventory = new SqliteParameter("@POSSHOWINVENTORY", SqliteType.Integer);
                         SqliteParameter parmPassword = new SqliteParameter("@SETTINGSPASSWORD", SqliteType.Text);
-                        SqliteParameter parmHideVoidedTransroc = new SqliteParameter("@HIDEVOIDEDTRANSACTION", SqliteType.Integer);
+                        SqliteParameter parmHideVoidedTransaction = new SqliteParameter("@HIDEVOIDEDTRANSACTION", SqliteType.Integer);
 
                         cmd.Parameters.Add(parmId);
                         cmd.Parameters.Add(parmName);
@@ -122,10 +122,10 @@ VALUES( @ID,
                         cmd.Parameters.Add(parmAutoLogOffAfterMin);
                         cmd.Parameters.Add(parmAllowOffline);
                         cmd.Parameters.Add(parmSendReceiptInEmail);
-                        cmd.Parameters.Add(parmUseLoayltySystem);
+                        cmd.Parameters.Add(parmUseLoyaltySystem);
                         cmd.Parameters.Add(parmPosShowInventory);
                         cmd.Parameters.Add(parmPassword);
-                        cmd.Parameters.Add(parmHideVoidedTransroc);
+                        cmd.Parameters.Add(parmHideVoidedTransaction);
 
                         cmd.Prepare();
                         foreach (ReplTerminal terminal in terminals)
@@ -154,10 +154,10 @@ VALUES( @ID,
                             parmAutoLogOffAfterMin.Value = terminal.Features.GetFlagInt(FeatureFlagName.TerminalAutoLogoutAfterMin, 10);
                             parmAllowOffline.Value = terminal.Features.GetFlagBool(FeatureFlagName.TerminalAllowOffline, false);
                             parmSendReceiptInEmail.Value = terminal.Features.GetFlagBool(FeatureFlagName.TerminalSendReceiptInEmail, true);
-                            parmUseLoayltySystem.Value = terminal.Features.GetFlagBool(FeatureFlagName.UseLTYSystem, true);
+                            parmUseLoyaltySystem.Value = terminal.Features.GetFlagBool(FeatureFlagName.UseLTYSystem, true);
                             parmPosShowInventory.Value = terminal.Features.GetFlagBool(FeatureFlagName.ShowInventory, true);
                             parmPassword.Value = terminal.Features.GetFlagString(FeatureFlagName.TerminalSettingsPassword, string.Empty);
-                            parmHideVoidedTransroc.Value = terminal.Features.GetFlagBool(FeatureFlagName.HideVoidedTransaction, false);
+                            parmHideVoidedTransaction.Value = terminal.Features.GetFlagBool(FeatureFlagName.HideVoidedTransaction, false);
 
                             cmd.ExecuteNonQuery();
                         }
