@@ -66,24 +66,24 @@ VALUES(@ID,@NAME,@STOREID,@PASSWORD,@CHANGEPASSWORD,@FIRSTNAME,@LASTNAME,@BLOCKE
                     commInsert.Parameters.Add(paramNameOnReceipt);
                     commInsert.Prepare();
 
-                    foreach (var s in staff)
+                    foreach (var member in staff)
                     {
-                        if (s.IsDeleted)
+                        if (member.IsDeleted)
                         {
-                            Delete(s.Id, conn);
+                            Delete(member.Id, conn);
                         }
                         else
                         {
-                            paramId.Value = s.Id;
-                            paramName.Value = s.Name;
-                            paramStoreId.Value = s.StoreId;
-                            paramPassword.Value = s.Password;
-                            paramChangePassword.Value = s.ChangePassword;
-                            paramFirstName.Value = s.FirstName;
-                            paramLastName.Value = s.LastName;
-                            paramBlocked.Value = s.Blocked;
-                            paramBlockingDate.Value = s.BlockingDate;
-                            paramNameOnReceipt.Value = s.NameOnReceipt;
+                            paramId.Value = member.Id;
+                            paramName.Value = member.Name;
+                            paramStoreId.Value = member.StoreId;
+                            paramPassword.Value = member.Password;
+                            paramChangePassword.Value = member.ChangePassword;
+                            paramFirstName.Value = member.FirstName;
+                            paramLastName.Value = member.LastName;
+                            paramBlocked.Value = member.Blocked;
+                            paramBlockingDate.Value = member.BlockingDate;
+                            paramNameOnReceipt.Value = member.NameOnReceipt;
                             commInsert.ExecuteNonQuery();
                         }
                     }

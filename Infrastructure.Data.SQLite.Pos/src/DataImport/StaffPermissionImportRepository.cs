@@ -41,9 +41,9 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
         /// A null or empty list returns at once without opening the database. Deletes and upserts
         /// run in list order inside one transaction, so a later entry for the same Id wins.
         /// </summary>
-        public void Save(List<ReplStaffPermission> staff)
+        public void Save(List<ReplStaffPermission> staffPermissions)
         {
-            if (staff == null || staff.Count == 0)
+            if (staffPermissions == null || staffPermissions.Count == 0)
                 return;
 
             using (SqliteConnection conn = new SqliteConnection(SqliteHelper.DatabaseConnectionString()))
@@ -66,21 +66,21 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
                         // Prepared once and reused, so only the parameter values change per row.
                         cmd.Prepare();
 
-                        foreach (ReplStaffPermission s in staff)
+                        foreach (ReplStaffPermission permission in staffPermissions)
                         {
-                            if (s.IsDeleted == true)
+                            if (permission.IsDeleted == true)
                             {
                                 // The cast keeps only the int part of Id, so the delete reaches
                                 // the same row the insert would write only while Id fits in an
                                 // int.
-                                Delete((int)s.Id, s.StaffId, conn);                                
+                                Delete((int)permission.Id, permission.StaffId, conn);                                
                             }
                             else
                             {
-                                ID.Value = s.Id;
-                                STAFFID.Value = s.StaffId;
-                                TYPE.Value = s.Type;
-                                VALUE.Value = s.Value;
+                                ID.Value = permission.Id;
+                                STAFFID.Value = permission.StaffId;
+                                TYPE.Value = permission.Type;
+                                VALUE.Value = permission.Value;
 
                                 cmd.ExecuteNonQuery();
                             }

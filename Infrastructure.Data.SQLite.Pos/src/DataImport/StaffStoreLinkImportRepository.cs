@@ -66,20 +66,20 @@ VALUES( @STOREID,
                         // Prepared once; each link only rebinds the three values.
                         cmd.Prepare();
 
-                        foreach (ReplStaffStoreLink l in staffStoreLinks)
+                        foreach (ReplStaffStoreLink link in staffStoreLinks)
                         {
-                            if (l.IsDeleted == true)
+                            if (link.IsDeleted == true)
                             {
                                 // Deleted links are removed by the store and staff pair rather
                                 // than written, using the same connection so they share the open
                                 // transaction.
-                                Delete(l.StoreId, l.StaffId, conn);
+                                Delete(link.StoreId, link.StaffId, conn);
                             }
                             else
                             {
-                                StoreId.Value = l.StoreId;
-                                StaffId.Value = l.StaffId;
-                                DefaultHospType.Value = l.DefaultHospType;
+                                StoreId.Value = link.StoreId;
+                                StaffId.Value = link.StaffId;
+                                DefaultHospType.Value = link.DefaultHospType;
 
                                 cmd.ExecuteNonQuery();
                             }

@@ -126,36 +126,36 @@ VALUES( @ID ,
 
                         // Every parameter is reassigned for each non-deleted store, so no value
                         // carries over from the previous row.
-                        foreach (ReplStore s in stores)
+                        foreach (ReplStore store in stores)
                         {
-                            if (s.IsDeleted == true)
+                            if (store.IsDeleted == true)
                             {
                                 // A deleted store is removed by ID on the same connection, so its
                                 // removal is part of the batch transaction.
-                                Delete(s.Id, conn);
+                                Delete(store.Id, conn);
                             }
                             else
                             {
-                                ID.Value = s.Id;
-                                NAME.Value = s.Name;
-                                STREET.Value = s.Street;
-                                ZIPCODE.Value = s.ZipCode;
-                                CITY.Value = s.City;
-                                COUNTY.Value = s.County;
-                                STATE.Value = s.State;
-                                COUNTRY.Value = s.Country;
-                                PHONE.Value = s.Phone;
-                                CURRENCY.Value = s.Currency;
-                                CULTURENAME.Value = s.CultureName;
-                                FUNCTIONALITYPROFILE.Value = s.FunctionalityProfile;
-                                TAXGROUP.Value = s.TaxGroup;
-                                DEFAULTCUSTACCOUNT.Value = s.DefaultCustomerAccount;
+                                ID.Value = store.Id;
+                                NAME.Value = store.Name;
+                                STREET.Value = store.Street;
+                                ZIPCODE.Value = store.ZipCode;
+                                CITY.Value = store.City;
+                                COUNTY.Value = store.County;
+                                STATE.Value = store.State;
+                                COUNTRY.Value = store.Country;
+                                PHONE.Value = store.Phone;
+                                CURRENCY.Value = store.Currency;
+                                CULTURENAME.Value = store.CultureName;
+                                FUNCTIONALITYPROFILE.Value = store.FunctionalityProfile;
+                                TAXGROUP.Value = store.TaxGroup;
+                                DEFAULTCUSTACCOUNT.Value = store.DefaultCustomerAccount;
                                 // The USEDEFAULTCUSTACCOUNT column is filled from the
                                 // UserDefaultCustomerAccount property.
-                                USEDEFAULTCUSTACCOUNT.Value = s.UserDefaultCustomerAccount;
+                                USEDEFAULTCUSTACCOUNT.Value = store.UserDefaultCustomerAccount;
                                 // The LATITUDE column is filled from the Latitute property.
-                                LATITUDE.Value = s.Latitute;
-                                LONGITUDE.Value = s.Longitude;
+                                LATITUDE.Value = store.Latitute;
+                                LONGITUDE.Value = store.Longitude;
 
                                 cmd.ExecuteNonQuery();
                             }

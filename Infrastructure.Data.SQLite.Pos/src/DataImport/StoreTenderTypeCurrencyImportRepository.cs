@@ -70,20 +70,20 @@ VALUES( @STOREID,
                         // Prepared once; each row only rebinds the four string values.
                         cmd.Prepare();
 
-                        foreach (ReplStoreTenderTypeCurrency s in storeTenderTypes)
+                        foreach (ReplStoreTenderTypeCurrency tenderTypeCurrency in storeTenderTypes)
                         {
-                            if (s.IsDeleted == true)
+                            if (tenderTypeCurrency.IsDeleted == true)
                             {
                                 // A deleted entry is removed by all three keys, so other
                                 // currencies of the same store and tender type stay.
-                                Delete(s.StoreID, s.TenderTypeId, s.CurrencyCode, conn);
+                                Delete(tenderTypeCurrency.StoreID, tenderTypeCurrency.TenderTypeId, tenderTypeCurrency.CurrencyCode, conn);
                             }
                             else
                             {
-                                StoreId.Value = s.StoreID;
-                                TenderTypeId.Value = s.TenderTypeId;
-                                CurrencyCode.Value = s.CurrencyCode;
-                                Description.Value = s.Description;
+                                StoreId.Value = tenderTypeCurrency.StoreID;
+                                TenderTypeId.Value = tenderTypeCurrency.TenderTypeId;
+                                CurrencyCode.Value = tenderTypeCurrency.CurrencyCode;
+                                Description.Value = tenderTypeCurrency.Description;
 
                                 cmd.ExecuteNonQuery();
                             }

@@ -38,7 +38,7 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
                         {
                             while (reader.Read())
                             {
-                                var record = ReaderToTransactionLine(reader);                                
+                                var record = ReaderToTransactionDiscountLine(reader);                                
                                 returnData.Add(record);
                             }
                         }
@@ -56,7 +56,7 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
         /// Direct casts require non-null values of the exact stored type. A NULL column raises
         /// InvalidCastException. Integer columns, read back as long, are converted to int.
         /// </summary>
-        private ReplicateTransactionDiscountLine ReaderToTransactionLine(System.Data.Common.DbDataReader reader)
+        private ReplicateTransactionDiscountLine ReaderToTransactionDiscountLine(System.Data.Common.DbDataReader reader)
         {
             return new ReplicateTransactionDiscountLine((string)reader["ID"])
             {
