@@ -29,7 +29,7 @@ namespace Infrastructure.Replication.Pos
             // overwrites them with the saved keys.
             string lastKey = string.Empty;
             string maxKey = string.Empty;
-            int retryCount = 0;
+            int batchCount = 0;
             int recordRemaining = 0;
             int recordsProcessed = 0;
             TotalCount = 0;
@@ -41,7 +41,7 @@ namespace Infrastructure.Replication.Pos
                 GetLastKey(TableName.Hierarchy, ref lastKey, ref maxKey);
             }
 
-            // retryCount counts fetched batches, not failures. It is 0 only on the first pass, and
+            // batchCount counts fetched batches, not failures. It is 0 only on the first pass, and
             // the first-batch steps below depend on that.
             do
             {
@@ -54,7 +54,7 @@ namespace Infrastructure.Replication.Pos
                 maxKey = response.MaxKey;
                 recordsProcessed += response.Hierarchies.Count;
 
-                if (retryCount == 0)
+                if (batchCount == 0)
                 {
                     // The total is fixed from the first response. For example, a first batch of
                     // 100 with 250 remaining gives 350. Later batches leave it unchanged so
@@ -62,7 +62,7 @@ namespace Infrastructure.Replication.Pos
                     TotalCount = recordRemaining + recordsProcessed;
                 }
 
-                if (fullReplication && retryCount == 0)
+                if (fullReplication && batchCount == 0)
                 {
                     // The delete runs after the first fetch has succeeded. If the service cannot
                     // be reached, the existing local rows stay in place. It runs once, before the
@@ -77,8 +77,8 @@ namespace Infrastructure.Replication.Pos
                 // nothing remains.
                 SaveLastKey(TableName.Hierarchy, fullReplication, lastKey, maxKey, recordsProcessed, TotalCount, ThreadId, recordRemaining == 0);
 
-                retryCount++;
-            } while (recordRemaining > 0 && retryCount < 200);
+                batchCount++;
+            } while (recordRemaining > 0 && batchCount < 200);
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace Infrastructure.Replication.Pos
             // from the saved state.
             string lastKey = string.Empty;
             string maxKey = string.Empty;
-            int retryCount = 0;
+            int batchCount = 0;
             int recordRemaining = 0;
             int recordsProcessed = 0;
             TotalCount = 0;
@@ -40,7 +40,7 @@ namespace Infrastructure.Replication.Pos
                 GetLastKey(TableName.ItemCategory, ref lastKey, ref maxKey);
             }
 
-            // retryCount is the batch index, and 0 marks the first pass for the steps below.
+            // batchCount is the batch index, and 0 marks the first pass for the steps below.
             do
             {
                 ReplItemCategoryResponse response = ReplicateItemCategories(appId, appType, storeId, batchSize, fullReplication, lastKey, maxKey);
@@ -52,7 +52,7 @@ namespace Infrastructure.Replication.Pos
                 maxKey = response.MaxKey;
                 recordsProcessed += response.ItemCategories.Count;
 
-                if (retryCount == 0)
+                if (batchCount == 0)
                 {
                     // The total is taken once, from the first response: records fetched plus
                     // records remaining. For example, 100 + 40 = 140. It stays fixed for progress
@@ -60,7 +60,7 @@ namespace Infrastructure.Replication.Pos
                     TotalCount = recordRemaining + recordsProcessed;
                 }
 
-                if (fullReplication && retryCount == 0)
+                if (fullReplication && batchCount == 0)
                 {
                     // The table is cleared only after the first fetch succeeds and before the
                     // first save. A failed fetch therefore leaves the old categories in place.
@@ -73,8 +73,8 @@ namespace Infrastructure.Replication.Pos
                 // unsaved data. The last argument signals completion when none remain.
                 SaveLastKey(TableName.ItemCategory, fullReplication, lastKey, maxKey, recordsProcessed, TotalCount, ThreadId, recordRemaining == 0);
 
-                retryCount++;
-            } while (recordRemaining > 0 && retryCount < 200);
+                batchCount++;
+            } while (recordRemaining > 0 && batchCount < 200);
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace Infrastructure.Replication.Pos
             // the saved values.
             string lastKey = string.Empty;
             string maxKey = string.Empty;
-            int retryCount = 0;
+            int batchCount = 0;
             int recordRemaining = 0;
             int recordsProcessed = 0;
             TotalCount = 0;
@@ -40,7 +40,7 @@ namespace Infrastructure.Replication.Pos
                 GetLastKey(TableName.Item, ref lastKey, ref maxKey);
             }
 
-            // retryCount numbers the batches, and 0 identifies the first one.
+            // batchCount numbers the batches, and 0 identifies the first one.
             do
             {
                 ReplItemResponse response = ReplicateItems(appId, appType, storeId, batchSize, fullReplication, lastKey, maxKey);
@@ -51,14 +51,14 @@ namespace Infrastructure.Replication.Pos
                 maxKey = response.MaxKey;
                 recordsProcessed += response.Items.Count;
 
-                if (retryCount == 0)
+                if (batchCount == 0)
                 {
                     // The expected total comes from the first batch only. For example, 100 fetched
                     // + 900 remaining = 1,000.
                     TotalCount = recordRemaining + recordsProcessed;
                 }
 
-                if (fullReplication && retryCount == 0)
+                if (fullReplication && batchCount == 0)
                 {
                     // The delete runs only after the first successful fetch, so a service failure
                     // does not empty the local items. It happens once, before any batch is saved.
@@ -71,8 +71,8 @@ namespace Infrastructure.Replication.Pos
                 // data. The final flag is true when nothing remains.
                 SaveLastKey(TableName.Item, fullReplication, lastKey, maxKey, recordsProcessed, TotalCount, ThreadId, recordRemaining == 0);
 
-                retryCount++;
-            } while (recordRemaining > 0 && retryCount < 200);
+                batchCount++;
+            } while (recordRemaining > 0 && batchCount < 200);
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace Infrastructure.Replication.Pos
             // them from saved state.
             string lastKey = string.Empty;
             string maxKey = string.Empty;
-            int retryCount = 0;
+            int batchCount = 0;
             int recordRemaining = 0;
             int recordsProcessed = 0;
             TotalCount = 0;
@@ -41,7 +41,7 @@ namespace Infrastructure.Replication.Pos
                 GetLastKey(TableName.ItemUom, ref lastKey, ref maxKey);
             }
 
-            // retryCount is the batch number, and 0 marks the first batch for the checks below.
+            // batchCount is the batch number, and 0 marks the first batch for the checks below.
             do
             {
                 ReplItemUnitOfMeasureResponse response = ReplicateItemUOM(appId, appType, storeId, terminalId, batchSize, fullReplication, lastKey, maxKey);
@@ -53,14 +53,14 @@ namespace Infrastructure.Replication.Pos
                 maxKey = response.MaxKey;
                 recordsProcessed += response.ItemUnitOfMeasures.Count;
 
-                if (retryCount == 0)
+                if (batchCount == 0)
                 {
                     // The total is fixed from the first response, for example 100 fetched + 150
                     // remaining = 250. It is not recomputed for later batches.
                     TotalCount = recordRemaining + recordsProcessed;
                 }
 
-                if (fullReplication && retryCount == 0)
+                if (fullReplication && batchCount == 0)
                 {
                     // The table is cleared after the first fetch succeeds and before anything is
                     // saved. A failed fetch leaves the current rows untouched.
@@ -73,8 +73,8 @@ namespace Infrastructure.Replication.Pos
                 // final argument marks completion at zero remaining.
                 SaveLastKey(TableName.ItemUom, fullReplication, lastKey, maxKey, recordsProcessed, TotalCount, ThreadId, recordRemaining == 0);
 
-                retryCount++;
-            } while (recordRemaining > 0 && retryCount < 200);
+                batchCount++;
+            } while (recordRemaining > 0 && batchCount < 200);
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace Infrastructure.Replication.Pos
             // their place.
             string lastKey = string.Empty;
             string maxKey = string.Empty;
-            int retryCount = 0;
+            int batchCount = 0;
             int recordRemaining = 0;
             int recordsProcessed = 0;
             TotalCount = 0;
@@ -40,7 +40,7 @@ namespace Infrastructure.Replication.Pos
                 GetLastKey(TableName.ItemVariantRegistration, ref lastKey, ref maxKey);
             }
 
-            // retryCount counts batches, and its zero value singles out the first pass.
+            // batchCount counts batches, and its zero value singles out the first pass.
             do
             {
                 ReplItemVariantRegistrationResponse response = ReplicateItemVariantRegistration(appId, appType, storeId, batchSize, fullReplication, lastKey, maxKey);
@@ -52,14 +52,14 @@ namespace Infrastructure.Replication.Pos
                 maxKey = response.MaxKey;
                 recordsProcessed += response.ItemVariantRegistrations.Count;
 
-                if (retryCount == 0)
+                if (batchCount == 0)
                 {
                     // The total is taken once: first batch count plus remaining. For example, 100
                     // + 300 = 400.
                     TotalCount = recordRemaining + recordsProcessed;
                 }
 
-                if (fullReplication && retryCount == 0)
+                if (fullReplication && batchCount == 0)
                 {
                     // The delete runs only after the first fetch returns, so an unreachable
                     // service leaves existing registrations. It runs before the first save and
@@ -73,8 +73,8 @@ namespace Infrastructure.Replication.Pos
                 // data. The final flag becomes true when the server reports none left.
                 SaveLastKey(TableName.ItemVariantRegistration, fullReplication, lastKey, maxKey, recordsProcessed, TotalCount, ThreadId, recordRemaining == 0);
 
-                retryCount++;
-            } while (recordRemaining > 0 && retryCount < 200);
+                batchCount++;
+            } while (recordRemaining > 0 && batchCount < 200);
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace Infrastructure.Replication.Pos
             // Empty keys start from the first record. An incremental run loads saved keys instead.
             string lastKey = string.Empty;
             string maxKey = string.Empty;
-            int retryCount = 0;
+            int batchCount = 0;
             int recordRemaining = 0;
             int recordsProcessed = 0;
             TotalCount = 0;
@@ -39,7 +39,7 @@ namespace Infrastructure.Replication.Pos
                 GetLastKey(TableName.Plu, ref lastKey, ref maxKey);
             }
 
-            // retryCount is the batch counter, and 0 means the first batch.
+            // batchCount is the batch counter, and 0 means the first batch.
             do
             {
                 ReplPluResponse response = ReplicatePlu(appId, appType, storeId, batchSize, fullReplication, lastKey, maxKey);
@@ -51,14 +51,14 @@ namespace Infrastructure.Replication.Pos
                 maxKey = response.MaxKey;
                 recordsProcessed += response.Plus.Count;
 
-                if (retryCount == 0)
+                if (batchCount == 0)
                 {
                     // The total is set from the first response only, for example 100 fetched + 20
                     // remaining = 120.
                     TotalCount = recordRemaining + recordsProcessed;
                 }
 
-                if (fullReplication && retryCount == 0)
+                if (fullReplication && batchCount == 0)
                 {
                     // The delete runs after the first fetch succeeds and before the first save. A
                     // failed fetch keeps the existing PLUs.
@@ -71,8 +71,8 @@ namespace Infrastructure.Replication.Pos
                 // flag marks completion.
                 SaveLastKey(TableName.Plu, fullReplication, lastKey, maxKey, recordsProcessed, TotalCount, ThreadId, recordRemaining == 0);
 
-                retryCount++;
-            } while (recordRemaining > 0 && retryCount < 200);
+                batchCount++;
+            } while (recordRemaining > 0 && batchCount < 200);
         }
 
         /// <summary>

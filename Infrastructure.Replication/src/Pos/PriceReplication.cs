@@ -28,7 +28,7 @@ namespace Infrastructure.Replication.Pos
             // Empty keys start from the first record. An incremental run loads saved keys instead.
             string lastKey = string.Empty;
             string maxKey = string.Empty;
-            int retryCount = 0;
+            int batchCount = 0;
             int recordRemaining = 0;
             int recordsProcessed = 0;
             TotalCount = 0;
@@ -39,7 +39,7 @@ namespace Infrastructure.Replication.Pos
                 GetLastKey(TableName.Price, ref lastKey, ref maxKey);
             }
 
-            // retryCount counts batches, and 0 marks the first.
+            // batchCount counts batches, and 0 marks the first.
             do
             {
                 ReplPriceResponse response = ReplicatePrice(appId, appType, storeId, batchSize, fullReplication, lastKey, maxKey);
@@ -51,14 +51,14 @@ namespace Infrastructure.Replication.Pos
                 maxKey = response.MaxKey;
                 recordsProcessed += response.Prices.Count;
 
-                if (retryCount == 0)
+                if (batchCount == 0)
                 {
                     // The total is fixed from the first batch, for example 100 + 2,400 remaining =
                     // 2,500.
                     TotalCount = recordRemaining + recordsProcessed;
                 }
 
-                if (fullReplication && retryCount == 0)
+                if (fullReplication && batchCount == 0)
                 {
                     // Prices are cleared only after the first fetch succeeds, so a service failure
                     // keeps the old prices. This happens once, before any save.
@@ -71,8 +71,8 @@ namespace Infrastructure.Replication.Pos
                 // remains.
                 SaveLastKey(TableName.Price, fullReplication, lastKey, maxKey, recordsProcessed, TotalCount, ThreadId, recordRemaining == 0);
 
-                retryCount++;
-            } while (recordRemaining > 0 && retryCount < 200);
+                batchCount++;
+            } while (recordRemaining > 0 && batchCount < 200);
         }
 
         /// <summary>

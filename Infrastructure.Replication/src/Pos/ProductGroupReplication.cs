@@ -29,7 +29,7 @@ namespace Infrastructure.Replication.Pos
             // them.
             string lastKey = string.Empty;
             string maxKey = string.Empty;
-            int retryCount = 0;
+            int batchCount = 0;
             int recordRemaining = 0;
             int recordsProcessed = 0;
             TotalCount = 0;
@@ -40,7 +40,7 @@ namespace Infrastructure.Replication.Pos
                 GetLastKey(TableName.ProductGroup, ref lastKey, ref maxKey);
             }
 
-            // retryCount is the batch index, and 0 marks the first pass for the steps below.
+            // batchCount is the batch index, and 0 marks the first pass for the steps below.
             do
             {
                 ReplProductGroupResponse response = ReplicateProductGroups(appId, appType, storeId, batchSize, fullReplication, lastKey, maxKey);
@@ -52,14 +52,14 @@ namespace Infrastructure.Replication.Pos
                 maxKey = response.MaxKey;
                 recordsProcessed += response.ProductGroups.Count;
 
-                if (retryCount == 0)
+                if (batchCount == 0)
                 {
                     // The total is set once, from the first response, for example 100 + 60 = 160.
                     // Later batches do not change it.
                     TotalCount = recordRemaining + recordsProcessed;
                 }
 
-                if (fullReplication && retryCount == 0)
+                if (fullReplication && batchCount == 0)
                 {
                     // The table is cleared after the first successful fetch and before the first
                     // save. A failed fetch leaves current groups in place.
@@ -72,8 +72,8 @@ namespace Infrastructure.Replication.Pos
                 // The last argument flags completion.
                 SaveLastKey(TableName.ProductGroup, fullReplication, lastKey, maxKey, recordsProcessed, TotalCount, ThreadId, recordRemaining == 0);
 
-                retryCount++;
-            } while (recordRemaining > 0 && retryCount < 200);
+                batchCount++;
+            } while (recordRemaining > 0 && batchCount < 200);
         }
 
         /// <summary>

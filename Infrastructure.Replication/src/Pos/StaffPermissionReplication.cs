@@ -29,7 +29,7 @@ namespace Infrastructure.Replication.Pos
             // values.
             string lastKey = string.Empty;
             string maxKey = string.Empty;
-            int retryCount = 0;
+            int batchCount = 0;
             int recordRemaining = 0;
             int recordsProcessed = 0;
             TotalCount = 0;
@@ -40,7 +40,7 @@ namespace Infrastructure.Replication.Pos
                 GetLastKey(TableName.StaffPermission, ref lastKey, ref maxKey);
             }
 
-            // retryCount numbers batches, and 0 identifies the first one.
+            // batchCount numbers batches, and 0 identifies the first one.
             do
             {
                 ReplStaffPermissionResponse response = ReplicateStaffPermission(appId, appType, storeId, batchSize, fullReplication, lastKey, maxKey);
@@ -52,13 +52,13 @@ namespace Infrastructure.Replication.Pos
                 maxKey = response.MaxKey;
                 recordsProcessed += response.Permissions.Count;
 
-                if (retryCount == 0)
+                if (batchCount == 0)
                 {
                     // The total is fixed on the first batch, for example 100 + 75 remaining = 175.
                     TotalCount = recordRemaining + recordsProcessed;
                 }
 
-                if (fullReplication && retryCount == 0)
+                if (fullReplication && batchCount == 0)
                 {
                     // Permissions are deleted only after the first fetch succeeds, so a failed
                     // request keeps the existing rows. The delete happens once, before any save.
@@ -71,8 +71,8 @@ namespace Infrastructure.Replication.Pos
                 // remain.
                 SaveLastKey(TableName.StaffPermission, fullReplication, lastKey, maxKey, recordsProcessed, TotalCount, ThreadId, recordRemaining == 0);
 
-                retryCount++;
-            } while (recordRemaining > 0 && retryCount < 200);
+                batchCount++;
+            } while (recordRemaining > 0 && batchCount < 200);
         }
 
         /// <summary>
