@@ -111,13 +111,13 @@ namespace Infrastructure.Replication.Pos
         /// <summary>
         /// Retries the batch save up to sqlRetryCounter times.
         /// </summary>
-        private void SaveToSql(List<ReplStaffPermission> staff)
+        private void SaveToSql(List<ReplStaffPermission> permissions)
         {
             for (int retry = 1; retry <= sqlRetryCounter; retry++)
             {
                 try
                 {
-                    importRepository.Save(staff);
+                    importRepository.Save(permissions);
                 }
                 catch (Exception exception)
                 {

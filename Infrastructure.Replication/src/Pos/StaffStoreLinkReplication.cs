@@ -97,7 +97,7 @@ namespace Infrastructure.Replication.Pos
             return response;
         }
 
-        private void SaveToSql(List<ReplStaffStoreLink> list)
+        private void SaveToSql(List<ReplStaffStoreLink> staffStoreLinks)
         {
             // Local writes are retried up to sqlRetryCounter times. The error from the last
             // attempt propagates to the caller.
@@ -105,7 +105,7 @@ namespace Infrastructure.Replication.Pos
             {
                 try
                 {
-                    importRepository.Save(list);
+                    importRepository.Save(staffStoreLinks);
                     break;
                 }
                 catch(Exception ex)
