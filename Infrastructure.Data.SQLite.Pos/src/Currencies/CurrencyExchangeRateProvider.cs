@@ -16,12 +16,11 @@ internal class CurrencyExchangeRateProvider : DataProvider
     {
         // CURRENCYCODE is cast straight to string, so a NULL code in the row throws here instead
         // of giving an empty code.
-        CurrencyExchRate rec = new CurrencyExchRate((string)dr["CURRENCYCODE"])
+        return new CurrencyExchRate((string)dr["CURRENCYCODE"])
         {
             StartingDate = dr.GetDateTime(dr.GetOrdinal("STARTINGDATE")),
             CurrencyFactor = dr.GetDecimal(dr.GetOrdinal("CURRENCYFACTOR")),
         };
-        return rec;
     }
 
     public CurrencyExchRate GetById(Connection connection, string code)

@@ -16,7 +16,7 @@ internal class CurrencyProvider : DataProvider
     {
         // Each text column is cast directly to string, so a NULL in any of them throws
         // InvalidCastException.
-        Currency rec = new Currency((string)dr["CURRENCYCODE"])
+        return new Currency((string)dr["CURRENCYCODE"])
         {
             Description = (string)dr["DESCRIPTION"],
             SaleRoundingMethod = (CurrencyRoundingMethod)dr.GetInt32(dr.GetOrdinal("ROUNDOFFTYPESALES")),
@@ -27,7 +27,6 @@ internal class CurrencyProvider : DataProvider
             Prefix = (string)dr["CURRENCYPREFIX"],
             Postfix = (string)dr["CURRENCYSUFFIX"]
         };
-        return rec;
     }
 
     public Currency GetById(Connection connection, string code)

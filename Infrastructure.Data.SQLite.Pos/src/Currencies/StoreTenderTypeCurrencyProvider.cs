@@ -13,13 +13,12 @@ internal class StoreTenderTypeCurrencyProvider : DataProvider
 
     private static StoreTenderTypeCurrency StoreTenderTypeCurrencyPopulator(IDataReader dr)
     {
-        StoreTenderTypeCurrency rec = new StoreTenderTypeCurrency((string)dr["CURRENCYCODE"])
+        return new StoreTenderTypeCurrency((string)dr["CURRENCYCODE"])
         {
             StoreId = (string)dr["STOREID"],
             TenderTypeId = (string)dr["TENDERTYPEID"],
             Description = (string)dr["DESCRIPTION"],
         };
-        return rec;
     }
 
     public List<StoreTenderTypeCurrency> GetCurrencyTenderTypes(Connection connection, string storeId, string tenderTypeId)

@@ -60,8 +60,7 @@ namespace Infrastructure.Data.SQLite.Pos.DB
         internal Transaction BeginTransaction()
         {
             // The wrapper keeps this Connection, and commands created through it come from here.
-            SqliteTransaction trans = this.connection.BeginTransaction();
-            return new Transaction(this, trans);
+            return new Transaction(this, this.connection.BeginTransaction());
         }
 
         /// <summary>

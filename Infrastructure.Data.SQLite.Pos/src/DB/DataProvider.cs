@@ -77,8 +77,7 @@ namespace Infrastructure.Data.SQLite.Pos.DB
                 rdr = command.ExecuteReader();
                 while (rdr.Read())
                 {
-                    T t = populator(rdr);
-                    list.Add(t);
+                    list.Add(populator(rdr));
                 }
             }
             finally
@@ -110,8 +109,7 @@ namespace Infrastructure.Data.SQLite.Pos.DB
                 rdr = command.ExecuteReader();
                 while (rdr.Read())
                 {
-                    T t = populator(rdr, param);
-                    list.Add(t);
+                    list.Add(populator(rdr, param));
                 }
             }
             finally

@@ -38,8 +38,7 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
                         {
                             while (reader.Read())
                             {
-                                var record = ReaderToTransactionDiscountLine(reader);                                
-                                returnData.Add(record);
+                                returnData.Add(ReaderToTransactionDiscountLine(reader));
                             }
                         }
                     }

@@ -36,8 +36,7 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
                         {
                             while (reader.Read())
                             {
-                                var record = ReaderToTransactionLine(reader);                                
-                                returnData.Add(record);
+                                returnData.Add(ReaderToTransactionLine(reader));
                             }
                         }
                     }

@@ -62,11 +62,9 @@ namespace Infrastructure.Data.SQLite.Pos.Hierarchies
                     // scans the full lists, so the cost grows with the square of the node count.
                     foreach (var node in nodes)
                     {
-                        List<HierarchyLeaf> allLeafsUnderNode = leafs.Where(x => x.ParentNode == node.Id).ToList();
-                        node.Leafs = allLeafsUnderNode;
+                        node.Leafs = leafs.Where(x => x.ParentNode == node.Id).ToList();
 
-                        List<HierarchyNode> allNodesUnderNode = nodes.Where(x => x.ParentNode == node.Id).ToList();
-                        node.Nodes = allNodesUnderNode;
+                        node.Nodes = nodes.Where(x => x.ParentNode == node.Id).ToList();
                     }
 
                     // Only nodes with a null or empty ParentNode become roots. A node whose

@@ -54,7 +54,6 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
             var customerID = (string)dr["CUSTOMERID"];
             var currencyCode = (string)dr["CURRENCYCODE"];
 
-            Discount discount1 = discount;
             Customer customer = null;
             // An empty CUSTOMERID means no customer. Save writes "" when Customer is null, so this
             // keeps that round trip.
@@ -63,7 +62,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                 customer = new Customer(customerID);
                 customer.TaxGroup = (string)dr["CUSTDISCGROUP"];
             }
-            retailTransaction = new RetailTransaction(discount1, customer,
+            retailTransaction = new RetailTransaction(discount, customer,
                 new Money(Convert.ToDecimal(dr["NETAMOUNT"]), currencyCode),
                 new Money(Convert.ToDecimal(dr["GROSSAMOUNT"]), currencyCode),
                 new Money(Convert.ToDecimal(dr["INCOMEEXPENSEAMOUNT"]), currencyCode),
@@ -83,12 +82,11 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
             Terminal terminal = retailTransaction.Terminal = new Terminal((string) dr["TERMINALID"]);
             terminal.Store = new Store((string)dr["STOREID"]);
             terminal.Staff = new Staff((string)dr["STAFFID"]);
-            Terminal terminal1 = terminal;
             retailTransaction.ReceiptNumber = (string)dr["RECEIPTNO"];
             retailTransaction.Voided = dr.GetInt32(dr.GetOrdinal("ISVOIDED")) == 1;
             // The store currency is looked up by code for every row read. With many rows this
             // costs one currency lookup per transaction.
-            terminal1.Store.Currency = new CurrencyService(new CurrencyRepository()).GetCurrency(currencyCode);
+            terminal.Store.Currency = new CurrencyService(new CurrencyRepository()).GetCurrency(currencyCode);
             var beginDate = (string)dr["BEGINDATE"];
             // Save writes DateTime.MinValue rather than an empty string when a date is missing. So
             // a round trip gives a BeginDateTime of MinValue, not null. This check only skips rows
@@ -99,7 +97,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
             beginDate = (string)dr["ENDDATE"];
             if (!string.IsNullOrEmpty(beginDate))
                 retailTransaction.EndDateTime = Convert.ToDateTime(beginDate, CultureInfo.InvariantCulture);
-            terminal1.Store.TaxGroupId = (string)dr["BUSINESSTAXCODE"];
+            terminal.Store.TaxGroupId = (string)dr["BUSINESSTAXCODE"];
 
             // The member card of the loyalty contact is sometimes saved, so read it back.
             var memberCardNo = (string)dr["MEMBERCARDNO"];

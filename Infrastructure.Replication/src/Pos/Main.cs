@@ -63,12 +63,10 @@ namespace Infrastructure.Replication.Pos
 
         /// <summary>
         /// Tables run one after another on the calling thread. An exception that escapes one
-        /// replication stops all the later ones. full and fullReplication carry the same value.
+        /// replication stops all the later ones.
         /// </summary>
         public void ReplicateAll(string appId, string storeId, string terminalId, bool fullReplication, int batchSize, Action<ReplicationTable> statusCallback = null)
         {
-            bool full = fullReplication;
-
             // The callback fires before each table starts, so the reported table is the one now in
             // progress.
             DoCallback(statusCallback, ReplicationTable.Store);
@@ -76,7 +74,7 @@ namespace Infrastructure.Replication.Pos
             // Store
             var store = new StoreReplication();
             // Store is replicated first, ahead of every other table.
-            store.Replicate(appId, appType, storeId, full, batchSize);
+            store.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.Currency);
             
@@ -84,54 +82,54 @@ namespace Infrastructure.Replication.Pos
             var currency = new CurrencyReplication();
             // Currencies come before exchange rates and tender-type currencies, which follow
             // directly.
-            currency.Replicate(appId, appType, storeId, full, batchSize);
+            currency.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.CurrencyExchRate);
 
             //CurrencyExchRate
             var currencyexch = new CurrencyExchRateReplication();
-            currencyexch.Replicate(appId, appType, storeId, full, batchSize);
+            currencyexch.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.StoreTenderTypeCurrency);
 
             //StoreTenderTypeCurrency
             var storetendertypecurr = new StoreTenderTypeCurrencyReplication();
-            storetendertypecurr.Replicate(appId, appType, storeId, full, batchSize);
+            storetendertypecurr.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.Discount);
 
             //Discount
             var discount = new DiscountReplication();
-            discount.Replicate(appId, appType, storeId, full, batchSize);
+            discount.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.ItemCategory);
 
             //ItemCategory
             var itemCategory = new ItemCategoryReplication();
-            itemCategory.Replicate(appId, appType, storeId, full, batchSize);
+            itemCategory.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.ProductGroup);
             //ProductGroup
             var productGroup = new ProductGroupReplication();
-            productGroup.Replicate(appId, appType, storeId, full, batchSize);
+            productGroup.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.Staff);
 
             //Staff
             var staff = new StaffReplication();
-            staff.Replicate(appId, appType, storeId, full, batchSize);
+            staff.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.StoreTenderType);
 
             //StoreTenderType
             var storeTenderType = new StoreTenderTypeReplication();
-            storeTenderType.Replicate(appId, appType, storeId, full, batchSize);
+            storeTenderType.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.TaxSetup);
 
             //TaxSetup
             var taxSetup = new TaxSetupReplication();
-            taxSetup.Replicate(appId, appType, storeId, full, batchSize);
+            taxSetup.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.UnitOfMeasure);
 
@@ -139,13 +137,13 @@ namespace Infrastructure.Replication.Pos
             var uom = new UnitOfMeasureReplication();
             // Units of measure are replicated here, well before the item unit-of-measure table
             // further down.
-            uom.Replicate(appId, appType, storeId, full, batchSize);
+            uom.Replicate(appId, appType, storeId, fullReplication, batchSize);
             
             DoCallback(statusCallback, ReplicationTable.Plu);
 
             //Plu
             var plu = new PluReplication();
-            plu.Replicate(appId, appType, storeId, full, batchSize);
+            plu.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.ExtendedVariantValue);
 
@@ -207,38 +205,38 @@ namespace Infrastructure.Replication.Pos
             
             //Terminal
             var terminal = new TerminalReplication();
-            terminal.Replicate(appId, appType, storeId, full, batchSize);
+            terminal.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.StaffPermission);
                         
             //StaffPermission
             var staffpermission = new StaffPermissionReplication();
             // Staff permissions run last, after staff and terminals.
-            staffpermission.Replicate(appId, appType, storeId, full, batchSize);
+            staffpermission.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.StaffStoreLink);
 
             //StaffStoreLink
             var staffStoreLink = new StaffStoreLinkReplication();
-            staffStoreLink.Replicate(appId, appType, storeId, full, batchSize);
+            staffStoreLink.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.Hierarchy);
 
             //Hierarchy
             var hierarchy = new HierarchyReplication();
-            hierarchy.Replicate(appId, appType, storeId, full, batchSize);
+            hierarchy.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.HierarchyNode);
 
             //HierarchyNode
             var hierarchyNode = new HierarchyNodeReplication();
-            hierarchyNode.Replicate(appId, appType, storeId, full, batchSize);
+            hierarchyNode.Replicate(appId, appType, storeId, fullReplication, batchSize);
 
             DoCallback(statusCallback, ReplicationTable.HierarchyLeaf);
 
             //HierarchyLeaf
             var hierarchyLeaf = new HierarchyNodeLeafReplication();
-            hierarchyLeaf.Replicate(appId, appType, storeId, full, batchSize);
+            hierarchyLeaf.Replicate(appId, appType, storeId, fullReplication, batchSize);
         }
 
         /// <summary>
