@@ -29,7 +29,7 @@ public class CustomerRepository
     public Customer GetCustomerById(string customerId)
     {
         var factory = new CustomerFactory();
-        var customer = (Customer)null;
+        Customer customer = null;
 
         try
         {

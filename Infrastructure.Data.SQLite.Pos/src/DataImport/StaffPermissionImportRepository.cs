@@ -70,10 +70,7 @@ namespace Infrastructure.Data.SQLite.Pos.DataImport
                         {
                             if (permission.IsDeleted == true)
                             {
-                                // The cast keeps only the int part of Id, so the delete reaches
-                                // the same row the insert would write only while Id fits in an
-                                // int.
-                                Delete((int)permission.Id, permission.StaffId, conn);                                
+                                Delete(permission.Id, permission.StaffId, conn);                                
                             }
                             else
                             {

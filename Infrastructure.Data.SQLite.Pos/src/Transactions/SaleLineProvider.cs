@@ -166,7 +166,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
 
             if (saleLine.Item is RetailItem)
             {
-                var retailProduct = saleLine.Item as RetailItem;
+                var retailProduct = saleLine.Item;
 
                 stmt.AddField("ITEMTYPE", (int)ItemType.RetailItem, SqliteType.Integer);
                 stmt.AddField("BARCODE", retailProduct.Barcode?.Id ?? "");

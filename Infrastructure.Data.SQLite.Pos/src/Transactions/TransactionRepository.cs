@@ -440,7 +440,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                     if (retailItem.Variants?.Count > 0)
                     {
                         // Select the variant that was saved with the line
-                        retailItem.SelectedVariant = retailItem.Variants.FirstOrDefault(x => x.Id == ((RetailItem)transactionSaleLine.Item).SelectedVariant?.Id);
+                        retailItem.SelectedVariant = retailItem.Variants.FirstOrDefault(x => x.Id == transactionSaleLine.Item.SelectedVariant?.Id);
                     }
                 }
                 transactionSaleLine.Item = retailItem;
