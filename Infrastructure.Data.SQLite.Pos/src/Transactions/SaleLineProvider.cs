@@ -75,7 +75,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                 // Case 0 matches ItemType.RetailItem, the first enum member, which Save writes for
                 // RetailItem lines. Save writes no ITEMTYPE for other items, so the shown code
                 // sets no Item for rows of any other type.
-                case 0:
+                case (int)ItemType.RetailItem:
                     {
                         var retailItem = new RetailItem((string)dr["NUMBER"]);
                         retailItem.Barcode = new Barcode();
