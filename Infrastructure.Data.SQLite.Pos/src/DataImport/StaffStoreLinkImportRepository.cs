@@ -66,20 +66,20 @@ VALUES( @STOREID,
                         // Prepared once; each link only rebinds the three values.
                         cmd.Prepare();
 
-                        foreach (ReplStaffStoreLink l in staffStoreLinks)
+                        foreach (ReplStaffStoreLink link in staffStoreLinks)
                         {
-                            if (l.IsDeleted == true)
+                            if (link.IsDeleted == true)
                             {
                                 // Deleted links are removed by the store and staff pair rather
                                 // than written, using the same connection so they share the open
                                 // transaction.
-                                Delete(l.StoreId, l.StaffId, conn);
+                                Delete(link.StoreId, link.StaffId, conn);
                             }
                             else
                             {
-                                StoreId.Value = l.StoreId;
-                                StaffId.Value = l.StaffId;
-                                DefaultHospType.Value = l.DefaultHospType;
+                                StoreId.Value = link.StoreId;
+                                StaffId.Value = link.StaffId;
+                                DefaultHospType.Value = link.DefaultHospType;
 
                                 cmd.ExecuteNonQuery();
                             }
@@ -98,12 +98,12 @@ VALUES( @STOREID,
         /// A null key is bound as an empty string, so the delete matches only rows whose key text
         /// is empty.
         /// </summary>
-        private void Delete(string Id, string staffId, SqliteConnection conn)
+        private void Delete(string storeId, string staffId, SqliteConnection conn)
         {
             using (SqliteCommand cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from STAFFSTORELINK where STOREID= @STOREID and STAFFID= @STAFFID";
-                cmd.Parameters.AddWithValue("@STOREID", Id ?? string.Empty);
+                cmd.Parameters.AddWithValue("@STOREID", storeId ?? string.Empty);
                 cmd.Parameters.AddWithValue("@STAFFID", staffId ?? string.Empty);
                 cmd.ExecuteNonQuery();
             }

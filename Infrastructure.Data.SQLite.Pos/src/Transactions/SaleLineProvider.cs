@@ -75,7 +75,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                 // Case 0 matches ItemType.RetailItem, the first enum member, which Save writes for
                 // RetailItem lines. Save writes no ITEMTYPE for other items, so the shown code
                 // sets no Item for rows of any other type.
-                case 0:
+                case (int)ItemType.RetailItem:
                     {
                         var retailItem = new RetailItem((string)dr["NUMBER"]);
                         retailItem.Barcode = new Barcode();
@@ -166,7 +166,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
 
             if (saleLine.Item is RetailItem)
             {
-                var retailProduct = saleLine.Item as RetailItem;
+                var retailProduct = saleLine.Item;
 
                 stmt.AddField("ITEMTYPE", (int)ItemType.RetailItem, SqliteType.Integer);
                 stmt.AddField("BARCODE", retailProduct.Barcode?.Id ?? "");

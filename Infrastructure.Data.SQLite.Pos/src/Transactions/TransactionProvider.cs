@@ -54,7 +54,6 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
             var customerID = (string)dr["CUSTOMERID"];
             var currencyCode = (string)dr["CURRENCYCODE"];
 
-            Discount discount1 = discount;
             Customer customer = null;
             // An empty CUSTOMERID means no customer. Save writes "" when Customer is null, so this
             // keeps that round trip.
@@ -63,7 +62,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
                 customer = new Customer(customerID);
                 customer.TaxGroup = (string)dr["CUSTDISCGROUP"];
             }
-            retailTransaction = new RetailTransaction(discount1, customer,
+            retailTransaction = new RetailTransaction(discount, customer,
                 new Money(Convert.ToDecimal(dr["NETAMOUNT"]), currencyCode),
                 new Money(Convert.ToDecimal(dr["GROSSAMOUNT"]), currencyCode),
                 new Money(Convert.ToDecimal(dr["INCOMEEXPENSEAMOUNT"]), currencyCode),
@@ -83,12 +82,11 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
             Terminal terminal = retailTransaction.Terminal = new Terminal((string) dr["TERMINALID"]);
             terminal.Store = new Store((string)dr["STOREID"]);
             terminal.Staff = new Staff((string)dr["STAFFID"]);
-            Terminal terminal1 = terminal;
             retailTransaction.ReceiptNumber = (string)dr["RECEIPTNO"];
             retailTransaction.Voided = dr.GetInt32(dr.GetOrdinal("ISVOIDED")) == 1;
             // The store currency is looked up by code for every row read. With many rows this
             // costs one currency lookup per transaction.
-            terminal1.Store.Currency = new CurrencyService(new CurrencyRepository()).GetCurrency(currencyCode);
+            terminal.Store.Currency = new CurrencyService(new CurrencyRepository()).GetCurrency(currencyCode);
             var beginDate = (string)dr["BEGINDATE"];
             // Save writes DateTime.MinValue rather than an empty string when a date is missing. So
             // a round trip gives a BeginDateTime of MinValue, not null. This check only skips rows
@@ -99,7 +97,7 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
             beginDate = (string)dr["ENDDATE"];
             if (!string.IsNullOrEmpty(beginDate))
                 retailTransaction.EndDateTime = Convert.ToDateTime(beginDate, CultureInfo.InvariantCulture);
-            terminal1.Store.TaxGroupId = (string)dr["BUSINESSTAXCODE"];
+            terminal.Store.TaxGroupId = (string)dr["BUSINESSTAXCODE"];
 
             // The member card of the loyalty contact is sometimes saved, so read it back.
             var memberCardNo = (string)dr["MEMBERCARDNO"];
@@ -162,8 +160,8 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
             var transactions = Get(connection, false, transactionType);
             // DateTime.Now is evaluated again for each element, so the cutoff can move slightly
             // during the scan.
-            var item = transactions.Where(x => x.EndDateTime < DateTime.Now.AddDays(-days)).ToList();
-            foreach (var transaction in item)
+            var oldTransactions = transactions.Where(x => x.EndDateTime < DateTime.Now.AddDays(-days)).ToList();
+            foreach (var transaction in oldTransactions)
             {
                 var statement = new Statement(TableName, Statement.StatementType.Delete);
                 statement.AddCondition("ID", transaction.Id, SqliteType.Text, Statement.ConditionType.Equals);
@@ -432,13 +430,13 @@ namespace Infrastructure.Data.SQLite.Pos.Transactions
 
                 // Terminal, its Store, Staff and Store.Currency must all be non-null, or building
                 // the row throws.
-                Terminal local_3 = transaction.Terminal;
+                Terminal terminal = transaction.Terminal;
 
                 statement.AddField("ID", transaction.Id);
                 statement.AddField("TRANSACTIONNO", transaction.TransactionNumber ?? "");
-                statement.AddField("STOREID", local_3.Store.Id);
-                statement.AddField("TERMINALID", local_3.Id);
-                statement.AddField("STAFFID", local_3.Staff.Id);
+                statement.AddField("STOREID", terminal.Store.Id);
+                statement.AddField("TERMINALID", terminal.Id);
+                statement.AddField("STAFFID", terminal.Staff.Id);
                 statement.AddField("RECEIPTNO", transaction.ReceiptNumber ?? "");
                 statement.AddField("ISVOIDED", transaction.Voided == true ? 1 : 0, SqliteType.Integer);
                 // Dates are written in invariant-culture text so the reader can parse them with
