@@ -25,19 +25,19 @@ namespace Presentation.Models
 
         public Terminal GetTerminal(string terminalId)
         {
-            Terminal t;
+            Terminal terminal;
             try
             {
-                t = terminalService.GetTerminal(localTerminalRepository, terminalId);
+                terminal = terminalService.GetTerminal(localTerminalRepository, terminalId);
             }
             catch (Exception ex)
             {
                 // The placeholder is built before the error is shown, so callers always get a
                 // non-null terminal.
-                t = new UnknownTerminal(terminalId);
+                terminal = new UnknownTerminal(terminalId);
                 HandleUIException(ex);
             }
-            return t;
+            return terminal;
         }
 
         public List<Store> GetStores()
