@@ -25,7 +25,7 @@ namespace Presentation.Models
         /// </summary>
         public async Task Login(string username, string password, bool loginFromInventory = false)
         {
-            Staff val = new UnknownStaff(username);
+            Staff staff = new UnknownStaff(username);
             try
             {
                 var user = await userService.GetUserAsync(username);
@@ -33,9 +33,9 @@ namespace Presentation.Models
                 {
                     if ((loginFromInventory && (user.Password == password)) || Encryption.CheckPasswordValidity(password, user.Password))
                     {
-                        val = user;
-                        Utils.Utils.PreferenceUtils.SetString(Context, "StaffLoggedIn", val.Id);
-                        AppData.TerminalGetCurrent(Context).Staff = val;
+                        staff = user;
+                        Utils.Utils.PreferenceUtils.SetString(Context, "StaffLoggedIn", staff.Id);
+                        AppData.TerminalGetCurrent(Context).Staff = staff;
                     }
                     else
                         ShowDialog(Resource.String.staff_not_valid);
