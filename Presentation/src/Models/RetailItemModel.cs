@@ -109,15 +109,15 @@ namespace Presentation.Models
                 // batch, so callers never receive a partial list.
                 foreach (var code in codes)
                 {
-                    var r = await itemService.GetRetailItemByBarcodeAsync(localItemRepository, barcodeMaskRepository, transactionRepository, AppData.TerminalGetCurrent(Context).Store.Id, code);
+                    var lookupResult = await itemService.GetRetailItemByBarcodeAsync(localItemRepository, barcodeMaskRepository, transactionRepository, AppData.TerminalGetCurrent(Context).Store.Id, code);
 
-                    if (r == null || r.RetailItem is UnknownRetailItem)
+                    if (lookupResult == null || lookupResult.RetailItem is UnknownRetailItem)
                     {
                         await this.ShowDialogAsync(Resource.String.some_items_not_found);
                         return null;
                     }
                         
-                    result.Add(r);
+                    result.Add(lookupResult);
                 }
             }
             catch (Exception ex)
@@ -253,14 +253,14 @@ namespace Presentation.Models
                 // Created only after the remote call succeeds; a failure returns null, not an
                 // empty list.
                 items = new List<RetailItem>();
-                foreach (var item in crossItems)
+                foreach (var itemId in crossItems)
                 {
                     // Each cross-sell id is resolved locally with an empty unit of measure; ids
                     // not present locally come back as unknown items and are left out.
-                    var hptextItem = this.itemService.GetRetailItemById(this.localItemRepository, item, "");
-                    if (!(hptextItem is UnknownRetailItem))
+                    var retailItem = this.itemService.GetRetailItemById(this.localItemRepository, itemId, "");
+                    if (!(retailItem is UnknownRetailItem))
                     {
-                        items.Add(hptextItem);
+                        items.Add(retailItem);
                     }
                 }
             }
@@ -303,17 +303,17 @@ namespace Presentation.Models
 
         public UnitOfMeasure UnitOfMeasureGetById(string id)
         {
-            UnitOfMeasure u = null;
+            UnitOfMeasure unitOfMeasure = null;
             try
             {
-                u = itemService.UnitOfMeasureGetById(localItemRepository, id);
+                unitOfMeasure = itemService.UnitOfMeasureGetById(localItemRepository, id);
             }
             catch (Exception ex)
             {
                 HandleUIException(ex);
             }
             // Null means either not found or an error that was already shown.
-            return u;
+            return unitOfMeasure;
         }
 
         public List<ItemUnitOfMeasure> ItemUnitOfMeasuresGetByItemId(string itemId)
