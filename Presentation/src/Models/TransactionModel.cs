@@ -1081,11 +1081,11 @@ namespace Presentation.Models
 
                     // A failure on one sale is reported and the loop goes on to the next one. The
                     // method therefore returns true even when some sales could not be sent.
-                    foreach (var t in offLineTransactions)
+                    foreach (var offLineTransaction in offLineTransactions)
                     {
                         // Each entry is reloaded by id to get the whole stored sale. The
                         // already-posted check is repeated on the reloaded copy.
-                        var entireTransaction = await GetOffLineTransaction(t.RetailTransaction.Id, silent);
+                        var entireTransaction = await GetOffLineTransaction(offLineTransaction.RetailTransaction.Id, silent);
                         if (entireTransaction != null && !entireTransaction.Posted)
                         {
                             try
