@@ -54,12 +54,12 @@ namespace Presentation.Adapters
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             SalesEntry item = items[position];
-            LoyaltyContactTransactionViewHolder loyaltyContactSearchViewHolder = holder as LoyaltyContactTransactionViewHolder;
-            if (item != null && loyaltyContactSearchViewHolder != null)
+            LoyaltyContactTransactionViewHolder transactionHolder = holder as LoyaltyContactTransactionViewHolder;
+            if (item != null && transactionHolder != null)
             {
-                loyaltyContactSearchViewHolder.ItemTitle.Text = item.StoreName;
+                transactionHolder.ItemTitle.Text = item.StoreName;
                 // "f" is the current culture's long date with short time, without seconds.
-                loyaltyContactSearchViewHolder.ItemSubtitle.Text = item.DocumentRegTime.ToString("f");
+                transactionHolder.ItemSubtitle.Text = item.DocumentRegTime.ToString("f");
             }
         }
 
