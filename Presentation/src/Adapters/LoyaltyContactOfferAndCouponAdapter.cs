@@ -136,18 +136,18 @@ namespace Presentation.Adapters
                 viewHolder = new LoyaltyContactOfferAndCouponViewHolder(Utils.Utils.ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.ItemLoyaltyContactOfferAndCoupon, parent, true),
                 clickPosition =>
                 {
-                    var obj = items[clickPosition];
-                    if (obj is PublishedOffer)
+                    var item = items[clickPosition];
+                    if (item is PublishedOffer)
                     {
-                        publishedOfferSelected.Invoke(obj as PublishedOffer);
+                        publishedOfferSelected.Invoke(item as PublishedOffer);
                     }
                 },
                 (checkPosition, isChecked) =>
                 {
-                    var obj = items[checkPosition];
-                    if (obj is PublishedOffer)
+                    var item = items[checkPosition];
+                    if (item is PublishedOffer)
                     {
-                        (obj as PublishedOffer).Selected = isChecked;
+                        (item as PublishedOffer).Selected = isChecked;
                     }
                 });
             }
