@@ -128,63 +128,63 @@ namespace Presentation.Adapters
 
             if (item is SalesEntryLine && holder is LoyaltyContactTransactionDetailViewHolder)
             {
-                var loyaltyTransactionItemList = holder as LoyaltyContactTransactionDetailViewHolder;
+                var lineHolder = holder as LoyaltyContactTransactionDetailViewHolder;
                 var transactionItem = item as SalesEntryLine;
 
-                loyaltyTransactionItemList.ItemTitle.Text = transactionItem.ItemDescription;
+                lineHolder.ItemTitle.Text = transactionItem.ItemDescription;
                 // "G29" drops trailing zeros, so a quantity of 2.000 shows as "2" and 1.5 shows as
                 // "1.5".
-                loyaltyTransactionItemList.ItemQty.Text = transactionItem.Quantity.ToString("G29");
-                loyaltyTransactionItemList.ItemTotal.Text = AppData.TerminalGetCurrent(context).Store.Currency.FormatDecimal(transactionItem.Amount);
+                lineHolder.ItemQty.Text = transactionItem.Quantity.ToString("G29");
+                lineHolder.ItemTotal.Text = AppData.TerminalGetCurrent(context).Store.Currency.FormatDecimal(transactionItem.Amount);
 
                 // Text and visibility are both reset in each branch because recycled rows keep the
                 // state of the item they showed before.
                 if (!string.IsNullOrEmpty(transactionItem.VariantDescription))
                 {
-                    loyaltyTransactionItemList.ItemVariant.Visibility = ViewStates.Visible;
-                    loyaltyTransactionItemList.ItemVariant.Text = transactionItem.VariantDescription;
+                    lineHolder.ItemVariant.Visibility = ViewStates.Visible;
+                    lineHolder.ItemVariant.Text = transactionItem.VariantDescription;
                 }
                 else
                 {
-                    loyaltyTransactionItemList.ItemVariant.Text = string.Empty;
-                    loyaltyTransactionItemList.ItemVariant.Visibility = ViewStates.Gone;
+                    lineHolder.ItemVariant.Text = string.Empty;
+                    lineHolder.ItemVariant.Visibility = ViewStates.Gone;
                 }
 
                 if (transactionItem.DiscountAmount > 0)
                 {
-                    loyaltyTransactionItemList.ItemDiscount.Visibility = ViewStates.Visible;
+                    lineHolder.ItemDiscount.Visibility = ViewStates.Visible;
                     string discountText = string.Empty;
-                    string itemText = loyaltyTransactionItemList.ItemDiscount.Context.Resources.GetString(Resource.String.basket_item_discount);
+                    string itemText = lineHolder.ItemDiscount.Context.Resources.GetString(Resource.String.basket_item_discount);
                     // The discount is put into the string resource as a raw decimal, not in the
                     // store currency format.
                     discountText += string.Format(itemText, transactionItem.DiscountAmount);
 
-                    loyaltyTransactionItemList.ItemDiscount.Text = discountText.TrimEnd(Environment.NewLine.ToCharArray());
+                    lineHolder.ItemDiscount.Text = discountText.TrimEnd(Environment.NewLine.ToCharArray());
                 }
                 else
                 {
-                    loyaltyTransactionItemList.ItemDiscount.Text = string.Empty;
-                    loyaltyTransactionItemList.ItemDiscount.Visibility = ViewStates.Gone;
+                    lineHolder.ItemDiscount.Text = string.Empty;
+                    lineHolder.ItemDiscount.Visibility = ViewStates.Gone;
                 }
             }
             else if (item is List<LoyaltyContactTransactionDetailTotalLine> && holder is LoyaltyContactTransactionDetailTotalViewHolder)
             {
                 var transactionDetailTotalViewHolder = holder as LoyaltyContactTransactionDetailTotalViewHolder;
-                List<LoyaltyContactTransactionDetailTotalLine> finalTotalTexts = item as List<LoyaltyContactTransactionDetailTotalLine>;
-                var finalTotalTxt = string.Empty;
-                var finalTotalAmounts = string.Empty;
+                List<LoyaltyContactTransactionDetailTotalLine> totalLines = item as List<LoyaltyContactTransactionDetailTotalLine>;
+                var descriptions = string.Empty;
+                var amounts = string.Empty;
 
                 // Each block shows as two text columns, one line per entry, and the descriptions
                 // and amounts line up only because both get exactly one line per entry.
-                foreach (var totalLine in finalTotalTexts)
+                foreach (var totalLine in totalLines)
                 {
-                    finalTotalTxt += totalLine.Description + Environment.NewLine;
-                    finalTotalAmounts += totalLine.Amount + Environment.NewLine;
+                    descriptions += totalLine.Description + Environment.NewLine;
+                    amounts += totalLine.Amount + Environment.NewLine;
                 }
 
                 // This trims the trailing newline that the loop adds after the last entry.
-                transactionDetailTotalViewHolder.ItemDescription.Text = finalTotalTxt.TrimEnd(Environment.NewLine.ToCharArray());
-                transactionDetailTotalViewHolder.ItemAmount.Text = finalTotalAmounts.TrimEnd(Environment.NewLine.ToCharArray());
+                transactionDetailTotalViewHolder.ItemDescription.Text = descriptions.TrimEnd(Environment.NewLine.ToCharArray());
+                transactionDetailTotalViewHolder.ItemAmount.Text = amounts.TrimEnd(Environment.NewLine.ToCharArray());
             }
         }
 
