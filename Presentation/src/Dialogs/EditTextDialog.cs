@@ -96,7 +96,7 @@ namespace Presentation.Dialogs
             {
                 alertDialogBuilder.SetPositiveButton(okMessage, delegate (object sender, DialogClickEventArgs args)
                 {
-                    EditText localEditText = (EditText)v.FindViewById<EditText>(Resource.Id.editText);
+                    EditText localEditText = v.FindViewById<EditText>(Resource.Id.editText);
                     onOk.Invoke(localEditText.Text);
                 });
             }
