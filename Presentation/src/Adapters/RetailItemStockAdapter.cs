@@ -46,8 +46,7 @@ namespace Presentation.Adapters
                 // The format always shows the integer part and up to 29 fraction digits with no
                 // trailing zeros, so 5 shows as "5" and 2.5 shows as "2.5". The output uses the
                 // culture's number decimal separator.
-                var stock = item.QtyInventory.ToString("0.#############################", CultureInfo.CurrentCulture);
-                itemHolder.ItemStock.Text = stock;
+                itemHolder.ItemStock.Text = item.QtyInventory.ToString("0.#############################", CultureInfo.CurrentCulture);
                 // Zero or negative stock is shown in the danger colour.
                 if (item.QtyInventory > 0)
                 {
