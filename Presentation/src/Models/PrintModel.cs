@@ -450,8 +450,7 @@ namespace Presentation.Models
         /// </summary>
         private bool IsMobilePrinter()
         {
-            var printerType = PreferenceUtils.GetInt(Context, "SelectedPrinter");
-            return printerType != 0;
+            return PreferenceUtils.GetInt(Context, "SelectedPrinter") != 0;
         }
 
         public async Task<bool> PrintXZReport(List<PrintLine> xzreport)
@@ -534,8 +533,7 @@ namespace Presentation.Models
 
                 // The shared printer stays connected between calls. A connect attempt is made only
                 // when it reports no connection, and a failed connect counts as a failed print.
-                var connected = await AppData.Printer.IsConnected();
-                if (!connected)
+                if (!await AppData.Printer.IsConnected())
                 {
                     print = await ConnectPrinter();
                 }
