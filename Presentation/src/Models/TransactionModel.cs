@@ -931,8 +931,7 @@ namespace Presentation.Models
         /// <param name="report">Print lines to print</param>
         async Task PrintReport(List<PrintLine> report)
         {
-            bool printResult = await printModel.PrintXZReport(report);
-            if (!printResult)
+            if (!await printModel.PrintXZReport(report))
             {
                 AsyncDialog errorDialog = new AsyncDialog(Context);
                 errorDialog.SetMessage(Resource.String.print_no_printer_found);
