@@ -149,8 +149,7 @@ namespace Presentation.Models
             // StackTrace is null for an exception that was created but never thrown.
             if (ex.StackTrace != null) LogUtils.Log(ex.StackTrace);
 
-            var logService = new LogService(new LogRepository());
-            await logService.SaveAsync(new Log
+            await new LogService(new LogRepository()).SaveAsync(new Log
             {
                 Stacktrace = ex.StackTrace,
                 Message = ex.Message,
@@ -272,14 +271,12 @@ namespace Presentation.Models
 
             if (ex is UIException)
             {
-                var uiEx = (UIException)ex;
-                return GetUIErrorMessage(context, uiEx.ErrorMsgCode);
+                return GetUIErrorMessage(context, ((UIException)ex).ErrorMsgCode);
             }
 
             if (ex is POSSQLException)
             {
-                var sqlEx = (POSSQLException)ex;
-                return GetSQLStatusCodeMessage(context, sqlEx.StatusCode);
+                return GetSQLStatusCodeMessage(context, ((POSSQLException)ex).StatusCode);
             }
 
             if (ex is LSOmniException)
