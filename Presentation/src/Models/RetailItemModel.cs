@@ -145,9 +145,8 @@ namespace Presentation.Models
                 // reported to the cashier with the not-found message.
                 if (AppData.TerminalGetCurrent(Context).TerminalType != TerminalType.TransactionFree)
                 {
-                    TransactionModel sale = new TransactionModel(Context);
                     // Passes the qty argument when the caller sets one; otherwise the quantity from the lookup result.
-                    sale.AddItemToRetailTransaction(result.RetailItem, result.RetailItem.SelectedVariant, qty != 1 ? qty : result.Qty);
+                    new TransactionModel(Context).AddItemToRetailTransaction(result.RetailItem, result.RetailItem.SelectedVariant, qty != 1 ? qty : result.Qty);
                 }
                 else
                     ShowToast(string.Format(Context.Resources.GetString(Resource.String.item_not_found), code));
