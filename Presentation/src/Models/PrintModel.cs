@@ -11,6 +11,7 @@ using Infrastructure.Data.SQLite.Pos.Transactions;
 using Infrastructure.Devices.Printer.Base;
 using Infrastructure.Devices.Printer.EpsonEpos;
 using Infrastructure.Devices.Printer.LinkOS;
+using MelveDex.Factory.Droid;
 using MelriVik.Omni.Domain.DataModel.Base.ExtendedVariants;
 using MelriVik.Omni.Domain.DataModel.Base.Printer;
 using MelriVik.Omni.Domain.DataModel.Pos.Log;
@@ -102,7 +103,7 @@ namespace Presentation.Models
             {
                 // Only this accessory setting makes an internal printer connect with the font
                 // path. All other values use the call without arguments.
-                if (PreferenceUtils.GetInt(Context, "SelectedExternalAccessory") == 51)
+                if ((ExternalAccessoryType)PreferenceUtils.GetInt(Context, "SelectedExternalAccessory") == ExternalAccessoryType.SytaRen_PAX)
                 {
                     var fontPath = PreferenceUtils.GetString(Context, "SytaRenFontPath");
                     connected = await AppData.Printer.Connect(fontPath);
@@ -450,7 +451,7 @@ namespace Presentation.Models
         /// </summary>
         private bool IsMobilePrinter()
         {
-            return PreferenceUtils.GetInt(Context, "SelectedPrinter") != 0;
+            return (PrinterTypes)PreferenceUtils.GetInt(Context, "SelectedPrinter") != PrinterTypes.NavPrint;
         }
 
         public async Task<bool> PrintXZReport(List<PrintLine> xzreport)
