@@ -931,8 +931,7 @@ namespace Presentation.Models
         /// <param name="report">Print lines to print</param>
         async Task PrintReport(List<PrintLine> report)
         {
-            bool printResult = await printModel.PrintXZReport(report);
-            if (!printResult)
+            if (!await printModel.PrintXZReport(report))
             {
                 AsyncDialog errorDialog = new AsyncDialog(Context);
                 errorDialog.SetMessage(Resource.String.print_no_printer_found);
@@ -1081,11 +1080,11 @@ namespace Presentation.Models
 
                     // A failure on one sale is reported and the loop goes on to the next one. The
                     // method therefore returns true even when some sales could not be sent.
-                    foreach (var t in offLineTransactions)
+                    foreach (var offLineTransaction in offLineTransactions)
                     {
                         // Each entry is reloaded by id to get the whole stored sale. The
                         // already-posted check is repeated on the reloaded copy.
-                        var entireTransaction = await GetOffLineTransaction(t.RetailTransaction.Id, silent);
+                        var entireTransaction = await GetOffLineTransaction(offLineTransaction.RetailTransaction.Id, silent);
                         if (entireTransaction != null && !entireTransaction.Posted)
                         {
                             try
