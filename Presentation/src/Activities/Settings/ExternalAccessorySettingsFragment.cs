@@ -467,10 +467,10 @@ namespace Presentation.Activities.Settings
                 return;
             }
 
-            CheckBox editText = buttonView as CheckBox;
-            if (editText != null && editText.Tag != null)
+            CheckBox checkBox = buttonView as CheckBox;
+            if (checkBox != null && checkBox.Tag != null)
             {
-                AppData.SettingsService.SetPaymentProviderSetting((SettingType)(int)editText.Tag, editText.Checked);
+                AppData.SettingsService.SetPaymentProviderSetting((SettingType)(int)checkBox.Tag, checkBox.Checked);
             }
         }
 
@@ -559,9 +559,9 @@ namespace Presentation.Activities.Settings
                 case Resource.Id.pedSpinner:
                     // The position indexes externalAccessoryTypes. The choice is applied to the
                     // service and stored before LoadValues rebuilds the rows for the new provider.
-                    var selectedex = externalAccessoryTypes[pedSpinner.SelectedItemPosition];
-                    AppData.SettingsService.SetPaymentServiceProvider(selectedex);
-                    PreferenceUtils.SetInt(Activity, "SelectedExternalAccessory", (int)selectedex);
+                    var selectedAccessoryType = externalAccessoryTypes[pedSpinner.SelectedItemPosition];
+                    AppData.SettingsService.SetPaymentServiceProvider(selectedAccessoryType);
+                    PreferenceUtils.SetInt(Activity, "SelectedExternalAccessory", (int)selectedAccessoryType);
                     LoadValues();
                     break;
                 case Resource.Id.printerSpinner:
@@ -597,10 +597,10 @@ namespace Presentation.Activities.Settings
                                 var previousAddress = PreferenceUtils.GetString(Activity, "PrinterBluetoothAddress");
                                 if (!string.IsNullOrEmpty(previousAddress))
                                 {
-                                    BluetoothDevice address = pairedDevices.FirstOrDefault(x => x.Address == previousAddress);
-                                    if (address != null)
+                                    BluetoothDevice previousDevice = pairedDevices.FirstOrDefault(x => x.Address == previousAddress);
+                                    if (previousDevice != null)
                                     {
-                                        printerBluetoothSpinner.SetSelection(pairedDevices.IndexOf(address));
+                                        printerBluetoothSpinner.SetSelection(pairedDevices.IndexOf(previousDevice));
                                     }
                                 }
                                 printerNetworkAddressLayout.Visibility = ViewStates.Gone;
@@ -655,10 +655,10 @@ namespace Presentation.Activities.Settings
                         printerLanguageSpinner.Visibility = ViewStates.Visible;
                         printerLanguageSpinnerAdapter.Clear();
                         printerLanguageSpinnerAdapter.AddAll(printerLanguages);
-                        var previousModel = PreferenceUtils.GetInt(Activity, "PrinterLanguage");
+                        var previousLanguage = PreferenceUtils.GetInt(Activity, "PrinterLanguage");
                         // The same stored-value lookup as for the printer model, using the
                         // "PrinterLanguage" key.
-                        var selectedPrinterLanguage = printerLanguages.FirstOrDefault(x => (int)x == previousModel);
+                        var selectedPrinterLanguage = printerLanguages.FirstOrDefault(x => (int)x == previousLanguage);
                         if (selectedPrinterLanguage != PrinterLanguages.None)
                         {
                             printerLanguageSpinner.SetSelection(printerLanguages.IndexOf(selectedPrinterLanguage));
