@@ -70,26 +70,26 @@ namespace Presentation.Activities.RetailPosReturn
             // A current return line matches a receipt line only when item, variant, unit of
             // measure and the original line number all agree; the same item on two receipt lines
             // stays separate through the line number.
-            var originalSaleLine = AppData.Transaction.SaleLines.FirstOrDefault(x => x.Item?.Id == saleLine.Item?.Id &&
+            var returnLine = AppData.Transaction.SaleLines.FirstOrDefault(x => x.Item?.Id == saleLine.Item?.Id &&
                                                                                      (x.Item as RetailItem)?.SelectedVariant?.Id == (saleLine?.Item as RetailItem)?.SelectedVariant?.Id &&
                                                                                      x.Item?.UnitOfMeasure?.Id == (saleLine?.Item as RetailItem)?.UnitOfMeasure?.Id &&
                                                                                      x.OriginalTransactionLineNo == saleLine.LineNumber);
             // A matching line with quantity zero or less is treated like no match, so the row
             // shows the receipt's own values.
-            if (originalSaleLine != null && originalSaleLine.Quantity > 0)
+            if (returnLine != null && returnLine.Quantity > 0)
             {
-                returnQty = originalSaleLine.Quantity;
-                amount = originalSaleLine.GrossAmount;
+                returnQty = returnLine.Quantity;
+                amount = returnLine.GrossAmount;
 
                 // The return line's first discount wins; with none, its manual discount amount is
                 // shown, even if zero.
-                if (originalSaleLine.Discounts.Count == 0)
+                if (returnLine.Discounts.Count == 0)
                 {
-                    discount = originalSaleLine.ManualDiscount.Amount;
+                    discount = returnLine.ManualDiscount.Amount;
                 }
                 else
                 {
-                    discount = ((Discount)originalSaleLine.Discounts[0]).Amount;
+                    discount = ((Discount)returnLine.Discounts[0]).Amount;
                 }
             }
             else
@@ -105,9 +105,9 @@ namespace Presentation.Activities.RetailPosReturn
                     // throw here.
                     discount.Value = discount.Value / saleLine.Quantity;
                 }
-                else if (originalSaleLine != null && originalSaleLine.ManualDiscount.Amount.Value != 0)
+                else if (returnLine != null && returnLine.ManualDiscount.Amount.Value != 0)
                 {
-                    discount = new Money(originalSaleLine.ManualDiscount.Amount.Value, AppData.TerminalGetCurrent(saleLineViewHolder.ItemDiscount.Context).Store.Currency);
+                    discount = new Money(returnLine.ManualDiscount.Amount.Value, AppData.TerminalGetCurrent(saleLineViewHolder.ItemDiscount.Context).Store.Currency);
                     discount.Value = discount.Value / saleLine.Quantity;
                 }
                 else
@@ -123,7 +123,7 @@ namespace Presentation.Activities.RetailPosReturn
 
             saleLineViewHolder.ItemOriginalPrice.Text = string.Format(saleLineViewHolder.ItemOriginalPrice.Context.GetString(Resource.String.ItemPrice), itemPrice.RoundForDisplay(true, DecimalUtils.GetDecimalFormat(saleLineViewHolder.ItemDiscount.Context)));
 
-            if (originalSaleLine != null && originalSaleLine.Quantity > 0)
+            if (returnLine != null && returnLine.Quantity > 0)
             {
                 // Chosen return quantity is shown negated, e.g. 2 becomes "-2", and highlighted.
                 saleLineViewHolder.ItemQty.Text = string.Format(saleLineViewHolder.ItemQty.Context.GetString(Resource.String.ItemQuantity), "-" + returnQty.ToString());
@@ -138,7 +138,7 @@ namespace Presentation.Activities.RetailPosReturn
 
             // The total is highlighted only for a matched line that is voided or a return line and
             // has nonzero quantity.
-            if (originalSaleLine != null && (originalSaleLine.Voided || originalSaleLine.IsReturnLine) && originalSaleLine.Quantity != 0)
+            if (returnLine != null && (returnLine.Voided || returnLine.IsReturnLine) && returnLine.Quantity != 0)
             {
                 saleLineViewHolder.ItemPrice.SetTextColor(new Color(ContextCompat.GetColor(saleLineViewHolder.ItemPrice.Context, Resource.Color.ntStatusInformation)));
             }
