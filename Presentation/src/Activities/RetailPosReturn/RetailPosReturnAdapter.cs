@@ -30,7 +30,7 @@ namespace Presentation.Activities.RetailPosReturn
         private readonly Action<SaleLine, ItemClickType> itemClickedListener;
 
         RetailItemModel itemModel;
-        RetailTransaction transation;
+        RetailTransaction transaction;
 
         public RetailPosReturnAdapter(Context context, Action<SaleLine, ItemClickType> itemClickedListener)
         {
@@ -43,7 +43,7 @@ namespace Presentation.Activities.RetailPosReturn
         /// </summary>
         public void SetTransaction(RetailTransaction transaction)
         {
-            transation = transaction;
+            this.transaction = transaction;
             NotifyDataSetChanged();
         }
 
@@ -51,7 +51,7 @@ namespace Presentation.Activities.RetailPosReturn
         /// Zero rows while no transaction or no sale lines are set, so binding never runs before
         /// SetTransaction.
         /// </summary>
-        public override int ItemCount => transation?.SaleLines != null ? transation.SaleLines.Count : 0;
+        public override int ItemCount => transaction?.SaleLines != null ? transaction.SaleLines.Count : 0;
 
         /// <summary>
         /// Async void because the image load is awaited; the view holder may be rebound to another
@@ -59,7 +59,7 @@ namespace Presentation.Activities.RetailPosReturn
         /// </summary>
         public override async void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
-            var saleLine = transation.SaleLines[position];
+            var saleLine = transaction.SaleLines[position];
             if (saleLine == null || !(holder is RetailPosReturnViewHolder saleLineViewHolder)) return;
 
             decimal returnQty = 0;
@@ -224,7 +224,7 @@ namespace Presentation.Activities.RetailPosReturn
                 (position, clickType) =>
                 {
                     if (position == RecyclerView.NoPosition) return;
-                    itemClickedListener(transation.SaleLines[position], clickType);
+                    itemClickedListener(transaction.SaleLines[position], clickType);
                 });
         }
 
