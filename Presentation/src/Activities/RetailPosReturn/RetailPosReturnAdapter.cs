@@ -89,7 +89,7 @@ namespace Presentation.Activities.RetailPosReturn
                 }
                 else
                 {
-                    discount = ((Discount)returnLine.Discounts[0]).Amount;
+                    discount = returnLine.Discounts[0].Amount;
                 }
             }
             else
@@ -99,7 +99,7 @@ namespace Presentation.Activities.RetailPosReturn
 
                 if (saleLine.Discounts.Count > 0)
                 {
-                    discount = new Money(((Discount)saleLine.Discounts[0]).Amount.Value, AppData.TerminalGetCurrent(saleLineViewHolder.ItemDiscount.Context).Store.Currency);
+                    discount = new Money(saleLine.Discounts[0].Amount.Value, AppData.TerminalGetCurrent(saleLineViewHolder.ItemDiscount.Context).Store.Currency);
                     // The receipt discount is for the whole line, so it is divided to a per-unit
                     // figure: a discount of 6 on quantity 3 shows 2. A line quantity of zero would
                     // throw here.
