@@ -42,7 +42,7 @@ namespace Presentation.Activities.Base
             base.OnCreate(bundle);
             
             var frameLayout = new FrameLayout(this);
-            frameLayout.LayoutParameters = new FrameLayout.LayoutParams(-1, -1);
+            frameLayout.LayoutParameters = new FrameLayout.LayoutParams(FrameLayout.LayoutParams.MatchParent, FrameLayout.LayoutParams.MatchParent);
             frameLayout.SetBackgroundResource(Resource.Color.loginbackground);
 
             var imageView = new ImageView(this);

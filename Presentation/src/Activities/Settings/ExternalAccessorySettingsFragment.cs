@@ -204,7 +204,7 @@ namespace Presentation.Activities.Settings
 
             // When no printer has been stored, the default value is 3, cast to PrinterTypes. If
             // that type is not in the available list, the first printer is selected instead.
-            var selectedPrinter = (PrinterTypes)PreferenceUtils.GetInt(Activity, "SelectedPrinter", 3);
+            var selectedPrinter = (PrinterTypes)PreferenceUtils.GetInt(Activity, "SelectedPrinter", (int)PrinterTypes.Demo);
             if (printers.Any(x => x.PrinterType == selectedPrinter))
             {
                 var selected = printers.First(x => x.PrinterType == selectedPrinter);
