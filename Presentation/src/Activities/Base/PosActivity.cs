@@ -338,9 +338,7 @@ namespace Presentation.Activities.Base
         /// </summary>
         public virtual async void BroadcastReceived(Intent intent)
         {
-            string action = intent.Action;
-
-            switch (action)
+            switch (intent.Action)
             {
                 //Barcode reader
                 case "MelriVik.Moto.TC55":
@@ -480,14 +478,13 @@ namespace Presentation.Activities.Base
                 var statusBarHeight = rect.Top;
                 TypedArray styledAttributes = ObtainStyledAttributes(new int[] {Resource.Attribute.actionBarSize});
                 var actionBarHeight = styledAttributes.GetDimensionPixelSize(0, 0);
-                WindowManagerLayoutParams layoutParams = new WindowManagerLayoutParams(WindowManagerLayoutParams.MatchParent, actionBarHeight, WindowManagerTypes.ApplicationPanel, WindowManagerFlags.NotFocusable, Format.Translucent)
+                return new WindowManagerLayoutParams(WindowManagerLayoutParams.MatchParent, actionBarHeight, WindowManagerTypes.ApplicationPanel, WindowManagerFlags.NotFocusable, Format.Translucent)
                 {
                     Gravity = GravityFlags.Top,
                     X = 0,
                     Y = statusBarHeight,
                     WindowAnimations = Android.Resource.Style.AnimationToast
                 };
-                return layoutParams;
             }
         }
 
@@ -606,8 +603,7 @@ namespace Presentation.Activities.Base
                 // apps, so it is sent only on older versions.
                 if (Build.VERSION.SdkInt < BuildVersionCodes.R)
                 {
-                    Intent intent = new Intent(Intent.ActionCloseSystemDialogs);
-                    SendBroadcast(intent);
+                    SendBroadcast(new Intent(Intent.ActionCloseSystemDialogs));
                 }
             }
         }

@@ -174,8 +174,7 @@ namespace Presentation.Activities.Base
                         alert.SetPositiveButton(GetString(Resource.String.ok), (sender, args) =>
                         {
                             Intent intent = new Intent(Android.Provider.Settings.ActionApplicationDetailsSettings);
-                            Android.Net.Uri uri = Android.Net.Uri.FromParts("package", PackageName, null);
-                            intent.SetData(uri);
+                            intent.SetData(Android.Net.Uri.FromParts("package", PackageName, null));
                             StartActivityForResult(intent, 1);
                             // Clearing the flag makes the next OnResume, on return from settings,
                             // check the permissions again.

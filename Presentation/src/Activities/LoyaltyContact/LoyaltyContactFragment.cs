@@ -26,8 +26,7 @@ namespace Presentation.Activities.LoyaltyContact
 
         public static LoyaltyContactFragment NewInstance()
         {
-            var fragment = new LoyaltyContactFragment();
-            return fragment;
+            return new LoyaltyContactFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

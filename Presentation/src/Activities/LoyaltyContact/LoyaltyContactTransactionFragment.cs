@@ -80,8 +80,7 @@ namespace Presentation.Activities.LoyaltyContact
                 // the member for reuse. An empty result is fetched again next time.
                 if (loyaltyContact.SalesEntries == null || loyaltyContact.SalesEntries.Count == 0)
                 {
-                    var response = await service.GetSalesEntriesByCardIdAsync(repository, loyaltyContact.Cards[0].Id, 20);
-                    loyaltyContact.SalesEntries = response;
+                    loyaltyContact.SalesEntries = await service.GetSalesEntriesByCardIdAsync(repository, loyaltyContact.Cards[0].Id, 20);
                 }
                 adapter.SetItems(loyaltyContact.TransactionOrderedByDate);
             }

@@ -26,8 +26,7 @@ namespace Presentation.Activities.LoyaltyContactTransactionDetail
 
         public static LoyaltyContactTransactionDetailFragment NewInstance()
         {
-            var fragment = new LoyaltyContactTransactionDetailFragment();
-            return fragment;
+            return new LoyaltyContactTransactionDetailFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -68,8 +67,7 @@ namespace Presentation.Activities.LoyaltyContactTransactionDetail
 
             try
             {
-                var response = await service.GetSalesEntryByIdAsync(repository, transactionId, documentIdType);
-                adapter.SetItems(response);
+                adapter.SetItems(await service.GetSalesEntryByIdAsync(repository, transactionId, documentIdType));
             }
             catch (Exception ex)
             {

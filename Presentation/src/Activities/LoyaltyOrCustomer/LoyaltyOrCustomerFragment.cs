@@ -20,8 +20,7 @@ namespace Presentation.Activities.LoyaltyOrCustomer
 
         public static LoyaltyOrCustomerFragment NewInstance()
         {
-            var fragment = new LoyaltyOrCustomerFragment();
-            return fragment;
+            return new LoyaltyOrCustomerFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -68,8 +68,7 @@ namespace Presentation.Activities.RetailPosReturn
         /// </summary>
         async void VoidTransaction()
         {
-            bool voided = await transactionModel.VoidTransactionWithConfirmation();
-            if (voided)
+            if (await transactionModel.VoidTransactionWithConfirmation())
             {
                 Intent intent = new Intent();
                 intent.SetClass(this, typeof(RetailHomeActivity));
@@ -100,8 +99,7 @@ namespace Presentation.Activities.RetailPosReturn
 
         protected override void ItemSelected(int actionType)
         {
-            var action = (PosReturnActionTypes)actionType;
-            switch (action)
+            switch ((PosReturnActionTypes)actionType)
             {
                 case PosReturnActionTypes.Void:
                     VoidTransaction();

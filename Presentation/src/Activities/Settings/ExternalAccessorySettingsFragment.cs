@@ -113,8 +113,7 @@ namespace Presentation.Activities.Settings
             int selectedPed = PreferenceUtils.GetInt(Activity, "SelectedExternalAccessory");
             if (externalAccessoryTypes.Contains((ExternalAccessoryType)selectedPed))
             {
-                var index = externalAccessoryTypes.IndexOf((ExternalAccessoryType)selectedPed);
-                pedSpinner.SetSelection(index);
+                pedSpinner.SetSelection(externalAccessoryTypes.IndexOf((ExternalAccessoryType)selectedPed));
             }
             else
             {
@@ -278,8 +277,7 @@ namespace Presentation.Activities.Settings
                     testConnection.Visibility = ViewStates.Visible;
                 }
 
-                List<Setting> settings = AppData.SettingsService.GetPaymentProviderSettings();
-                foreach (var setting in settings)
+                foreach (var setting in AppData.SettingsService.GetPaymentProviderSettings())
                 {
                     if (setting.IsReadOnly)
                     {
@@ -678,8 +676,7 @@ namespace Presentation.Activities.Settings
                         // is shown, with 48 when none has been stored.
                         if (string.IsNullOrEmpty(printWidth.Text))
                         {
-                            var printWidthBox = PreferenceUtils.GetInt(Activity, "PrinterPrintWidth", 48);
-                            printWidth.Text = printWidthBox.ToString();
+                            printWidth.Text = PreferenceUtils.GetInt(Activity, "PrinterPrintWidth", 48).ToString();
                         }
                         printWidthLayout.Visibility = ViewStates.Visible;
                     }
