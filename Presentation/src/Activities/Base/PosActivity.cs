@@ -68,7 +68,7 @@ namespace Presentation.Activities.Base
 
             // Orientation is requested before base.OnCreate so the first layout is built for the
             // preferred orientation.
-            SetStartingOrientaion();
+            SetStartingOrientation();
 
             // Must be set before base.OnCreate so vector drawables in the inflated layouts resolve
             // through AppCompat.
@@ -134,7 +134,7 @@ namespace Presentation.Activities.Base
         /// Reads the same "UseLandscape" preference as SetContentView, so orientation and layout
         /// always agree.
         /// </summary>
-        protected virtual void SetStartingOrientaion()
+        protected virtual void SetStartingOrientation()
         {
             if (PreferenceUtils.GetBool(this, "UseLandscape", false))
             {
