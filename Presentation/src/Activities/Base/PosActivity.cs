@@ -68,7 +68,7 @@ namespace Presentation.Activities.Base
 
             // Orientation is requested before base.OnCreate so the first layout is built for the
             // preferred orientation.
-            SetStartingOrientaion();
+            SetStartingOrientation();
 
             // Must be set before base.OnCreate so vector drawables in the inflated layouts resolve
             // through AppCompat.
@@ -134,7 +134,7 @@ namespace Presentation.Activities.Base
         /// Reads the same "UseLandscape" preference as SetContentView, so orientation and layout
         /// always agree.
         /// </summary>
-        protected virtual void SetStartingOrientaion()
+        protected virtual void SetStartingOrientation()
         {
             if (PreferenceUtils.GetBool(this, "UseLandscape", false))
             {
@@ -338,9 +338,7 @@ namespace Presentation.Activities.Base
         /// </summary>
         public virtual async void BroadcastReceived(Intent intent)
         {
-            string action = intent.Action;
-
-            switch (action)
+            switch (intent.Action)
             {
                 //Barcode reader
                 case "MelriVik.Moto.TC55":
@@ -480,14 +478,13 @@ namespace Presentation.Activities.Base
                 var statusBarHeight = rect.Top;
                 TypedArray styledAttributes = ObtainStyledAttributes(new int[] {Resource.Attribute.actionBarSize});
                 var actionBarHeight = styledAttributes.GetDimensionPixelSize(0, 0);
-                WindowManagerLayoutParams layoutParams = new WindowManagerLayoutParams(WindowManagerLayoutParams.MatchParent, actionBarHeight, WindowManagerTypes.ApplicationPanel, WindowManagerFlags.NotFocusable, Format.Translucent)
+                return new WindowManagerLayoutParams(WindowManagerLayoutParams.MatchParent, actionBarHeight, WindowManagerTypes.ApplicationPanel, WindowManagerFlags.NotFocusable, Format.Translucent)
                 {
                     Gravity = GravityFlags.Top,
                     X = 0,
                     Y = statusBarHeight,
                     WindowAnimations = Android.Resource.Style.AnimationToast
                 };
-                return layoutParams;
             }
         }
 
@@ -606,8 +603,7 @@ namespace Presentation.Activities.Base
                 // apps, so it is sent only on older versions.
                 if (Build.VERSION.SdkInt < BuildVersionCodes.R)
                 {
-                    Intent intent = new Intent(Intent.ActionCloseSystemDialogs);
-                    SendBroadcast(intent);
+                    SendBroadcast(new Intent(Intent.ActionCloseSystemDialogs));
                 }
             }
         }

@@ -113,8 +113,7 @@ namespace Presentation.Activities.Settings
             int selectedPed = PreferenceUtils.GetInt(Activity, "SelectedExternalAccessory");
             if (externalAccessoryTypes.Contains((ExternalAccessoryType)selectedPed))
             {
-                var index = externalAccessoryTypes.IndexOf((ExternalAccessoryType)selectedPed);
-                pedSpinner.SetSelection(index);
+                pedSpinner.SetSelection(externalAccessoryTypes.IndexOf((ExternalAccessoryType)selectedPed));
             }
             else
             {
@@ -204,7 +203,7 @@ namespace Presentation.Activities.Settings
 
             // When no printer has been stored, the default value is 3, cast to PrinterTypes. If
             // that type is not in the available list, the first printer is selected instead.
-            var selectedPrinter = (PrinterTypes)PreferenceUtils.GetInt(Activity, "SelectedPrinter", 3);
+            var selectedPrinter = (PrinterTypes)PreferenceUtils.GetInt(Activity, "SelectedPrinter", (int)PrinterTypes.Demo);
             if (printers.Any(x => x.PrinterType == selectedPrinter))
             {
                 var selected = printers.First(x => x.PrinterType == selectedPrinter);
@@ -278,8 +277,7 @@ namespace Presentation.Activities.Settings
                     testConnection.Visibility = ViewStates.Visible;
                 }
 
-                List<Setting> settings = AppData.SettingsService.GetPaymentProviderSettings();
-                foreach (var setting in settings)
+                foreach (var setting in AppData.SettingsService.GetPaymentProviderSettings())
                 {
                     if (setting.IsReadOnly)
                     {
@@ -467,10 +465,10 @@ namespace Presentation.Activities.Settings
                 return;
             }
 
-            CheckBox editText = buttonView as CheckBox;
-            if (editText != null && editText.Tag != null)
+            CheckBox checkBox = buttonView as CheckBox;
+            if (checkBox != null && checkBox.Tag != null)
             {
-                AppData.SettingsService.SetPaymentProviderSetting((SettingType)(int)editText.Tag, editText.Checked);
+                AppData.SettingsService.SetPaymentProviderSetting((SettingType)(int)checkBox.Tag, checkBox.Checked);
             }
         }
 
@@ -559,9 +557,9 @@ namespace Presentation.Activities.Settings
                 case Resource.Id.pedSpinner:
                     // The position indexes externalAccessoryTypes. The choice is applied to the
                     // service and stored before LoadValues rebuilds the rows for the new provider.
-                    var selectedex = externalAccessoryTypes[pedSpinner.SelectedItemPosition];
-                    AppData.SettingsService.SetPaymentServiceProvider(selectedex);
-                    PreferenceUtils.SetInt(Activity, "SelectedExternalAccessory", (int)selectedex);
+                    var selectedAccessoryType = externalAccessoryTypes[pedSpinner.SelectedItemPosition];
+                    AppData.SettingsService.SetPaymentServiceProvider(selectedAccessoryType);
+                    PreferenceUtils.SetInt(Activity, "SelectedExternalAccessory", (int)selectedAccessoryType);
                     LoadValues();
                     break;
                 case Resource.Id.printerSpinner:
@@ -597,10 +595,10 @@ namespace Presentation.Activities.Settings
                                 var previousAddress = PreferenceUtils.GetString(Activity, "PrinterBluetoothAddress");
                                 if (!string.IsNullOrEmpty(previousAddress))
                                 {
-                                    BluetoothDevice address = pairedDevices.FirstOrDefault(x => x.Address == previousAddress);
-                                    if (address != null)
+                                    BluetoothDevice previousDevice = pairedDevices.FirstOrDefault(x => x.Address == previousAddress);
+                                    if (previousDevice != null)
                                     {
-                                        printerBluetoothSpinner.SetSelection(pairedDevices.IndexOf(address));
+                                        printerBluetoothSpinner.SetSelection(pairedDevices.IndexOf(previousDevice));
                                     }
                                 }
                                 printerNetworkAddressLayout.Visibility = ViewStates.Gone;
@@ -655,10 +653,10 @@ namespace Presentation.Activities.Settings
                         printerLanguageSpinner.Visibility = ViewStates.Visible;
                         printerLanguageSpinnerAdapter.Clear();
                         printerLanguageSpinnerAdapter.AddAll(printerLanguages);
-                        var previousModel = PreferenceUtils.GetInt(Activity, "PrinterLanguage");
+                        var previousLanguage = PreferenceUtils.GetInt(Activity, "PrinterLanguage");
                         // The same stored-value lookup as for the printer model, using the
                         // "PrinterLanguage" key.
-                        var selectedPrinterLanguage = printerLanguages.FirstOrDefault(x => (int)x == previousModel);
+                        var selectedPrinterLanguage = printerLanguages.FirstOrDefault(x => (int)x == previousLanguage);
                         if (selectedPrinterLanguage != PrinterLanguages.None)
                         {
                             printerLanguageSpinner.SetSelection(printerLanguages.IndexOf(selectedPrinterLanguage));
@@ -678,8 +676,7 @@ namespace Presentation.Activities.Settings
                         // is shown, with 48 when none has been stored.
                         if (string.IsNullOrEmpty(printWidth.Text))
                         {
-                            var printWidthBox = PreferenceUtils.GetInt(Activity, "PrinterPrintWidth", 48);
-                            printWidth.Text = printWidthBox.ToString();
+                            printWidth.Text = PreferenceUtils.GetInt(Activity, "PrinterPrintWidth", 48).ToString();
                         }
                         printWidthLayout.Visibility = ViewStates.Visible;
                     }
