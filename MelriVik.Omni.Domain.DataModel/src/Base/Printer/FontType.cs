@@ -8,7 +8,6 @@ namespace MelriVik.Omni.Domain.DataModel.Base.Printer
     {
         Normal = 0,
         FontA = Normal,
-        a = Normal,
         Bold = 1,
         BoldFont = Bold,
         Black = 2,
