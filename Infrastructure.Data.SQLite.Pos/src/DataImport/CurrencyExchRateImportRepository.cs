@@ -122,7 +122,7 @@ VALUES(
             {
                 command.CommandText = "delete from CURRENCYEXCHRATE where CURRENCYCODE = @ID and STARTINGDATE = @STARTINGDATE";
                 command.Parameters.AddWithValue("@ID", (object)item.CurrencyCode ?? DBNull.Value);
-                command.Parameters.Add(new SqliteParameter("@STARTINGDATE", DbType.DateTime) { Value = (object)item.StartingDate ?? DBNull.Value });
+                command.Parameters.Add(new SqliteParameter("@STARTINGDATE", DbType.DateTime) { Value = item.StartingDate });
                 command.ExecuteNonQuery();
             }
         }
