@@ -72,10 +72,6 @@ namespace MelriVik.Mobile.POS.Core.Domain.Images
         {
             // The semaphore is static with a count of one, so item-image lookups run one at a time
             // across all instances.
-            if (imageSemaphore == null)
-            {
-                imageSemaphore = new SemaphoreSlim(1, 1);
-            }
             await imageSemaphore.WaitAsync();
             try
             {
