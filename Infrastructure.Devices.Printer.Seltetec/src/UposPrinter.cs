@@ -417,14 +417,21 @@ public class UposPrinter : PrinterBase
     }
 
     /// <summary>
-    /// Opens the device before disabling, releasing and closing it; errors inside the try are
-    /// ignored and true is always returned.
+    /// Opens the device before disabling, releasing and closing it; errors are ignored, so a
+    /// device that is open already is closed too, and true is always returned.
     /// </summary>
     public async override Task<bool> Disconnect()
     {
         await Task.Run(() =>
         {
-            printer.Open(deviceName);
+            try
+            {
+                printer.Open(deviceName);
+            }
+            catch (Exception)
+            {
+                //ignore;
+            }
             try
             {
                 printer.DeviceEnabled = false;

@@ -77,6 +77,10 @@ namespace Pos.Tests.Printers
             // The barcode, drawn at the 384-dot line width, and the logo go as raster data.
             Assert.Equal(new[] { "data 2408 bytes", "data 658 bytes", Environment.NewLine, Environment.NewLine }, received.Skip(1));
             Assert.True(Offered(printer));
+
+            // Disconnecting closes the device that Connect opened.
+            Assert.True(await printer.Disconnect());
+            Assert.False(await printer.IsConnected());
         }
 
         [Fact]
