@@ -40,8 +40,25 @@ namespace MelveDex.Plugin.Dalmero.iSMP.Switch
                 int bufferSize = 16384;
                 var reader = new StreamReader(client.ReadStream, Encoding.GetEncoding("ISO8859-1"));
                 var buffer = new char[bufferSize];
-                await reader.ReadAsync(buffer, 0, buffer.Length);
-                var message = new string(buffer).TrimEnd('\0');
+                var response = new StringBuilder();
+                int read = await reader.ReadAsync(buffer, 0, buffer.Length);
+                // A response may come in several segments; it ends when none follows within SocketTimeout ms.
+                while (read > 0)
+                {
+                    response.Append(buffer, 0, read);
+                    using (var timeout = new CancellationTokenSource(SocketTimeout))
+                    {
+                        try
+                        {
+                            read = await reader.ReadAsync(buffer.AsMemory(), timeout.Token);
+                        }
+                        catch (OperationCanceledException)
+                        {
+                            read = 0;
+                        }
+                    }
+                }
+                var message = response.ToString();
                 pluginLogger.Log(LoggingLevel.Debug, $"Received: {message}");
                 return message;
             }

@@ -36,7 +36,8 @@ namespace Pos.Tests.Plugins
         [Fact]
         public async Task PurchaseVoidRefundAndLastTransactionOverLoopback()
         {
-            using var terminal = new DalmeroTerminal();
+            // The answers come in short segments: each is read whole.
+            using var terminal = new DalmeroTerminal { SegmentSize = 100 };
             var (service, eft) = await ConnectAsync(terminal);
             var amount = new AmountBreakdown { TotalAmount = 150.00m, CurrencyCode = CurrencyCode.ISK };
 

@@ -3,7 +3,8 @@
 // refund (0200), reversal (0400) of a transaction it made, confirmation (0800/700) and the last receipt
 // (0800/203). Until something listens, and after the link drops, it tries again quietly. The terminal takes
 // whole amounts only; a purchase or refund is approved, except an amount ending in 123, which the issuer
-// declines. Each answer carries the receipt: the merchant's print, then "[X][X]" and the customer's.
+// declines. Each answer carries the receipt: the merchant's print, then "[X][X]" and the customer's, and goes out in
+// segments (SegmentSize bytes) as over the network.
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -24,6 +25,9 @@ namespace Dalmero.Terminal
         public List<string> Requests { get; } = new List<string>();
 
         public bool Connected { get; private set; }
+
+        // An answer goes out in segments of this many bytes, a moment apart, as over the shop's network.
+        public int SegmentSize { get; set; } = 1460;
 
         public DalmeroTerminal Connect(int port)
         {
@@ -56,7 +60,15 @@ namespace Dalmero.Terminal
                             Requests.Add(request);
                         }
                         var fields = request.Split('&', StringSplitOptions.RemoveEmptyEntries).Select(f => f.Split('=', 2)).ToDictionary(f => f[0], f => f.Length > 1 ? f[1] : "");
-                        await stream.WriteAsync(Encoding.Latin1.GetBytes(Answer(fields)), stop.Token);
+                        byte[] answer = Encoding.Latin1.GetBytes(Answer(fields));
+                        for (int sent = 0; sent < answer.Length; sent += SegmentSize)
+                        {
+                            if (sent > 0)
+                            {
+                                await Task.Delay(20, stop.Token);
+                            }
+                            await stream.WriteAsync(answer.AsMemory(sent, Math.Min(SegmentSize, answer.Length - sent)), stop.Token);
+                        }
                     }
                 }
                 catch (Exception)
