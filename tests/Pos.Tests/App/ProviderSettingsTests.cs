@@ -21,7 +21,8 @@ namespace Pos.Tests.App
             Assert.StartsWith("== RetailPosActivity", screen);
             Assert.Contains("ped_banner TextView \"Payment terminal not connected\"", screen);
 
-            Do("back", "tap-row left_drawer 7", "type eftSettingString:7 TestMerchantPOS");
+            // Back from the sale screen, the settings show the provider's fields again.
+            Do("back", "type eftSettingString:7 TestMerchantPOS");
             Restart();
             Login("102", "2345");
             screen = Do("tap-row left_drawer 7", "tap externalSettingsTestConnection");

@@ -172,9 +172,10 @@ namespace Presentation.Activities.Settings
         {
             base.OnResume();
             // Text listeners are active only while the fragment is resumed. OnPause removes them
-            // again, together with all dynamic settings rows.
+            // again, together with all dynamic settings rows, which are built again here.
             printWidth.AddTextChangedListener(this);
             printerNetworkAddress.AddTextChangedListener(this);
+            LoadValues();
         }
 
         public override void OnPause()
@@ -182,8 +183,8 @@ namespace Presentation.Activities.Settings
             printWidth.RemoveTextChangedListener(this);
             printerNetworkAddress.RemoveTextChangedListener(this);
 
-            // Dropping the dynamic rows on pause means they are rebuilt on the next provider
-            // selection and never stay bound after the listeners are removed.
+            // Dropping the dynamic rows on pause means they never stay bound after the listeners
+            // are removed; OnResume builds them again.
             ClearAllSettings();
             base.OnPause();
         }
